@@ -1,0 +1,12 @@
+namespace BriroZo
+
+{
+    /// <summary>
+    /// Scale type of an axis, either linear or logarithmic.
+    /// </summary>
+    public enum AxisNumericType
+    {
+        Linear,
+        Logarithmic
+    }
+}

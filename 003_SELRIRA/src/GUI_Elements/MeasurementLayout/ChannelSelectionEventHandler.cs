@@ -1,0 +1,28 @@
+using ML.BERT;
+using ML.Core.Serialization;
+using ML.Core.Serialization.Channels;
+using DataManager.Net.Utilities;
+using GraphManager;
+using GraphManager.DataConversion;
+using GraphManager.Drawing;
+using GraphManager.Drawing.BERT;
+using GraphManager.Models;
+using GraphManager.ViewModels.BERT;
+using Microsoft.Win32;
+using SELRIRA.GUI_Elements.MeasurementLayout;
+using SELRIRA.GUI_Elements.ModelLayout;
+using SELRIRA.UserSetting;
+using SELRIRA.Utilities;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+
+namespace SELRIRA.GUI_Elements.MeasurementLayout
+{
+    /// <summary>
+    /// Handlers share the list reference the sender passes, so a change one handler makes is
+    /// visible to the sender and later handlers.
+    /// </summary>
+    public delegate void ChannelSelectionEventHandler(bool combinedChannel, List<int> channels);
+}
