@@ -1,10 +1,7 @@
 using SELRIRA.GUI_Elements.BoardModel;
-using SELRIRA.GUI_Elements.Consoles;
 using SELRIRA.GUI_Elements.Interfaces;
 using SELRIRA.GUI_Elements.MeasurementController;
-using SELRIRA.GUI_Elements.MeasurementData;
 using SELRIRA.GUI_Elements.MeasurementLayout;
-using SELRIRA.GUI_Elements.UserControls.Interfaces;
 using IXROREL.BERT2;
 using System;
 using System.Collections.Concurrent;

@@ -13,9 +13,6 @@ using System.Linq.Expressions;
 using SELRIRA.CyreRen;
 using SELRIRA.GUI_Elements.BoardModel;
 using System.Windows.Documents;
-using GallerySlider;
-using DataManager;
-using DataManager.DB;
 using SELRIRA.GUI_Elements.Interfaces;
 
 namespace SELRIRA

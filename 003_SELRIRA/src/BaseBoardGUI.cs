@@ -1,13 +1,11 @@
 #region
 
-using MicroChipAPISharp;
 using Microsoft.Win32;
 using IXROREL.BERT2;
 using SELRIRA.GUI_Elements;
 using SELRIRA.GUI_Elements.BoardModel;
 using SELRIRA.GUI_Elements.Interfaces;
 using SELRIRA.GUI_Elements.MeasurementLayout;
-using SELRIRA.LaneConfigControl;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -14,7 +14,7 @@ namespace SELRIRA
     using System.Windows.Data;
     using System.Windows.Media;
     using System.Windows.Media.Imaging;
-    using static IXROREL.BERT2;
+    using IXROREL.BERT2;
     using static SELRIRA.CyreRen.ML4079ELN.ML4079ELN_GUI;
     using static SELRIRA.CyreRen.RXChConfigControl;
 

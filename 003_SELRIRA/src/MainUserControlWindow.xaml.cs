@@ -1,5 +1,3 @@
-using LSE.Acquisition.MiniBert.BoardGUI.Windows.Filters;
-using SELRIRA.Data_Saver;
 using SELRIRA.GUI_Elements;
 using SELRIRA.GUI_Elements.BoardView.Popups;
 using SELRIRA.GUI_Elements.Interfaces;
@@ -9,13 +7,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using IXROREL.BERT2;
-using BoardLib;
 using SELRIRA.Helpers;
 using System.Windows.Media;
 using System.Threading.Tasks;
-using SELRIRA.GUI_Elements.Axis_Calibration;
-using SELRIRA.GUI_Elements.Myriad_View;
-using ML.TrueoutBCC;
 
 namespace SELRIRA
 {

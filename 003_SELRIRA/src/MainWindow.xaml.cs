@@ -1,4 +1,3 @@
-using BertAcquisitionManager;
 using SELRIRA.GUI_Elements;
 using System;
 using System.ComponentModel;

@@ -1,5 +1,4 @@
 using IXROREL.BERT2;
-using IXROREL.BERT2.PRBS;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

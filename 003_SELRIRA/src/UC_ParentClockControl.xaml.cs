@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using SELRIRA.GUI_Elements;
 using IXROREL.BERT2;
-using SELRIRA.GUI_Elements.GraphWindow.DivCoreWindow;
 using SELRIRA.GUI_Elements.BoardView.Popups;
 
 namespace SELRIRA

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
-using ML;
 using IXROREL.BERT2;
 using SELRIRA.GUI_Elements.BoardView;
 using Microsoft.Win32;

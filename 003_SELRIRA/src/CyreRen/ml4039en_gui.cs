@@ -1,4 +1,3 @@
-using ML;
 using IXROREL.BERT2;
 using SELRIRA.GUI_Elements.MeasurementLayout;
 using System.Windows.Controls;

@@ -1,5 +1,4 @@
 using IXROREL.BERT2;
-using ML;
 using SELRIRA.GUI_Elements.MeasurementLayout;
 using System.Windows.Controls;
 

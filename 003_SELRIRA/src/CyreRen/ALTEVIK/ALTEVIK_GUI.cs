@@ -3,8 +3,6 @@ using SELRIRA.GUI_Elements;
 using SELRIRA.GUI_Elements.BoardView;
 using SELRIRA.GUI_Elements.BoardView.Popups;
 using SELRIRA.GUI_Elements.MeasurementLayout;
-using SELRIRA.Settings;
-using ML;
 using IXROREL.BERT2;
 using System;
 

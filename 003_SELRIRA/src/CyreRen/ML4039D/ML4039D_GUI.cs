@@ -1,13 +1,10 @@
-using Chip_Controller;
 using SELRIRA.GUI_Elements;
 using SELRIRA.GUI_Elements.BoardView.Popups;
 using IXROREL.BERT2;
 using System.Windows;
 using System.Windows.Threading;
-using GraphManager;
 using ComboBox = System.Windows.Controls.ComboBox;
 using Button = System.Windows.Controls.Button;
-using BusyIndicatorProperty = SELRIRA.GUI_Elements.BusyIndicatorProperty;
 using UserControl = System.Windows.Controls.UserControl;
 
 namespace SELRIRA.CyreRen.ML4039D

@@ -1,8 +1,6 @@
 using SELRIRA.GUI_Elements.MeasurementLayout;
 using IXROREL.BERT2;
-using static IXROREL.BERT2.MICROCHIP_TYPES;
 using SELRIRA.GUI_Elements.BoardView.Popups;
-using static SELRIRA.GUI_Elements.BoardView.Popups.ClockControlsPopup;
 
 namespace SELRIRA.CyreRen.ML4079E
 {

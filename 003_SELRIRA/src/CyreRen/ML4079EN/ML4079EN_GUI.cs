@@ -3,7 +3,6 @@ using IXROREL.BERT2;
 using SELRIRA.GUI_Elements;
 using SELRIRA.GUI_Elements.BoardView.Popups;
 using SELRIRA.GUI_Elements.MeasurementLayout;
-using SELRIRA.GUI_Elements.OverallLayout;
 
 namespace SELRIRA.CyreRen.ML4079EN {
 

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Input;
 using IXROREL.BERT2;
-using GraphManager;
 
 
 namespace SELRIRA.CyreRen.ML4079EN

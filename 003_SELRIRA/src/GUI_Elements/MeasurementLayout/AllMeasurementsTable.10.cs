@@ -7,16 +7,10 @@ using System.Windows.Documents;
 using System.Windows.Controls;
 using System.Windows;
 using SELRIRA.GUI_Elements.Interfaces;
-using DataManager;
-using GraphManager.Graph;
-using SELRIRA.SavedViews;
 using System.ComponentModel;
-using DataManager.Enums;
-using System.Windows.Controls.DataVisualization;
 using System.Runtime.CompilerServices;
 using System.Xml.XPath;
 using SciChart;
-using SELRIRA.GUI_Elements.EOMComponents;
 
 namespace SELRIRA.GUI_Elements.MeasurementLayout
 {

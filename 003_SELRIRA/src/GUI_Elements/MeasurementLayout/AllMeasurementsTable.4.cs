@@ -1,8 +1,4 @@
-using BertAcquisitionManager;
-using DataManager;
 using BriroZo;
-using MLAPI;
-using SELRIRA.Graphs;
 using SELRIRA.GUI_Elements.Interfaces;
 using Microsoft.Win32;
 using SciChart.Charting.ChartModifiers;

@@ -2,9 +2,6 @@ using SELRIRA.GUI_Elements.BoardModel;
 using SELRIRA.GUI_Elements.Interfaces;
 using System.Windows;
 using System.Windows.Controls;
-using SELRIRA.GUI_Elements.Localization;
-using SELRIRA.GUI_Elements.Datasource;
-using SELRIRA.GUI_Elements.MeasurementResults;
 
 namespace SELRIRA.GUI_Elements.MeasurementLayout
 {

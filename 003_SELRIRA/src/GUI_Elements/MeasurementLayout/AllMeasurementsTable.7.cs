@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Controls;
-using BertAcquisitionManager;
-using BertAcquisitionManager.Service;
-using MicroChipAPISharp.Models.Jtol;
 using SELRIRA.GUI_Elements.BoardModel;
 using SELRIRA.GUI_Elements.Interfaces;
 

@@ -1,8 +1,5 @@
-using BaseBoardGUI;
+using static SELRIRA.BaseBoardGUI;
 using SELRIRA.GUI_Elements.Interfaces;
-using ML_ATE;
-using ML_JitterTolerance;
-using ML_PostAcquisition;
 using System;
 using System.Globalization;
 using System.Linq;

@@ -1,26 +1,11 @@
-using ML.ML_GUI.UserControls.MonitorControls;
-using ML.ML_GUI.DataPlot;
 using SELRIRA.GUI_Elements.BoardModel;
-using SELRIRA.GUI_Elements.Graph;
 using SELRIRA.GUI_Elements.Interfaces;
-using SELRIRA.GUI_Elements.Interfaces.Controllers;
-using SELRIRA.GUI_Elements.MonitorControls;
-using SELRIRA.GUI_Elements.UserControlListBoxItems;
 using BriroZo;
-using BriroZo.DataContainers;
-using SelriBex.DataMonitoring;
-using SelriBex.ErrorMonitoringControl;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using SELRIRA.Drivers.Bert.Data;
-using ML.GlobalMSG_GUI;
 using System.Timers;
-using SELRIRA.GUI_Elements.EventManager;
-using SELRIRA.Drivers.GlobalDataManager.BERTControllerManager;
-using SELRIRA.Drivers.Bert.MasterLayout;
-using ML.GlobalMSG_GUI.UserControlMSGBox;
 
 namespace SELRIRA.GUI_Elements.MeasurementLayout
 {

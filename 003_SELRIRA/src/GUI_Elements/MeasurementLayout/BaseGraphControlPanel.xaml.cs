@@ -1,4 +1,3 @@
-using DataManager;
 using SELRIRA.GUI_Elements.BoardModel;
 using SciChart.Charting.Model.DataSeries;
 using System;

@@ -1,4 +1,3 @@
-using SELRIRA.CommonElements;
 using SELRIRA.GUI_Elements.BoardModel;
 using System;
 using System.Collections.Generic;

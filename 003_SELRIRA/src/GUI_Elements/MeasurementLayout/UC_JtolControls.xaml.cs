@@ -1,4 +1,3 @@
-using GraphManager;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using ML;
 using IXROREL.BERT2;
 using BriroZo;
 using System;

@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using ML;
 using BriroZo;
 using SELRIRA.GUI_Elements.BoardModel;
 using System;

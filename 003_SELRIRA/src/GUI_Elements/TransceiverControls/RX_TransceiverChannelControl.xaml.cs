@@ -2,9 +2,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using BaseBoardAPI;
-using DataManager;
-using DataManager.Extra_Classes;
 using SELRIRA.GUI_Elements.BoardView;
 using static SELRIRA.GUI_Elements.TransceiverControls.RX_TransceiverChannelControl;
 

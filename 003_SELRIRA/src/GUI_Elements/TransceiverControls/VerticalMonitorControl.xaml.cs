@@ -5,10 +5,6 @@ using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Shapes;
 
-using DataManager.QSFP;
-using DataManager.PAM4;
-using BERT_Application.General;
-using DataManager.XLR_Cables;
 namespace SELRIRA.GUI_Elements.TransceiverControls
 {
     /// <summary>

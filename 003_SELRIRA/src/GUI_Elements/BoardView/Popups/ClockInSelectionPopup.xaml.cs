@@ -1,4 +1,3 @@
-using SELRIRA.GUI_Lib;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Controls;
 using System.Windows.Media;
 using SELRIRA.GUI_Elements.MeasurementLayout;
-using Thunder.UIControls;
 
 namespace SELRIRA.GUI_Elements.BoardView.Popups
 {

@@ -1,4 +1,3 @@
-using SELRIRA.GUI_Lib.StyleManager;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using IXROREL.BERT2;
 using System.ComponentModel;
-using SELRIRA.GUI_Lib.StyleManager;
 using SELRIRA.CyreRen.TM4039FN;
 
 namespace SELRIRA.GUI_Elements.BoardView.Popups
