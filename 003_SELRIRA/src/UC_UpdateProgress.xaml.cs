@@ -1,6 +1,6 @@
-using MicroChipAPIGUI;
 using MicroChipAPI_DVT;
 using System;
+using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
