@@ -230,7 +230,7 @@ namespace SELRIRA
                 return;
             }
 
-            if (txchan.IsOnDemandMode && txchan.ErroIns_IsEnabled == false && txchan.CalMode != TXSIGNALMODE.OPTIMAL)
+            if (txchan.IsOnDemandMode && txchan.ErroIns_IsEnabled == false && txchan.CalMode != TxChannel.TXCALMODE.OPTIMAL)
             {
                 await StopErrorInsertionAsync(channel.IndexChannel, true);
                 channel.ErroIns_IsEnabled = false;

@@ -19,7 +19,7 @@ using Path = System.IO.Path;
 
 namespace SELRIRA
 {
-    public partial class BaseBoardGUI : UserControl, IConfiguratorPipeline, IPopUpContainer, Interfaces.IMeasurementDisplay, IConnectionLost
+    public partial class BaseBoardGUI : UserControl, IConfiguratorPipeline, IPopUpContainer, IMeasurementDisplay, IConnectionLost
     {
         /// <summary>
         /// Holds one jitter tolerance result. Each setter stores the value in its field and also in

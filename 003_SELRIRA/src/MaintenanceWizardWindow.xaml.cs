@@ -305,7 +305,7 @@ namespace SELRIRA
 				// -1 is the "no USB instance chosen" value set in the constructor.
 				if (!m_params.isEthernet && m_params.instanceNum == -1)
 				{
-					MessageBoxUserControl.Show("You must select a USB instance before you continue. If none is found, check your USB connection or switch to Ethernet.", "FW Update", MessageBoxUserControl.MESSAGEBUTTONS.ONE, "OK");
+					MessageBoxUserControl.Show("You must select a USB instance before you continue. If none is found, check your USB connection or switch to Ethernet.", "FW Update", MessageBoxUserControl.MESSAGEBUTTONS.ONE, new[] { "OK" });
 					return;
 				}
 			}
@@ -317,7 +317,7 @@ namespace SELRIRA
 				// Only null is rejected; an empty path from the selection control would pass.
 				if (m_params.updateFilePath == null)
 				{
-					MessageBoxUserControl.Show("Please select a file before you continue.", "FW Update", MessageBoxUserControl.MESSAGEBUTTONS.ONE, "OK");
+					MessageBoxUserControl.Show("Please select a file before you continue.", "FW Update", MessageBoxUserControl.MESSAGEBUTTONS.ONE, new[] { "OK" });
 					return;
 				}
 

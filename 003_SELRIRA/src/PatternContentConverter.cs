@@ -11,7 +11,7 @@ namespace SELRIRA
     /// </summary>
     class PatternContentConverter : IValueConverter
     {
-        private Dictionary<IXROREL.BERT2.PATTERN, PatternMapping> keysMapping = new Dictionary<BERT2.PATTERN, PatternMapping>()
+        private Dictionary<IXROREL.BERT2.PATTERN, PatternMapping> keysMapping = new Dictionary<IXROREL.BERT2.PATTERN, PatternMapping>()
         {
             {IXROREL.BERT2.PATTERN.PRBS9,                new PatternMapping("PRBS9") },
             {IXROREL.BERT2.PATTERN.PRBS13,               new PatternMapping("PRBS13", "PRBS13Q") },
@@ -55,7 +55,7 @@ namespace SELRIRA
         /// </summary>
         protected string GetPatternName(object value, bool isPAM4, System.Globalization.CultureInfo culture)
         {
-            BERT2.PATTERN enumVal = (BERT2.PATTERN)value;
+            IXROREL.BERT2.PATTERN enumVal = (IXROREL.BERT2.PATTERN)value;
 
             if (keysMapping.ContainsKey(enumVal))
             {
@@ -69,7 +69,7 @@ namespace SELRIRA
                     return mapping.Key;
             }
 
-            return Enum.GetName(typeof(BERT2.PATTERN), value);
+            return Enum.GetName(typeof(IXROREL.BERT2.PATTERN), value);
         }
 
         protected object ParsePatternValue(string name, bool isPAM4, System.Globalization.CultureInfo culture)
@@ -82,7 +82,7 @@ namespace SELRIRA
             }
 
             // Enum.Parse throws for a name that is neither mapped nor an enum member.
-            return Enum.Parse(typeof(BERT2.PATTERN), name); //fallback on global string
+            return Enum.Parse(typeof(IXROREL.BERT2.PATTERN), name); //fallback on global string
         }
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

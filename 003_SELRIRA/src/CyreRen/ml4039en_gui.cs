@@ -52,7 +52,7 @@ namespace SELRIRA.CyreRen
 
 			GetChannelName = (int index, CHANNELTYPE chan) =>
 			{
-				return (chan == CHANNELTYPE.TYPE_TRANSMITTER) ? string.Format("TX {0}", index) : string.Format("RX {0}", index);
+				return (chan == CHANNELTYPE.TXCHANNEL) ? string.Format("TX {0}", index) : string.Format("RX {0}", index);
 			};
 
 			RXMin = 350;

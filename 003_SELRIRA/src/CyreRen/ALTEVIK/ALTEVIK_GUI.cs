@@ -103,7 +103,7 @@ namespace SELRIRA.CyreRen.ALTEVIK
             //Choose a way to get the channel name
             GetChannelName = (int index, CHANNELTYPE chan) =>
             {
-                return (chan == CHANNELTYPE.TX) ? String.Format("TX {0}", index) : String.Format("RX {0}", index);
+                return (chan == CHANNELTYPE.TXCHANNEL) ? String.Format("TX {0}", index) : String.Format("RX {0}", index);
             };
             MaxValueError = 127;
 

@@ -24,9 +24,9 @@ namespace SELRIRA.CyreRen.ML4039D
 		{
 			get { return 23; }
 		}
-		protected override IXROREL.BERT2.CHIP_TYPE ChipType
+		protected override CHIP_TYPE ChipType
 		{
-			get { return IXROREL.BERT2.CHIP_TYPE.Polaris; }
+			get { return CHIP_TYPE.Polaris; }
 		}
 		/// <summary>
 		/// FEC can be used on this board without a license.
@@ -60,7 +60,7 @@ namespace SELRIRA.CyreRen.ML4039D
 			          return (linerate * 1000) / (parentClkCtrl.OutputClockDivider);
 			      }
 			  };
-			GetChannelName = (index, chan) => chan == CHANNELTYPE.TX ? string.Format("TX {0}", index) : string.Format("RX {0}", index);
+			GetChannelName = (index, chan) => chan == CHANNELTYPE.TXCHANNEL ? string.Format("TX {0}", index) : string.Format("RX {0}", index);
 			RXMin = 100;
 			RXMax = 1200;
 			// One split point at 500 inside the RX range of 100 to 1200.

@@ -88,7 +88,7 @@ namespace SELRIRA.CyreRen.ML4054E
             //Choose a way to get the channel name
             GetChannelName = (int index, CHANNELTYPE chan) =>
             {
-                return (chan == CHANNELTYPE.TX) ? String.Format("TX {0}", index) : String.Format("RX {0}", index);
+                return (chan == CHANNELTYPE.TXCHANNEL) ? String.Format("TX {0}", index) : String.Format("RX {0}", index);
             };
             // RX range is 350 to 550 with no intermediate thresholds.
             RXMin = 350.0;

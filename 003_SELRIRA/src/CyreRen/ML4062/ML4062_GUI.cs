@@ -20,9 +20,9 @@ namespace SELRIRA.CyreRen.ML4062
 		{
 			get { return 8; }
 		}
-		protected override IXROREL.BERT2.CHIP_TYPE ChipType
+		protected override CHIP_TYPE ChipType
 		{
-			get { return IXROREL.BERT2.CHIP_TYPE.Spica; }
+			get { return CHIP_TYPE.Spica; }
 		}
 		protected override bool isClockDisabled
 		{
@@ -54,7 +54,7 @@ namespace SELRIRA.CyreRen.ML4062
 			};
 			// The labels are swapped compared with the other boards: TX channels show as "RX n
 			// out" and RX as "TX n in".
-			this.GetChannelName = (index, chan) => chan == CHANNELTYPE.TX ? string.Format("RX {0} out", index) : string.Format("TX {0} in", index);
+			this.GetChannelName = (index, chan) => chan == CHANNELTYPE.TXCHANNEL ? string.Format("RX {0} out", index) : string.Format("TX {0} in", index);
 			this.RXMin = 350;
 			this.RXMax = 550;
 			this.RXRangeThresholds = new double[] { };

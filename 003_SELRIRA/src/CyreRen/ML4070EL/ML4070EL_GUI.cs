@@ -20,9 +20,9 @@ namespace SELRIRA.CyreRen.ML4070EL
 		{
 			get { return 16; }
 		}
-		protected override IXROREL.BERT2.CHIP_TYPE ChipType
+		protected override CHIP_TYPE ChipType
 		{
-			get { return IXROREL.BERT2.CHIP_TYPE.Lynx; }
+			get { return CHIP_TYPE.Lynx; }
 		}
 		protected override bool NoiseModulationAvailable
 		{
@@ -115,7 +115,7 @@ namespace SELRIRA.CyreRen.ML4070EL
 					return (linerate * 1000) / (parentClkCtrl.OutputClockDivider);
 				}
 			};
-			this.GetChannelName = (index, chan) => chan == CHANNELTYPE.TX ? string.Format("TX {0}", index) : string.Format("RX {0}", index);
+			this.GetChannelName = (index, chan) => chan == CHANNELTYPE.TXCHANNEL ? string.Format("TX {0}", index) : string.Format("RX {0}", index);
 			this.RXMin = 130;
 			this.RXMax = 1000;  
 			this.RXRangeThresholds = new double[]{};

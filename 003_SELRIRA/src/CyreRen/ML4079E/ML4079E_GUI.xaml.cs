@@ -42,7 +42,7 @@ namespace SELRIRA.CyreRen.ML4079E
             GetChannelName = new ChannelNameGetter((index, chan) =>
             {
                 // Uses the raw index, e.g. "TX 3".
-                return (chan == CHANNELTYPE.TX) ? $"TX {index}" : $"RX {index}";
+                return (chan == CHANNELTYPE.TXCHANNEL) ? $"TX {index}" : $"RX {index}";
             });
 
             parentClkCtrl.ClkOutModesMappings = ClockModesDict;

@@ -21,9 +21,9 @@ namespace SELRIRA.CyreRen.ML4079ELN
         {
             get { return 8; }
         }
-        protected override IXROREL.BERT2.CHIP_TYPE ChipType
+        protected override CHIP_TYPE ChipType
         {
-            get { return IXROREL.BERT2.CHIP_TYPE.Alaska; }
+            get { return CHIP_TYPE.Alaska; }
         }
         protected override bool NoiseModulationAvailable
         {
@@ -187,7 +187,7 @@ namespace SELRIRA.CyreRen.ML4079ELN
                 }
             };
             // The index is shown as passed, e.g. "TX 3".
-            this.GetChannelName = (index, chan) => chan == CHANNELTYPE.TX ? string.Format("TX {0}", index) : string.Format("RX {0}", index);
+            this.GetChannelName = (index, chan) => chan == CHANNELTYPE.TXCHANNEL ? string.Format("TX {0}", index) : string.Format("RX {0}", index);
             this.RXMin = 130;
             this.RXMax = 1000;
             this.RXRangeThresholds = new double[] { };

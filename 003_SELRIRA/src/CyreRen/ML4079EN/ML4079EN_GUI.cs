@@ -120,7 +120,7 @@ namespace SELRIRA.CyreRen.ML4079EN {
 
             GetChannelName =
                 (index, chan) =>
-                    (chan == CHANNELTYPE.TX) ?
+                    (chan == CHANNELTYPE.TXCHANNEL) ?
                         String.Format("TX {0}", index) :
                         String.Format("RX {0}", index);
 

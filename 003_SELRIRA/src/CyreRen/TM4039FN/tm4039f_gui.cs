@@ -90,7 +90,7 @@ namespace SELRIRA.CyreRen.TM4039FN
 
 			GetChannelName = (int index, CHANNELTYPE chan) =>
 			{
-				return (chan == CHANNELTYPE.TYPE_TRANSMITTER) ? string.Format("TX {0}", index) : string.Format("RX {0}", index);
+				return (chan == CHANNELTYPE.TXCHANNEL) ? string.Format("TX {0}", index) : string.Format("RX {0}", index);
 			};
 
 			RXMin = 130;

@@ -116,7 +116,8 @@ namespace SELRIRA.GUI_Elements.BoardModel
         CW,	//	- Codewords - CW
         INSTANT_CORRECTED_CW,	//	- Interval Corrected Codewords
         ACCUMULATED_CORRECTED_CW,	//	- Total Corrected Codewords
-        JTOL
+        JTOL,
+        UI
     }
 
     public enum MEASUREMENTSTATE

@@ -8,6 +8,12 @@ namespace SELRIRA.GUI_Elements.BoardModel
     public static partial class MeasurementDetails
     {
         /// <summary>
+        /// Constants are copied into calling assemblies at compile time, so those assemblies must
+        /// be rebuilt after a change.
+        /// </summary>
+        public const int MAXCHANNELS = 16;
+
+        /// <summary>
         /// Static constructor. The CLR runs it once, before the first access to any static member
         /// of MeasurementDetails, and no other thread can see the fields half-built. It is the only
         /// place where the static readonly fields below may be assigned, and C# allows only one

@@ -149,11 +149,5 @@ namespace SELRIRA.GUI_Elements.BoardModel
             public MEASUREMENTSCONTROL Numerator;
             public MEASUREMENTSCONTROL Denominator;
         }
-
-        public enum MovingWindowType
-        {
-            Seconds,
-            Symbols
-        }
     }
 }

@@ -14,7 +14,7 @@ using SciChart;
 
 namespace SELRIRA.GUI_Elements.MeasurementLayout
 {
-    public class AllMeasurementsTable : BaseMeasurementLayout, IGraphUpdater
+    public partial class AllMeasurementsTable : BaseMeasurementLayout, IGraphUpdater
     {
         /// <summary>
         /// These dictionaries are static, so every table instance reads and writes the same data.
