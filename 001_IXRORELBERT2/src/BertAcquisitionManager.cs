@@ -941,9 +941,9 @@ namespace IXROREL.BERT2
                 retVal = apiSetTXPattern(mlbertmgr, channel, TXPattern, applyConfig);
             }
 
-            // AUTODETECT is not accepted as a TX pattern. The method throws for it even when the
+            // AUTO is not accepted as a TX pattern. The method throws for it even when the
             // native call has already reported success.
-            if (!retVal || TXPattern.pattern.Equals(PATTERN.AUTODETECT))
+            if (!retVal || TXPattern.pattern.Equals(PATTERN.AUTO))
                 throw new ConfigurationException();
         }
 
@@ -1842,23 +1842,23 @@ namespace IXROREL.BERT2
 
 
             // Bits 0, 1, 2, 6 and 5 of word 6 are tested, in that order, so CDR is listed before
-            // CleanCLK. Bits 3 and 4 are not read.
+            // MonClock. Bits 3 and 4 are not read.
             var clockModes = Options[6];
 
             if ((clockModes & 0x1) != 0)
-                options.ClockModes.Add(CLOCKMODE.REFCLK);
+                options.ClockModes.Add(CLOCKMODE.Internal);
 
             if ((clockModes & 0x2) != 0)
-                options.ClockModes.Add(CLOCKMODE.MONITORCLK_CH0toCH3);
+                options.ClockModes.Add(CLOCKMODE.Monitor);
 
             if ((clockModes & 0x4) != 0)
-                options.ClockModes.Add(CLOCKMODE.MONITORCLK_CH4toCH7);
+                options.ClockModes.Add(CLOCKMODE.Monitor5_8);
 
             if ((clockModes & 0x40) != 0)
                 options.ClockModes.Add(CLOCKMODE.CDR);
 
             if ((clockModes & 0x20) != 0)
-                options.ClockModes.Add(CLOCKMODE.CleanCLK);
+                options.ClockModes.Add(CLOCKMODE.MonClock);
 
             var ExternalClock = Options[9];
             options.ExternalClockAvailability = ExternalClock != 0;
@@ -1884,7 +1884,7 @@ namespace IXROREL.BERT2
             var supportCanceler1x2 = Options[24];
             var fecAvailability = Options[12];
 
-            options.FECType = ((supportXTalk & 1) != 0) ? FECtypeFLAGS.FEC_TYPE_ML : FECtypeFLAGS.FEC_TYPE_XP_PN;
+            options.FECType = ((supportXTalk & 1) != 0) ? FECtypeFLAGS.FEC_TYPE_ML : FECtypeFLAGS.NONE;
             options.FECLink = ((supportCanceler1x2 & 1) != 0) ? FEClinkFLAGS.FEC_LINK_XFI : FEClinkFLAGS.FEC_LINK_NONE;
 
             var errorAvailability = Options[17];
