@@ -8,8 +8,9 @@ namespace IXROREL.BERT2
     //   member's alignment.
     // - int = int32_t, uint = uint32_t, ushort = uint16_t, byte = uint8_t, ulong = uint64_t,
     //   double = double.
-    // - bool = 1 byte (UnmanagedType.I1, C `bool`/uint8_t, 0 or 1); bool arrays are 1 byte per
-    //   element.
+    // - A bool field is 1 byte (UnmanagedType.I1, C `bool`/uint8_t, 0 or 1). An element of a
+    //   bool array is 4 bytes (UnmanagedType.Bool, int32_t 0 or 1): Mono marshals bool array
+    //   elements as 4 bytes whatever ArraySubType says, so .NET is told the same.
     // - Every enum is a 4-byte int (int32_t).
     // - Arrays are inline fixed-size C arrays (ByValArray) of SizeConst elements; the managed
     //   array must have exactly that many elements when passed in. Per-channel arrays have
@@ -100,7 +101,7 @@ namespace IXROREL.BERT2
         public double NoiseLinerate;
         [MarshalAs(UnmanagedType.I1)]
         public bool NoiseStatus;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] NoiseChannelEnabled;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS)]
         public int[] NoiseLevel;
@@ -132,7 +133,7 @@ namespace IXROREL.BERT2
         public PATTERN[] txPattern;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS)]
         public PATTERN[] rxPattern;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] txInvert;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS)]
         public ERRORPATTERN[] errorModes;
@@ -140,7 +141,7 @@ namespace IXROREL.BERT2
         public byte[] gap;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS)]
         public byte[] duration;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] errorState;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS)]
         public DSPMODE[] DSPmode;
@@ -151,17 +152,17 @@ namespace IXROREL.BERT2
     [StructLayout(LayoutKind.Sequential)]
     public struct TransceiverConfigurationSettings
     {
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] TXOuputDisable;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] TXForceSquelch;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] DataPathDeInit;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] TXSquelchDisable;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS)]
         public int[] TXEqualization;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] TXPolarityFlip;
     }
 
@@ -198,9 +199,9 @@ namespace IXROREL.BERT2
     {
         [MarshalAs(UnmanagedType.I1)]
         public bool IsEnabled;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] enabledChannels;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] lockedChannels;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS)]
         public double[] Time;
@@ -239,9 +240,9 @@ namespace IXROREL.BERT2
     {
         [MarshalAs(UnmanagedType.I1)]
         public bool IsEnabled;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] enabledChannels;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] lockedChannels;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS)]
         public double[] Time;
@@ -308,9 +309,9 @@ namespace IXROREL.BERT2
     {
         [MarshalAs(UnmanagedType.I1)]
         public bool IsEnabled;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] enabledLinks;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] lockedLinks;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS)]
         public double[] FEC_CorrectedBitError;
@@ -333,9 +334,9 @@ namespace IXROREL.BERT2
     {
         [MarshalAs(UnmanagedType.I1)]
         public bool IsEnabled;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] enabledChannels;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] lockedChannels;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS)]
         public double[] Time;
@@ -370,7 +371,7 @@ namespace IXROREL.BERT2
     {
         [MarshalAs(UnmanagedType.I1)]
         public bool IsEnabled;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] enabledChannels;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS)]
         public double[] ItolMargin;
@@ -383,7 +384,7 @@ namespace IXROREL.BERT2
     {
         [MarshalAs(UnmanagedType.I1)]
         public bool IsEnabled;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
         public bool[] enabledChannels;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS)]
         public double[] JtolMargin;
