@@ -1,0 +1,215 @@
+/*
+ * Stand-in for the board's native library BertAcquisitionManagerLib.dll, which cannot be had here.
+ * Written from the callers (the DllImports of 001_IXRORELBERT2) only.
+ *
+ * This file: the entry points that pass whole structs (the active configuration, the module lane
+ * settings, the apply-to-all calls) and the filling of a MeasurementsData record.
+ */
+#include "board.h"
+#include "marshal.h"
+
+#include <string.h>
+
+API b1_t CALL mlbertmgr_GetActiveConfig(void *instance, configuration_settings_t *out)
+{
+    board_t *b = connected(instance);
+    const config_t *c;
+    int ch;
+    if (b == NULL || out == NULL)
+        return 0;
+    c = &b->cfg;
+    memset(out, 0, sizeof *out);
+    out->linerate = c->linerate;
+    out->FECMode = c->fec_mode;
+    out->FECLinks = c->fec_links;
+    out->NoiseSettings.NoiseLinerate = c->noise_linerate;
+    out->NoiseSettings.NoiseStatus = (uint8_t)c->noise_status;
+    out->ShallowLoopback = (uint8_t)c->shallow_loopback;
+    for (ch = 0; ch < MC; ch++) {
+        const adv_amp_t *a = &c->adv[ch];
+        advanced_amplitude_t *o = &out->advancedAmplitude[ch];
+        out->NoiseSettings.NoiseChannelEnabled[ch] = c->noise_enabled[ch];
+        out->NoiseSettings.NoiseLevel[ch] = c->noise_level[ch];
+        out->NoiseSettings.txPatternNoise[ch] = c->noise_pattern[ch].pattern;
+        out->UserDefinedPattern[ch].Pattern1.Pattern = c->udp[ch][0].pattern[0];
+        out->UserDefinedPattern[ch].Pattern1.Repetition = c->udp[ch][0].repetition;
+        out->UserDefinedPattern[ch].Pattern2.Pattern = c->udp[ch][1].pattern[0];
+        out->UserDefinedPattern[ch].Pattern2.Repetition = c->udp[ch][1].repetition;
+        o->mainTap = a->main_tap;
+        o->preEmphasis = a->pre;
+        o->postEmphasis = a->post;
+        o->innerLevel = a->inner;
+        o->outterLevel = a->outer;
+        o->scalingLevel = a->scaling;
+        memcpy(o->taps, a->taps, sizeof o->taps);
+        out->amplitude[ch] = c->amplitude[ch];
+        out->amplitudeRange[ch].min = 0;
+        out->amplitudeRange[ch].max = ch < b->nch ? MAX_AMPLITUDE_MV : 0;
+        out->amplitudeRange[ch].calMode = CALIBRATION_NONE;
+        out->txPattern[ch] = c->tx_pattern[ch].pattern;
+        out->rxPattern[ch] = c->rx_pattern[ch].pattern;
+        out->txInvert[ch] = c->tx_pattern[ch].invert;
+        out->errorModes[ch] = c->error_mode[ch];
+        out->gap[ch] = c->error_gap[ch];
+        out->duration[ch] = c->error_duration[ch];
+        out->errorState[ch] = c->error_state[ch];
+        out->DSPmode[ch] = c->dsp_mode[ch];
+        out->CTLE[ch] = c->ctle[ch];
+    }
+    return 1;
+}
+
+/* Replaces the configuration with the one given, after checking it whole: nothing changes when a
+ * value is out of range. Values the struct does not carry keep their setting. */
+API b1_t CALL mlbertmgr_SetActiveConfig(void *instance, configuration_settings_t in, b4_t forceUpdate)
+{
+    board_t *b = connected(instance);
+    config_t c;
+    int ch;
+    if (b == NULL)
+        return 0;
+    if (!(in.linerate >= 1.0 && in.linerate <= 116.0) || !IS_FEC_MODE(in.FECMode) ||
+        !(in.NoiseSettings.NoiseLinerate == 0.0 ||
+          (in.NoiseSettings.NoiseLinerate >= 1.0 && in.NoiseSettings.NoiseLinerate <= 116.0)) ||
+        (in.FECLinks & ~(uint16_t)((1u << b->nch) - 1)) != 0 || (in.FECMode != FEC_NONE) ||
+        (in.FECLinks != 0 && in.FECMode == FEC_NONE))
+        return 0;
+    for (ch = 0; ch < b->nch; ch++) {
+        if (in.txPattern[ch] < 0 || in.txPattern[ch] >= PATTERN_COUNT || in.txPattern[ch] == PATTERN_AUTODETECT ||
+            in.rxPattern[ch] < 0 || in.rxPattern[ch] >= PATTERN_COUNT ||
+            in.NoiseSettings.txPatternNoise[ch] < 0 || in.NoiseSettings.txPatternNoise[ch] >= PATTERN_COUNT ||
+            in.amplitude[ch] < 0 || in.amplitude[ch] > MAX_AMPLITUDE_MV ||
+            in.errorModes[ch] < 0 || in.errorModes[ch] >= ERRORPATTERN_COUNT ||
+            in.DSPmode[ch] < 0 || in.DSPmode[ch] >= DSPMODE_COUNT || in.CTLE[ch] < 0 || in.CTLE[ch] > 31 ||
+            in.NoiseSettings.NoiseLevel[ch] < 0 || in.NoiseSettings.NoiseLevel[ch] > 4095 ||
+            in.advancedAmplitude[ch].scalingLevel < 0 || in.advancedAmplitude[ch].scalingLevel > 100)
+            return 0;
+    }
+    c = b->cfg;
+    c.linerate = in.linerate;
+    c.fec_mode = in.FECMode;
+    c.fec_links = in.FECLinks;
+    if (in.NoiseSettings.NoiseLinerate != 0.0)
+        c.noise_linerate = in.NoiseSettings.NoiseLinerate;
+    c.noise_status = in.NoiseSettings.NoiseStatus != 0;
+    c.shallow_loopback = in.ShallowLoopback != 0;
+    for (ch = 0; ch < b->nch; ch++) {
+        const advanced_amplitude_t *a = &in.advancedAmplitude[ch];
+        c.noise_enabled[ch] = in.NoiseSettings.NoiseChannelEnabled[ch] != 0;
+        c.noise_level[ch] = in.NoiseSettings.NoiseLevel[ch];
+        c.noise_pattern[ch].pattern = in.NoiseSettings.txPatternNoise[ch];
+        memset(c.udp[ch], 0, sizeof c.udp[ch]);
+        c.udp[ch][0].pattern[0] = in.UserDefinedPattern[ch].Pattern1.Pattern;
+        c.udp[ch][0].repetition = in.UserDefinedPattern[ch].Pattern1.Repetition;
+        c.udp[ch][1].pattern[0] = in.UserDefinedPattern[ch].Pattern2.Pattern;
+        c.udp[ch][1].repetition = in.UserDefinedPattern[ch].Pattern2.Repetition;
+        c.udp_double[ch] = 0;
+        c.adv[ch].main_tap = a->mainTap;
+        c.adv[ch].pre = a->preEmphasis;
+        c.adv[ch].post = a->postEmphasis;
+        c.adv[ch].inner = a->innerLevel;
+        c.adv[ch].outer = a->outterLevel;
+        c.adv[ch].scaling = a->scalingLevel;
+        memcpy(c.adv[ch].taps, a->taps, sizeof c.adv[ch].taps);
+        c.amplitude[ch] = in.amplitude[ch];
+        c.tx_pattern[ch].pattern = in.txPattern[ch];
+        c.tx_pattern[ch].invert = in.txInvert[ch] != 0;
+        c.rx_pattern[ch].pattern = in.rxPattern[ch];
+        c.error_mode[ch] = in.errorModes[ch];
+        c.error_gap[ch] = in.gap[ch];
+        c.error_duration[ch] = in.duration[ch];
+        c.error_state[ch] = in.errorState[ch] != 0;
+        if (!c.error_state[ch])
+            c.error_rate[ch] = 0.0;
+        c.dsp_mode[ch] = in.DSPmode[ch];
+        c.ctle[ch] = in.CTLE[ch];
+    }
+    b->cfg = c;
+    b->committed = forceUpdate ? 1 : 0;
+    return 1;
+}
+
+API b1_t CALL mltxvr_GetActiveConfig(void *inst, transceiver_configuration_t *out)
+{
+    board_t *b = connected(inst);
+    int ch;
+    if (b == NULL || out == NULL || !(b->adapter_board || b->cfg.external_adapter))
+        return 0;
+    memset(out, 0, sizeof *out);
+    for (ch = 0; ch < b->nch; ch++) {
+        out->TXOuputDisable[ch] = b->txvr.tx_output_disable[ch];
+        out->TXForceSquelch[ch] = b->txvr.tx_force_squelch[ch];
+        out->DataPathDeInit[ch] = b->txvr.tx_datapath_deinit[ch];
+        out->TXSquelchDisable[ch] = b->txvr.tx_squelch_disable[ch];
+        out->TXEqualization[ch] = b->txvr.tx_equalization[ch];
+        out->TXPolarityFlip[ch] = b->txvr.tx_polarity_flip[ch];
+    }
+    return 1;
+}
+
+/* The apply-to-all structs carry no fields on the managed side: the call re-applies the settings
+ * of channel 0 to every channel of the board, and hands the struct back as it came. */
+API b1_t CALL mlbertmgr_ApplyToAllTxChannels(void *inst, config_all_tx_t *params, b4_t applyConfig)
+{
+    board_t *b = connected(inst);
+    int ch;
+    if (b == NULL || params == NULL)
+        return 0;
+    for (ch = 1; ch < b->nch; ch++) {
+        b->cfg.tx_pattern[ch] = b->cfg.tx_pattern[0];
+        b->cfg.amplitude[ch] = b->cfg.amplitude[0];
+        b->cfg.adv[ch] = b->cfg.adv[0];
+        b->cfg.tx_enable[ch] = b->cfg.tx_enable[0];
+    }
+    b->committed = applyConfig ? 1 : 0;
+    return 1;
+}
+
+API b1_t CALL mlbertmgr_ApplyToAllRxChannels(void *inst, config_all_rx_t *params, b4_t applyConfig)
+{
+    board_t *b = connected(inst);
+    int ch;
+    if (b == NULL || params == NULL)
+        return 0;
+    for (ch = 1; ch < b->nch; ch++) {
+        b->cfg.rx_pattern[ch] = b->cfg.rx_pattern[0];
+        b->cfg.dsp_mode[ch] = b->cfg.dsp_mode[0];
+        b->cfg.ctle[ch] = b->cfg.ctle[0];
+        b->cfg.rx_enable[ch] = b->cfg.rx_enable[0];
+    }
+    b->committed = applyConfig ? 1 : 0;
+    return 1;
+}
+
+void fill_measurement(measurements_data_t *out, const board_t *b, const ber_sample_t *s)
+{
+    ber_data_t *d = &out->berData;
+    int ch;
+    memset(out, 0, sizeof *out);
+    d->IsEnabled = 1;
+    for (ch = 0; ch < b->nch && ch < MC; ch++) {
+        double bits = (double)s[ch].bits, total = (double)s[ch].total_bits;
+        /* In PAM4 each eye sees half the bits. */
+        double eye_bits = b->cfg.eye_mode == EYE_PAM4 ? bits / 2 : bits;
+        double eye_total = b->cfg.eye_mode == EYE_PAM4 ? total / 2 : total;
+        if (!s[ch].enabled)
+            continue;
+        d->enabledChannels[ch] = 1;
+        d->lockedChannels[ch] = s[ch].locked;
+        d->Time[ch] = s[ch].time_ms;
+        d->BitCount[ch] = bits;
+        d->ErrorCount[ch] = (double)s[ch].errors;
+        d->ErrorCount_MSB[ch] = (double)s[ch].errors_msb;
+        d->ErrorCount_LSB[ch] = (double)s[ch].errors_lsb;
+        d->AccumulatedErrorCount[ch] = (double)s[ch].total_errors;
+        d->AccumulatedErrorCount_MSB[ch] = (double)s[ch].total_msb;
+        d->AccumulatedErrorCount_LSB[ch] = (double)s[ch].total_lsb;
+        d->TotalBitCount[ch] = total;
+        d->BER_Interval[ch] = bits > 0 ? s[ch].errors / bits : 0.0;
+        d->BER_Realtime[ch] = total > 0 ? s[ch].total_errors / total : 0.0;
+        d->BER_MSB_Interval[ch] = eye_bits > 0 ? s[ch].errors_msb / eye_bits : 0.0;
+        d->BER_MSB_Realtime[ch] = eye_total > 0 ? s[ch].total_msb / eye_total : 0.0;
+        d->BER_LSB_Interval[ch] = eye_bits > 0 && b->cfg.eye_mode == EYE_PAM4 ? s[ch].errors_lsb / eye_bits : 0.0;
+        d->BER_LSB_Realtime[ch] = eye_total > 0 && b->cfg.eye_mode == EYE_PAM4 ? s[ch].total_lsb / eye_total : 0.0;
+    }
+}
