@@ -12,6 +12,16 @@ namespace BriroZo
         Histogram,
         BarSeries,
         SmoothedColorDensitySeries,
-        LogAnnotation
+        LogAnnotation,
+        Line,
+        HorizontalLine,
+        VerticalLine,
+        BoxAnnotation,
+        // Names the application uses for the kinds above.
+        Axis = LineSeries,
+        Band = Histogram,
+        Scatter = BarSeries,
+        Column = BarSeries,
+        Bubble = ScatterSeries
     }
 }

@@ -7,6 +7,9 @@ namespace BriroZo
     public enum AxisNumericType
     {
         Linear,
-        Logarithmic
+        Logarithmic,
+        Numeric = Linear,
+        Real = Linear,
+        Scientific = Logarithmic
     }
 }

@@ -13,6 +13,12 @@ namespace BriroZo
         TriangleDown,
         Cross,
         XCross,
-        Diamond
+        Diamond,
+        // Names the application uses, drawn as the nearest shape above.
+        Circle = Ellipse,
+        X = XCross,
+        Star = Cross,
+        Verticle = TriangleDown,
+        Hexagon = ScatterPoint
     }
 }

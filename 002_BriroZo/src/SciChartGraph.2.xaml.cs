@@ -14,16 +14,10 @@ using SciChart.Charting.Visuals.RenderableSeries;
 using SciChart.Charting.Visuals.Axes;
 using SciChart.Charting.Model.ChartData;
 using SciChart.Charting;
-using SciChart.Charting.Themes;
 using SciChart.Data.Model;
-using SciChart.Drawing.Utility;
 
 namespace BriroZo
 {
-    /// <summary>
-    /// Receives the X of a click-placed marker after it has been snapped to a data point.
-    /// </summary>
-    public delegate void MarkerDragEventHandler(double x);
     /// <summary> User interface graph management. </summary>
     /// <seealso cref="T:System.Windows.Controls.UserControl"/>
     /// <seealso cref="T:System.ComponentModel.INotifyPropertyChanged"/>
@@ -300,7 +294,7 @@ namespace BriroZo
             // dragged one.
             for (int i = 0; i < sm.VerticalLines.Count; i++)
             {
-                double newX = GetNearestCurveX(sm.VerticalLines[i].X1);
+                double newX = GetNearestCurveX((double)sm.VerticalLines[i].X1);
                 sm.VerticalLines[i].X1 = newX;
 
                 OnMarkerDrag?.Invoke(newX);

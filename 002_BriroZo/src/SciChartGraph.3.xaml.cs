@@ -1,16 +1,11 @@
 using SciChart.Charting;
 using SciChart.Charting.Model.ChartData;
 using SciChart.Charting.Model.DataSeries;
-using SciChart.Charting.ViewportManagers;
 using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Axes;
 using SciChart.Charting.Visuals.PointMarkers;
 using SciChart.Charting.Visuals.RenderableSeries;
-using SciChart.Charting.Visuals.TooltipModifiers;
 using SciChart.Charting.Visuals.Annotations;
-using SciChart.Charting.Visuals.Axes.LabelProviders;
-using SciChart.Charting.Visuals.ChartModifiers;
-using SciChart.Charting.Model.ChartSeries;
 using SciChart.Core;
 using SciChart.Core.Extensions;
 using SciChart.Data.Model;

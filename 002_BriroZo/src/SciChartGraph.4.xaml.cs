@@ -1,5 +1,4 @@
 using SciChart.Charting.ChartModifiers;
-using SciChart.Charting.Model.ChartSeries;
 using SciChart.Charting.Model.DataSeries;
 using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Annotations;
@@ -184,9 +183,9 @@ namespace BriroZo
                         // When trimming, the X axis follows the [min, max] window; otherwise it
                         // always starts at 0.
                         if (remove)
-                            SetXAxisScale(min, max);
+                            SetXAxisScale(min, max, -1);
                         else
-                            SetXAxisScale(0, max);
+                            SetXAxisScale(0, max, -1);
                     }
                     catch (Exception e)
                     { }
@@ -232,7 +231,7 @@ namespace BriroZo
                     // rescale to the new data.
                     if (Title != "SER")
                     {
-                        SetXAxisScale((double)renderableSeries.DataSeries.XRange.Min, (double)renderableSeries.DataSeries.XRange.Max);
+                        SetXAxisScale((double)renderableSeries.DataSeries.XRange.Min, (double)renderableSeries.DataSeries.XRange.Max, -1);
                         SetYAxesGrowBy();
                     }
                 }
@@ -276,6 +275,7 @@ namespace BriroZo
 
                         sciChart.RenderableSeries.Add(line);
                         break;
+                    case AnnotationType.Line:
                     case AnnotationType.LineSeries:
                         FastLineRenderableSeries lineRenderableSeries = new FastLineRenderableSeries() { Opacity = opacity, StrokeThickness = 1 };
                         lineRenderableSeries.DataSeries = xyDataSeries;

@@ -11,11 +11,9 @@ using SciChart.Charting.Visuals.PointMarkers;
 using SciChart.Charting.Visuals.Axes;
 using SciChart.Charting.Visuals;
 using System.Linq;
-using SciChart.Charting.Model.ChartSeries;
 using SciChart.Charting;
 using SciChart.Charting.Visuals.Axes.LogarithmicAxis;
 using SciChart.Data.Model;
-using SciChart.Charting.Utility;
 using SciChart.Charting.Visuals.Events;
 
 namespace BriroZo
@@ -147,6 +145,7 @@ namespace BriroZo
                         sciChart.RenderableSeries.Add(curve);
                         break;
 
+                    case AnnotationType.Line:
                     case AnnotationType.LineSeries:
 
                         var curveLine = new FastLineRenderableSeries() { StrokeThickness = 1, DataSeries = data, Stroke = style.color };

@@ -10,10 +10,8 @@ using BriroZo;
 using SciChart.Charting.Visuals.Annotations;
 using SciChart.Charting.Visuals.Events;
 using SciChart.Core.Framework;
-using SciChart.Charting.ViewportManagers;
 using SciChart.Charting.Visuals.PaletteProviders;
 using SciChart.Core.Extensions;
-using BriroZo.GraphObject;
 
 namespace BriroZo
 {

@@ -10,25 +10,17 @@ using SciChart.Charting.Visuals.Annotations;
 using SciChart.Charting.Model.DataSeries;
 using SciChart.Charting.Visuals.PointMarkers;
 using SciChart.Charting.Visuals.RenderableSeries;
-using SciChart.Charting.Model.ChartSeries;
 using SciChart.Charting.Visuals.Axes;
-using SciChart.Charting.Visuals.TooltipModifier;
 using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Events;
-using SciChart.Charting.Visuals.Trendlines;
-using SciChart.Charting.Model.DataSeries.DataDistributionCalculators;
-using SciChart.Charting.Common.Helpers;
-using SciChart.Charting.Common.Extensions;
 using SciChart.Charting.ChartModifiers;
 using SciChart.Data.Model;
 using SciChart.Charting;
 using SciChart.Charting.Visuals.PaletteProviders;
-using Patterns;
 using System.Collections.Concurrent;
 using static BriroZo.SciChartGraph;
 using System.Windows.Forms;
 using Application = System.Windows.Application;
-using SciChart.Charting.ChartModifiers.Behaviors;
 
 namespace BriroZo
 {

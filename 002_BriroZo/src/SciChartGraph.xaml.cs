@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Media.Media3D;
 using SciChart.Charting;
 using SciChart.Charting.ChartModifiers;
-using SciChart.Charting.Common.Helpers;
 using SciChart.Charting.Model.ChartData;
 using SciChart.Charting.Model.DataSeries;
 using SciChart.Charting.Visuals;
@@ -20,7 +19,6 @@ using SciChart.Data.Model;
 using SciChart.Drawing.Common;
 using System.Windows;
 using SciChart.Charting.Model;
-using SciChart.Core.Helpers;
 using System.ComponentModel;
 
 
