@@ -1,5 +1,4 @@
 using IXROREL.BERT2;
-using selrira.config;
 using selrira_kryptonite.Utilities;
 using System;
 using System.Collections.ObjectModel;

@@ -33,10 +33,10 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout {
             SELRIRA.DataManagerNet.SessionLog sessionLog = new SELRIRA.DataManagerNet.SessionLog();
             // Every non-BER view, ITOL included, is logged as JTOL.
             if (MeasurementView.isBER) {
-                sessionLog.MType = SELRIRA.DataManagerNet.NetMeasurementType.BER;
+                sessionLog.MType = SELRIRA.DataManagerNet.NetMeasurementType.Measurement_BER;
             }
             else {
-                sessionLog.MType = SELRIRA.DataManagerNet.NetMeasurementType.JTOL;
+                sessionLog.MType = SELRIRA.DataManagerNet.NetMeasurementType.Measurement_JTOL;
             }
             // Child 0 is skipped. Every later child must be an AllMeasurementsControls, or the
             // cast throws.
@@ -189,10 +189,10 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout {
         private void CtrlTitle_OnSaveButtonAllClick() {
             SELRIRA.DataManagerNet.SessionLog sessionLog = new SELRIRA.DataManagerNet.SessionLog();
             if (MeasurementView.isBER) {
-                sessionLog.MType = SELRIRA.DataManagerNet.NetMeasurementType.BER;
+                sessionLog.MType = SELRIRA.DataManagerNet.NetMeasurementType.Measurement_BER;
             }
             else {
-                sessionLog.MType = SELRIRA.DataManagerNet.NetMeasurementType.JTOL;
+                sessionLog.MType = SELRIRA.DataManagerNet.NetMeasurementType.Measurement_JTOL;
             }
 
             Grid EnabledGrid = (Grid)((ScrollViewer)graphControlGrid.Children[1]).Content;

@@ -41,7 +41,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                 // element gives null here, and the next line throws.
                 var allMeasurementsControls = inserterGrid.Children[i + 1] as AllMeasurementsControls;
 
-                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_AMPLITUDE)
+                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_AMPLITUDE)
                 {
                     // The title is also the JtolDictionary key below. Toggling rd_manual between
                     // calls therefore sends amplitude values to two separate lists, "Amplitude
@@ -67,8 +67,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             // Both verdict row kinds read allMeasurment[3], not allMeasurment[i].
                             // Within one call they show the same text, whatever their position in
                             // the grid.
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan1.Content = new TextBlock()
                                 {
@@ -77,7 +77,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     // In manual mode no margin is computed. The cell shows "-",
                                     // PassedPoints is left as it was, and result keeps its
@@ -141,7 +141,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 {
 
                                         if (allMeasurementsControls.MeasurementsControl ==
-                                            MeasurementsControl.CLOCK_OFFSET_PPM)
+                                            MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             // Scientific notation with three decimals in the
                                             // invariant culture, so the text does not depend on
@@ -180,8 +180,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         // formatting rules are those of channel 0.
                         case 1:
 
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan2.Content = new TextBlock
                                 {
@@ -190,7 +190,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     if (UC_JtolCon.rd_manual.IsChecked.Value)
                                     {
@@ -231,7 +231,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 else
                                 {
 
-                                        if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.CLOCK_OFFSET_PPM)
+                                        if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             allMeasurementsControls.labelChan2.Content =
                                                 (elements.allMeasurment[i]).ToString("e3", CultureInfo.InvariantCulture);
@@ -255,8 +255,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         // 0 rules.
                         case 2:
 
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan3.Content = new TextBlock
                                 {
@@ -265,7 +265,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     if (UC_JtolCon.rd_manual.IsChecked.Value)
                                     {
@@ -306,7 +306,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 else
                                 {
 
-                                        if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.CLOCK_OFFSET_PPM)
+                                        if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             allMeasurementsControls.labelChan3.Content =
                                                 (elements.allMeasurment[i]).ToString("e3", CultureInfo.InvariantCulture);
@@ -330,8 +330,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         // 0 rules.
                         case 3:
 
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan4.Content = new TextBlock
                                 {
@@ -340,7 +340,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     if (UC_JtolCon.rd_manual.IsChecked.Value)
                                     {
@@ -381,7 +381,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 else
                                 {
 
-                                        if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.CLOCK_OFFSET_PPM)
+                                        if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             allMeasurementsControls.labelChan4.Content =
                                                 (elements.allMeasurment[i]).ToString("e3", CultureInfo.InvariantCulture);
@@ -405,8 +405,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         // kept in PassedPoints[4].
                         case 4:
 
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan5.Content = new TextBlock
                                 {
@@ -415,7 +415,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     if (UC_JtolCon.rd_manual.IsChecked.Value)
                                     {
@@ -456,7 +456,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 else
                                 {
 
-                                        if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.CLOCK_OFFSET_PPM)
+                                        if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             allMeasurementsControls.labelChan5.Content =
                                                 (elements.allMeasurment[i]).ToString("e3", CultureInfo.InvariantCulture);
@@ -480,8 +480,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         // kept in PassedPoints[5].
                         case 5:
 
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan6.Content = new TextBlock
                                 {
@@ -490,7 +490,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     if (UC_JtolCon.rd_manual.IsChecked.Value)
                                     {
@@ -531,7 +531,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 else
                                 {
 
-                                        if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.CLOCK_OFFSET_PPM)
+                                        if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             allMeasurementsControls.labelChan6.Content =
                                                 (elements.allMeasurment[i]).ToString("e3", CultureInfo.InvariantCulture);
@@ -555,8 +555,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         // kept in PassedPoints[6].
                         case 6:
 
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan7.Content = new TextBlock
                                 {
@@ -565,7 +565,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     if (UC_JtolCon.rd_manual.IsChecked.Value)
                                     {
@@ -606,7 +606,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 else
                                 {
 
-                                        if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.CLOCK_OFFSET_PPM)
+                                        if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             allMeasurementsControls.labelChan7.Content =
                                                 (elements.allMeasurment[i]).ToString("e3", CultureInfo.InvariantCulture);
@@ -630,8 +630,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         // kept in PassedPoints[7].
                         case 7:
 
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan8.Content = new TextBlock
                                 {
@@ -640,7 +640,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     if (UC_JtolCon.rd_manual.IsChecked.Value)
                                     {
@@ -681,7 +681,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 else
                                 {
 
-                                        if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.CLOCK_OFFSET_PPM)
+                                        if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             allMeasurementsControls.labelChan8.Content =
                                                 (elements.allMeasurment[i]).ToString("e3", CultureInfo.InvariantCulture);
@@ -705,8 +705,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         // kept in PassedPoints[8].
                         case 8:
 
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan9.Content = new TextBlock
                                 {
@@ -715,7 +715,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     if (UC_JtolCon.rd_manual.IsChecked.Value)
                                     {
@@ -756,7 +756,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 else
                                 {
 
-                                        if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.CLOCK_OFFSET_PPM)
+                                        if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             allMeasurementsControls.labelChan9.Content =
                                                 (elements.allMeasurment[i]).ToString("e3", CultureInfo.InvariantCulture);
@@ -780,8 +780,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         // kept in PassedPoints[9].
                         case 9:
 
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan10.Content = new TextBlock
                                 {
@@ -790,7 +790,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     if (UC_JtolCon.rd_manual.IsChecked.Value)
                                     {
@@ -831,7 +831,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 else
                                 {
 
-                                        if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.CLOCK_OFFSET_PPM)
+                                        if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             allMeasurementsControls.labelChan10.Content =
                                                 (elements.allMeasurment[i]).ToString("e3", CultureInfo.InvariantCulture);
@@ -855,8 +855,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         // is kept in PassedPoints[10].
                         case 10:
 
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan11.Content = new TextBlock
                                 {
@@ -865,7 +865,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     if (UC_JtolCon.rd_manual.IsChecked.Value)
                                     {
@@ -906,7 +906,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 else
                                 {
 
-                                        if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.CLOCK_OFFSET_PPM)
+                                        if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             allMeasurementsControls.labelChan11.Content =
                                                 (elements.allMeasurment[i]).ToString("e3", CultureInfo.InvariantCulture);
@@ -930,8 +930,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         // is kept in PassedPoints[11].
                         case 11:
 
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan12.Content = new TextBlock
                                 {
@@ -940,7 +940,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     if (UC_JtolCon.rd_manual.IsChecked.Value)
                                     {
@@ -981,7 +981,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 else
                                 {
 
-                                        if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.CLOCK_OFFSET_PPM)
+                                        if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             allMeasurementsControls.labelChan12.Content =
                                                 (elements.allMeasurment[i]).ToString("e3", CultureInfo.InvariantCulture);
@@ -1005,8 +1005,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         // is kept in PassedPoints[12].
                         case 12:
 
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan13.Content = new TextBlock
                                 {
@@ -1015,7 +1015,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     if (UC_JtolCon.rd_manual.IsChecked.Value)
                                     {
@@ -1056,7 +1056,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 else
                                 {
 
-                                        if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.CLOCK_OFFSET_PPM)
+                                        if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             allMeasurementsControls.labelChan13.Content =
                                                 (elements.allMeasurment[i]).ToString("e3", CultureInfo.InvariantCulture);
@@ -1080,8 +1080,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         // is kept in PassedPoints[13].
                         case 13:
 
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan14.Content = new TextBlock
                                 {
@@ -1090,7 +1090,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     if (UC_JtolCon.rd_manual.IsChecked.Value)
                                     {
@@ -1131,7 +1131,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 else
                                 {
 
-                                        if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.CLOCK_OFFSET_PPM)
+                                        if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             allMeasurementsControls.labelChan14.Content =
                                                 (elements.allMeasurment[i]).ToString("e3", CultureInfo.InvariantCulture);
@@ -1155,8 +1155,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         // is kept in PassedPoints[14].
                         case 14:
 
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan15.Content = new TextBlock
                                 {
@@ -1165,7 +1165,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     if (UC_JtolCon.rd_manual.IsChecked.Value)
                                     {
@@ -1206,7 +1206,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 else
                                 {
 
-                                        if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.CLOCK_OFFSET_PPM)
+                                        if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             allMeasurementsControls.labelChan15.Content =
                                                 (elements.allMeasurment[i]).ToString("e3", CultureInfo.InvariantCulture);
@@ -1230,8 +1230,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         // numbers have no case and leave the table unchanged.
                         case 15:
 
-                            if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JittoleranceVerdict ||
-                                allMeasurementsControls.MeasurementsControl == MeasurementsControl.InputPatternVerdict)
+                            if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JittoleranceVerdict ||
+                                allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.InputPatternVerdict)
                             {
                                 allMeasurementsControls.labelChan16.Content = new TextBlock
                                 {
@@ -1240,7 +1240,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             }
                             else
                             {
-                                if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.JITTER_MARGIN)
+                                if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.JITTER_MARGIN)
                                 {
                                     if (UC_JtolCon.rd_manual.IsChecked.Value)
                                     {
@@ -1292,7 +1292,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 else
                                 {
 
-                                        if (allMeasurementsControls.MeasurementsControl == MeasurementsControl.CLOCK_OFFSET_PPM)
+                                        if (allMeasurementsControls.MeasurementsControl == MEASUREMENTSCONTROL.CLOCK_OFFSET_PPM)
                                         {
                                             allMeasurementsControls.labelChan16.Content =
                                                 (elements.allMeasurment[i]).ToString("e3", CultureInfo.InvariantCulture);

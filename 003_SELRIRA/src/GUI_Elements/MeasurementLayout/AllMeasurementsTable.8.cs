@@ -1,4 +1,5 @@
 using static SELRIRA.BaseBoardGUI;
+using SELRIRA.GUI_Elements.BoardModel;
 using SELRIRA.GUI_Elements.Interfaces;
 using System;
 using System.Globalization;
@@ -38,7 +39,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                 // from elements1.
                 AllITOLTable temp2 = null;
                 // ITOL_BERT rows are neither filled nor recorded.
-                if (allMeasurementsControl.MeasurementsControl != MEASUREMENTS.ITOL_BERT)
+                if (allMeasurementsControl.MeasurementsControl != MEASUREMENTSCONTROL.ITOL_BERT)
                 {
                     for (int k = 0; k < EnabledChannels.Count; k++)
                     {
@@ -55,12 +56,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             // records the raw allMeasurment[1] value, not the text. Neither this
                             // branch nor the ITOL branch writes ValueChan1, so it keeps what it
                             // held before.
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan1.Content = new TextBlock { Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 // Exact, case-sensitive comparison with "Pass"; any other verdict
                                 // text takes the else branch.
@@ -83,7 +84,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan1.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan1.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan1.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan1.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 // Here Content is a plain string, not a TextBlock. It is formatted
                                 // in scientific notation with three decimals and the invariant
@@ -109,12 +110,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         }
                         else if (EnabledChannels[k] == 1)
                         {
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan2.Content = new TextBlock { Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 if (CheckJitterToleranceVerdict(temp2.allMeasurment[1]).Equals("Pass"))
                                 {
@@ -127,7 +128,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan2.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan2.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan2.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan2.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 allMeasurementsControl.labelChan2.Content = temp2.allMeasurment[i].ToString("e3", CultureInfo.InvariantCulture);
                                 allMeasurementsControl.ValueChan2 = Convert.ToDouble(allMeasurementsControl.labelChan2.Content, CultureInfo.InvariantCulture);
@@ -142,12 +143,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         }
                         else if (EnabledChannels[k] == 2)
                         {
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan3.Content = new TextBlock { Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 if (CheckJitterToleranceVerdict(temp2.allMeasurment[1]).Equals("Pass"))
                                 {
@@ -160,7 +161,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan3.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan3.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan3.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan3.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 allMeasurementsControl.labelChan3.Content = temp2.allMeasurment[i].ToString("e3", CultureInfo.InvariantCulture);
                                 allMeasurementsControl.ValueChan3 = Convert.ToDouble(allMeasurementsControl.labelChan3.Content, CultureInfo.InvariantCulture);
@@ -175,12 +176,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         }
                         else if (EnabledChannels[k] == 3)
                         {
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan4.Content = new TextBlock { Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 if (CheckJitterToleranceVerdict(temp2.allMeasurment[1]).Equals("Pass"))
                                 {
@@ -193,7 +194,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan4.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan4.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan4.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan4.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 allMeasurementsControl.labelChan4.Content = temp2.allMeasurment[i].ToString("e3", CultureInfo.InvariantCulture);
                                 allMeasurementsControl.ValueChan4 = Convert.ToDouble(allMeasurementsControl.labelChan4.Content, CultureInfo.InvariantCulture);
@@ -208,12 +209,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         }
                         else if (EnabledChannels[k] == 4)
                         {
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan5.Content = new TextBlock { Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 if (CheckJitterToleranceVerdict(temp2.allMeasurment[1]).Equals("Pass"))
                                 {
@@ -226,7 +227,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan5.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan5.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan5.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan5.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 allMeasurementsControl.labelChan5.Content = temp2.allMeasurment[i].ToString("e3", CultureInfo.InvariantCulture);
                                 allMeasurementsControl.ValueChan5 = Convert.ToDouble(allMeasurementsControl.labelChan5.Content, CultureInfo.InvariantCulture);
@@ -241,12 +242,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         }
                         else if (EnabledChannels[k] == 5)
                         {
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan6.Content = new TextBlock { Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 if (CheckJitterToleranceVerdict(temp2.allMeasurment[1]).Equals("Pass"))
                                 {
@@ -259,7 +260,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan6.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan6.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan6.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan6.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 allMeasurementsControl.labelChan6.Content = temp2.allMeasurment[i].ToString("e3", CultureInfo.InvariantCulture);
                                 allMeasurementsControl.ValueChan6 = Convert.ToDouble(allMeasurementsControl.labelChan6.Content, CultureInfo.InvariantCulture);
@@ -274,12 +275,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         }
                         else if (EnabledChannels[k] == 6)
                         {
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan7.Content = new TextBlock { Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 if (CheckJitterToleranceVerdict(temp2.allMeasurment[1]).Equals("Pass"))
                                 {
@@ -292,7 +293,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan7.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan7.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan7.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan7.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 allMeasurementsControl.labelChan7.Content = temp2.allMeasurment[i].ToString("e3", CultureInfo.InvariantCulture);
                                 allMeasurementsControl.ValueChan7 = Convert.ToDouble(allMeasurementsControl.labelChan7.Content, CultureInfo.InvariantCulture);
@@ -307,12 +308,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         }
                         else if (EnabledChannels[k] == 7)
                         {
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan8.Content = new TextBlock { Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 if (CheckJitterToleranceVerdict(temp2.allMeasurment[1]).Equals("Pass"))
                                 {
@@ -325,7 +326,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan8.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan8.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan8.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan8.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 allMeasurementsControl.labelChan8.Content = temp2.allMeasurment[i].ToString("e3", CultureInfo.InvariantCulture);
                                 allMeasurementsControl.ValueChan8 = Convert.ToDouble(allMeasurementsControl.labelChan8.Content, CultureInfo.InvariantCulture);
@@ -340,12 +341,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         }
                         else if (EnabledChannels[k] == 8)
                         {
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan9.Content = new TextBlock { Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 if (CheckJitterToleranceVerdict(temp2.allMeasurment[1]).Equals("Pass"))
                                 {
@@ -358,7 +359,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan9.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan9.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan9.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan9.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 allMeasurementsControl.labelChan9.Content = temp2.allMeasurment[i].ToString("e3", CultureInfo.InvariantCulture);
                                 allMeasurementsControl.ValueChan9 = Convert.ToDouble(allMeasurementsControl.labelChan9.Content, CultureInfo.InvariantCulture);
@@ -373,12 +374,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         }
                         else if (EnabledChannels[k] == 9)
                         {
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan10.Content = new TextBlock { Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 if (CheckJitterToleranceVerdict(temp2.allMeasurment[1]).Equals("Pass"))
                                 {
@@ -391,7 +392,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan10.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan10.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan10.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan10.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 allMeasurementsControl.labelChan10.Content = temp2.allMeasurment[i].ToString("e3", CultureInfo.InvariantCulture);
                                 allMeasurementsControl.ValueChan10 = Convert.ToDouble(allMeasurementsControl.labelChan10.Content, CultureInfo.InvariantCulture);
@@ -406,12 +407,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         }
                         else if (EnabledChannels[k] == 10)
                         {
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan11.Content = new TextBlock { Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 if (CheckJitterToleranceVerdict(temp2.allMeasurment[1]).Equals("Pass"))
                                 {
@@ -424,7 +425,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan11.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan11.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan11.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan11.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 allMeasurementsControl.labelChan11.Content = temp2.allMeasurment[i].ToString("e3", CultureInfo.InvariantCulture);
                                 allMeasurementsControl.ValueChan11 = Convert.ToDouble(allMeasurementsControl.labelChan11.Content, CultureInfo.InvariantCulture);
@@ -439,12 +440,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         }
                         else if (EnabledChannels[k] == 11)
                         {
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan12.Content = new TextBlock { Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 if (CheckJitterToleranceVerdict(temp2.allMeasurment[1]).Equals("Pass"))
                                 {
@@ -457,7 +458,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan12.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan12.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan12.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan12.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 allMeasurementsControl.labelChan12.Content = temp2.allMeasurment[i].ToString("e3", CultureInfo.InvariantCulture);
                                 allMeasurementsControl.ValueChan12 = Convert.ToDouble(allMeasurementsControl.labelChan12.Content, CultureInfo.InvariantCulture);
@@ -472,12 +473,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         }
                         else if (EnabledChannels[k] == 12)
                         {
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan13.Content = new TextBlock { Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 if (CheckJitterToleranceVerdict(temp2.allMeasurment[1]).Equals("Pass"))
                                 {
@@ -490,7 +491,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan13.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan13.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan13.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan13.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 allMeasurementsControl.labelChan13.Content = temp2.allMeasurment[i].ToString("e3", CultureInfo.InvariantCulture);
                                 allMeasurementsControl.ValueChan13 = Convert.ToDouble(allMeasurementsControl.labelChan13.Content, CultureInfo.InvariantCulture);
@@ -505,12 +506,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         }
                         else if (EnabledChannels[k] == 13)
                         {
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan14.Content = new TextBlock { Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 if (CheckJitterToleranceVerdict(temp2.allMeasurment[1]).Equals("Pass"))
                                 {
@@ -523,7 +524,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan14.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan14.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan14.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan14.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 allMeasurementsControl.labelChan14.Content = temp2.allMeasurment[i].ToString("e3", CultureInfo.InvariantCulture);
                                 allMeasurementsControl.ValueChan14 = Convert.ToDouble(allMeasurementsControl.labelChan14.Content, CultureInfo.InvariantCulture);
@@ -538,12 +539,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         }
                         else if (EnabledChannels[k] == 14)
                         {
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan15.Content = new TextBlock { Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 if (CheckJitterToleranceVerdict(temp2.allMeasurment[1]).Equals("Pass"))
                                 {
@@ -556,7 +557,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan15.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan15.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan15.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan15.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 allMeasurementsControl.labelChan15.Content = temp2.allMeasurment[i].ToString("e3", CultureInfo.InvariantCulture);
                                 allMeasurementsControl.ValueChan15 = Convert.ToDouble(allMeasurementsControl.labelChan15.Content, CultureInfo.InvariantCulture);
@@ -571,12 +572,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         }
                         else if (EnabledChannels[k] == 15)
                         {
-                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL_TOLERANCE)
+                            if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL_TOLERANCE)
                             {
                                 allMeasurementsControl.labelChan16.Content = new TextBlock {  Text = CheckJitterToleranceVerdict(temp2.allMeasurment[1]) };
                                 temp = temp2.allMeasurment[1];
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.ITOL)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.ITOL)
                             {
                                 if (CheckJitterToleranceVerdict(temp2.allMeasurment[1]).Equals("Pass"))
                                 {
@@ -589,7 +590,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 temp = Convert.ToDouble((allMeasurementsControl.labelChan16.Content as TextBlock).Text.Contains("%") ? (allMeasurementsControl.labelChan16.Content as TextBlock).Text.Substring(0, (allMeasurementsControl.labelChan16.Content as TextBlock).Text.Length - 1) : (allMeasurementsControl.labelChan16.Content as TextBlock).Text);
                             }
-                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTS.SENSITIVITY)
+                            else if (allMeasurementsControl.MeasurementsControl == MEASUREMENTSCONTROL.SENSITIVITY)
                             {
                                 allMeasurementsControl.labelChan16.Content = temp2.allMeasurment[i].ToString("e3", CultureInfo.InvariantCulture);
                                 allMeasurementsControl.ValueChan16 = Convert.ToDouble(allMeasurementsControl.labelChan16.Content, CultureInfo.InvariantCulture);
