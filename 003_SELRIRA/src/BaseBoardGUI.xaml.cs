@@ -803,7 +803,7 @@ namespace SELRIRA
                 List<int> linksChannels = GetEnabledChannels(configUser.FECmode, enabledLinks);
 
                 // With FEC off no link configuration is sent, but the view is still updated.
-                if (configUser.FECmode != FEC_MODE.OFF)
+                if (configUser.FECmode != FECMODE.NONE)
                 {
                     await ConfigureFECLinksAsync(linksChannels, false, true);
                 }

@@ -867,7 +867,7 @@ namespace SELRIRA
                 var themeLocSource = Appearance.DarkTheme ? "\\Images\\link_icon_" + index + ".png" : "\\Images\\link_iconLight_" + index + ".png";
 
                 this.linkIndex.Text = (index + 1).ToString();
-                this.linkIndex.Foreground = new SolidColorBrush(Appearance.DarkTheme ? BoardModel.MeasurementDetails.colors[index] : BoardModel.MeasurementDetails.colorsLight[index]);
+                this.linkIndex.Foreground = new SolidColorBrush(Appearance.DarkTheme ? GUI_Elements.BoardModel.MeasurementDetails.colors[index] : GUI_Elements.BoardModel.MeasurementDetails.colorsLight[index]);
 
                 this.imageLink.Source = new BitmapImage(new Uri(themeLocSource, UriKind.Relative));
             }

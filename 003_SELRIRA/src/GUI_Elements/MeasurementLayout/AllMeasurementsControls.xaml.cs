@@ -815,7 +815,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
             FloatingPopup fPopup = new FloatingPopup();
             // The same ChannelLockPopUp instance from BaseBoardGUI is placed in a new
             // FloatingPopup on each click, so every opening shows that one shared instance.
-            ChannelLockPopUp channelLockPopUp = BaseBoardGUI.ChannelLockPopUp;
+            ChannelLockLoggerUC channelLockPopUp = BaseBoardGUI.ChannelLockPopUp;
             fPopup.PopupContent = channelLockPopUp;
             fPopup.Width = double.NaN;
             fPopup.Height = double.NaN;

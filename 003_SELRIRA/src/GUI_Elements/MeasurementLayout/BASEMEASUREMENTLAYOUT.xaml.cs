@@ -336,7 +336,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
             Dictionary<int,double> yAxismax = new Dictionary<int, double>();
             // The link map is built only once, on the first call, and only when FEC is on. Channel
             // locks that change later do not alter it.
-            if (isFirstTime&& MainElements.GetInstance().BaseBoard.configUser.FECmode !=SELRIRA.GUI_Elements.BoardModel.FECMODES.FECMODE_NONE)
+            if (isFirstTime&& MainElements.GetInstance().BaseBoard.configUser.FECmode !=FECMODE.NONE)
             {
                 for (int i = 0; i < MainElements.GetInstance().BaseBoard.rxList.Count; i++)
                 {
@@ -362,7 +362,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                 {
                     // In FEC mode ChannelId is a link index, and the lock is checked on the
                     // channel mapped to that link. A link that has no mapped channel is skipped.
-                    if (MainElements.GetInstance().BaseBoard.configUser.FECmode != SELRIRA.GUI_Elements.BoardModel.FECMODES.FECMODE_NONE)
+                    if (MainElements.GetInstance().BaseBoard.configUser.FECmode != FECMODE.NONE)
                     {
                         if(!LinkMapping.ContainsKey(measurementPoints[i].ChannelId)) 
                             continue;
