@@ -31,7 +31,7 @@ namespace SciChart.Charting.ChartModifiers
             ChildModifiers = new ReadOnlyCollection<IChartModifier>(childModifiers);
         }
 
-        public IList<IChartModifier> ChildModifiers { get; private set; }
+        internal IList<IChartModifier> ChildModifiers { get; private set; }
     }
 
     public class RubberBandXyZoomModifier : ChartModifierBase

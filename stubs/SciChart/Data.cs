@@ -50,10 +50,5 @@ namespace SciChart.Data.Model
         {
             return this;
         }
-
-        public override string ToString()
-        {
-            return Min + ".." + Max;
-        }
     }
 }
