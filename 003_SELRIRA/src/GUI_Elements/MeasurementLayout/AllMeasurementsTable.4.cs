@@ -3,7 +3,6 @@ using SELRIRA.GUI_Elements.Interfaces;
 using Microsoft.Win32;
 using SciChart.Charting.ChartModifiers;
 using SciChart.Charting.Model.DataSeries;
-using SciChart.Charting.Model.DataSeries.PixelPointSeries;
 using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Annotations;
 using SciChart.Charting.Visuals.Axes;
