@@ -943,7 +943,7 @@ namespace IXROREL.BERT2
             return retVal;
         }
 
-        public bool GetCDRLock(int channel, ref int lockstatus, bool ApplyConfig)
+        public bool GetCDRLock(int channel, ref int lockstatus, bool ApplyConfig = false)
         {
             var retVal = false;
             lock (syncLock)
@@ -957,7 +957,7 @@ namespace IXROREL.BERT2
             return retVal;
         }
 
-        public bool GetVGAgain(int channel, ref int gain, bool ApplyConfig)
+        public bool GetVGAgain(int channel, ref int gain, bool ApplyConfig = false)
         {
             var retVal = false;
             lock (syncLock)
@@ -971,7 +971,7 @@ namespace IXROREL.BERT2
             return retVal;
         }
 
-        public bool SetVGAgain(int channel, int isenabled, int gain, int isSet, bool ApplyConfig)
+        public bool SetVGAgain(int channel, int isenabled, int gain, int isSet, bool ApplyConfig = false)
         {
             var retVal = false;
             lock (syncLock)
@@ -1073,6 +1073,15 @@ namespace IXROREL.BERT2
 
             if (!retVal)
                 throw new ConfigurationException("apply frequency modulation amplitude");
+        }
+
+        /// <summary>
+        ///     Returns the bit rate phase modulation runs at: the active line rate in Mbit/s, so a
+        ///     line rate of 10 Gbit/s gives 10000.
+        /// </summary>
+        public double GetPMBitRate()
+        {
+            return GetActiveConfiguration().linerate * 1000.0;
         }
 
         public double[] LoadNoiseCalibrationValues(ushort channel, double[] Data, bool forceUpdate)

@@ -147,10 +147,8 @@ namespace IXROREL.BERT2
         USE_3TAPS = 7,
         USE_7TAPS = 8,
         TX_0TAPS = 9,
-        ML4039_7TAPS = 10,
-        ML4039_11TAPS = 11,
-        ML4039_21TAPS = 12,
-        MODE_7 = 13
+        ML4039_11TAPS = 10,
+        ML4039_21TAPS = 11
     }
 
     /// <summary>

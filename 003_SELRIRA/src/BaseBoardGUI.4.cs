@@ -234,7 +234,7 @@ namespace SELRIRA
             bool isLowRate = (configUser.LineRate < rateThreshold);
             switch (configUser.ChMode)
             {
-                case SIGMODULATION.PAM:
+                case SIGMODULATION.PAM4:
                     // ToArray makes new arrays, so the filter below never changes the firmware
                     // option lists.
                     suppFECModes = isLowRate ? myFWOptions.SupportedLowPAMFECModes.ToArray() : myFWOptions.SupportedHighPAMFECModes.ToArray();
@@ -280,7 +280,7 @@ namespace SELRIRA
             // the EMULATOR_FEC group.
             if (myFWOptions.FECType == FECtypeFLAGS.NONE)
             {
-                if (fecMode == FECMODE.NO_FEC)
+                if (fecMode == FECMODE.NONE)
                 {
                     mapp[MEASUREMENTSVIEW.BER] = new MeasurementViewInfo
                     {
@@ -308,7 +308,7 @@ namespace SELRIRA
                         mapp[MEASUREMENTSVIEW.BER].controls.Add(MEASUREMENTSCONTROL.Jitter);
                     }
              
-                    if (eyeMode == SIGMODULATION.PAM && myBoardInfo.deviceID != (uint)DEVICE_ID.C7)
+                    if (eyeMode == SIGMODULATION.PAM4 && myBoardInfo.deviceID != (uint)DEVICE_ID.C7)
                     {
                         mapp[MEASUREMENTSVIEW.BER].controls.AddRange(new List<MEASUREMENTSCONTROL>
                                                                                 {
@@ -439,7 +439,7 @@ namespace SELRIRA
                                             }
                 };
                 // On this path the PAM controls are added for every device, C7 included.
-                if (eyeMode == SIGMODULATION.PAM)
+                if (eyeMode == SIGMODULATION.PAM4)
                 {
                     mapp[MEASUREMENTSVIEW.BER].controls.AddRange(new List<MEASUREMENTSCONTROL>
                                                                             {
@@ -454,8 +454,8 @@ namespace SELRIRA
                                                                                 MEASUREMENTSCONTROL.FluctuationXY
                                                                             });
                 }
-                // With NO_FEC on the emulator path, only the BER view is built.
-                if (fecMode != FECMODE.NO_FEC)
+                // With no FEC on the emulator path, only the BER view is built.
+                if (fecMode != FECMODE.NONE)
                 {
                     mapp[MEASUREMENTSVIEW.FEC] = new MeasurementViewInfo
                     {

@@ -741,7 +741,7 @@ namespace SELRIRA
                     // 7-tap mode forces ADVANCED calibration, while other modes keep each
                     // channel's current calibration mode. Emulation is turned off in every mode,
                     // and 0-tap mode also turns off TX optimization.
-                    this.txList[idx].CalMode = (tapMode == TAPSMODE.TX_7TAPS)
+                    this.txList[idx].CalMode = (tapMode == TAPSMODE.USE_7TAPS)
                         ? TxChannel.TXCALMODE.ADVANCED
                         : this.txList[idx].CalMode;
                     this.txList[idx].EmulationEnabled = false;

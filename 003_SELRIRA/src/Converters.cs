@@ -233,7 +233,7 @@ namespace SELRIRA
             {PATTERN.PRBS9, new PatternMapping("PRBS9") },
             {PATTERN.PRBS13, new PatternMapping("PRBS13", "PRBS13Q") },
             {PATTERN.PRBS31, new PatternMapping("PRBS31", "Random Noise") },
-            {PATTERN.USERDEFINED, new PatternMapping("USERDEFINED", "Burst Noise")},
+            {PATTERN.USER_DEFINED, new PatternMapping("USERDEFINED", "Burst Noise")},
             {PATTERN.IEEE802_3bs_Linearity, new PatternMapping("IEEE 802.3bs Linearity")},
             {PATTERN.OIFCEI31, new PatternMapping("OIF-CEI-3.1")},
             {PATTERN.AUTO, new PatternMapping("Auto-detect")},

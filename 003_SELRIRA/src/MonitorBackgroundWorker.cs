@@ -180,7 +180,7 @@ namespace SELRIRA
         {
             // With no arguments this falls back to TAPS and CDR. ToArray copies the flags, so
             // later changes to the caller's array do not reach the saved group.
-            MONITORFLAGS[] temp = flags.Length == 0 ? new MONITORFLAGS[] { MONITORFLAGS.MONITOR_TAPS, MONITORFLAGS.MONITOR_CDR } : flags.ToArray();
+            MONITORFLAGS[] temp = flags.Length == 0 ? new MONITORFLAGS[] { MONITORFLAGS.MONITOR_FFETAPS, MONITORFLAGS.MONITOR_CDR } : flags.ToArray();
             // The hardware is updated before the saved group and flag change, so if EnableMonitor
             // throws, the saved state is left as it was. If diagnostics are already on, the old
             // diagnostic flags are still in EnabledMonitors, so a flag can be passed twice.
@@ -206,7 +206,7 @@ namespace SELRIRA
         public void StopDiagnostics()
         {
             // Only TAPS and CDR are filtered out, wherever they come from in the current list.
-            MONITORFLAGS[] temp = EnabledMonitors.Where(val => val != MONITORFLAGS.MONITOR_TAPS).ToArray();
+            MONITORFLAGS[] temp = EnabledMonitors.Where(val => val != MONITORFLAGS.MONITOR_FFETAPS).ToArray();
             temp = temp.Where(val => val != MONITORFLAGS.MONITOR_CDR).ToArray();
             monitor_.EnableMonitor(temp);
             DiagnosticsEnabled = false;

@@ -17,11 +17,11 @@ namespace SELRIRA
             {IXROREL.BERT2.PATTERN.PRBS13,               new PatternMapping("PRBS13", "PRBS13Q") },
             {IXROREL.BERT2.PATTERN.PRBS15,               new PatternMapping("PRBS15", "PRBS15Q") },
             {IXROREL.BERT2.PATTERN.PRBS31,               new PatternMapping("PRBS31", "PRBS31Q") },
-            {IXROREL.BERT2.PATTERN.UserDefined,          new PatternMapping("User-defined")},
-            {IXROREL.BERT2.PATTERN.IEEEp802p3bsLinearity,new PatternMapping("IEEE 802.3bs Linearity") },
+            {IXROREL.BERT2.PATTERN.USER_DEFINED,         new PatternMapping("User-defined")},
+            {IXROREL.BERT2.PATTERN.IEEE802_3bs_Linearity,new PatternMapping("IEEE 802.3bs Linearity") },
             {IXROREL.BERT2.PATTERN.OIFCEI31,             new PatternMapping("OIF-CEI-3.1") },
-            {IXROREL.BERT2.PATTERN.AutoDetect,           new PatternMapping("Auto-detect") },
-            {IXROREL.BERT2.PATTERN.IEEEp802p3bsJP03B,    new PatternMapping("IEEE 802.3bs JP03B") }
+            {IXROREL.BERT2.PATTERN.AUTO,                 new PatternMapping("Auto-detect") },
+            {IXROREL.BERT2.PATTERN.IEEE802_3bs_JP03B,    new PatternMapping("IEEE 802.3bs JP03B") }
         };
         /// <summary>
         /// The display name of one pattern, plus an optional alias that is used only in four-level

@@ -698,7 +698,7 @@ namespace SELRIRA
 
 				if (isALB2 == true && myFWOptions.ALBtype != 0x04)//VGAgain currently not available for OFC and PPLG
 				{
-					bertAcqMgr.GetVGAgain(channel.IndexChannel, ref vga_g, trueIsRxFalseIsTx: false);
+					bertAcqMgr.GetVGAgain(channel.IndexChannel, ref vga_g, false);
 					monitorBW._VGAgain_arr[channel.IndexChannel] = vga_g;
 					monitorBW.VGAgain = monitorBW._VGAgain_arr[channel.IndexChannel];
 				}
@@ -708,12 +708,12 @@ namespace SELRIRA
 				monitorBW._CDR_Lock_arr[channel.IndexChannel] = (cdrFlag == 1); // channels
 				monitorBW.CDR_Lock = monitorBW._CDR_Lock_arr[channel.IndexChannel];
 
-				// A PRBSlock flag of 0 is shown as locked; any other value is shown as unlocked.
-				monitorBW._PRBS_Lock_arr[channel.IndexChannel] = monitorBW.multiVal[MONITORFLAGS.PRBSlock][channel.IndexChannel] == 0 ? true : false;
+				// A PRBSLOCK flag of 1 is shown as locked; any other value is shown as unlocked.
+				monitorBW._PRBS_Lock_arr[channel.IndexChannel] = monitorBW.multiVal[MONITORFLAGS.PRBSLOCK][channel.IndexChannel] == 1;
 				monitorBW.PRBS_Lock = monitorBW._PRBS_Lock_arr[channel.IndexChannel];
 
-				// An RX_LOS flag of 1 stores false in _losarr; any other value stores true.
-				monitorBW._losarr[channel.IndexChannel] = monitorBW.multiVal[MONITORFLAGS.RX_LOS][channel.IndexChannel] == 1 ? false : true;
+				// A LOS flag of 1 stores false in _losarr; any other value stores true.
+				monitorBW._losarr[channel.IndexChannel] = monitorBW.multiVal[MONITORFLAGS.LOS][channel.IndexChannel] == 1 ? false : true;
 				monitorBW.Los = monitorBW._losarr[channel.IndexChannel];
 			}
 			catch (ConfigurationException)

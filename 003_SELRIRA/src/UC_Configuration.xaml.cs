@@ -683,18 +683,18 @@ namespace SELRIRA
             if (Appearance.DarkTheme)
             {
                 // TM4039F boards show 11 or 21 taps and other boards 3 or 7. Any value other than
-                // TAPS_11, or TAPS_3 on other boards, shows the larger icon.
+                // USE_1TAP, or USE_3TAPS on other boards, shows the larger icon.
                 if (MainElements.GetInstance().BaseBoard is TM4039F_GUI)
-                    dataSource = value == TAPSMODE.TAPS_11 ? "/Images/11TapsIcon.png" : "/Images/21TapsIcon.png";
+                    dataSource = value == TAPSMODE.USE_1TAP ? "/Images/11TapsIcon.png" : "/Images/21TapsIcon.png";
                 else
-                    dataSource = value == TAPSMODE.TAPS_3 ? "/Images/3TapsIcon.png" : "/Images/7TapsIcon.png";
+                    dataSource = value == TAPSMODE.USE_3TAPS ? "/Images/3TapsIcon.png" : "/Images/7TapsIcon.png";
             }
             else
             {
                 if (MainElements.GetInstance().BaseBoard is TM4039F_GUI)
-                    dataSource = value == TAPSMODE.TAPS_11 ? "/Images/11Taps_Gray.png" : "/Images/21Taps_Gray.png";
+                    dataSource = value == TAPSMODE.USE_1TAP ? "/Images/11Taps_Gray.png" : "/Images/21Taps_Gray.png";
                 else
-                    dataSource = value == TAPSMODE.TAPS_3 ? "/Images/3Taps_Gray.png" : "/Images/7Taps_Gray.png";
+                    dataSource = value == TAPSMODE.USE_3TAPS ? "/Images/3Taps_Gray.png" : "/Images/7Taps_Gray.png";
 
             }
 

@@ -355,7 +355,7 @@ namespace SELRIRA.CyreRen
         {
             // The user-defined editor is shown only for MOTIF. The pattern is reported every time
             // the dropdown closes, even if the selection did not change.
-            this.ShowUserDefinedGroupBox = (TxPattern == IXROREL.BERT2.PATTERN.MOTIF);
+            this.ShowUserDefinedGroupBox = (TxPattern == IXROREL.BERT2.PATTERN.USER_DEFINED);
             OnTxPatternChange?.Invoke(Channel, this.TxPattern, this.PatternInvert);
         }
         /// <summary>

@@ -310,7 +310,7 @@ namespace SELRIRA.CyreRen
             get
             {
                 var ch = Channel as TxChannel;
-                return (ch != null && ch.TapsMode == TAPSMODE.ML4039_7TAPS);
+                return (ch != null && ch.TapsMode == TAPSMODE.USE_7TAPS);
             }
         }
 

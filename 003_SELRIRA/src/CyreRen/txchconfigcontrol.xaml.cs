@@ -1,3 +1,4 @@
+using IXROREL.BERT2;
 using SELRIRA.GUI_Elements;
 using System;
 using System.ComponentModel;
@@ -77,12 +78,12 @@ namespace SELRIRA.CyreRen
 
         public bool Is7Taps
         {
-            get { return associatedChan_.TapsMode == TAPSMODE.MODE_7; }
+            get { return associatedChan_.TapsMode == TAPSMODE.USE_7TAPS; }
         }
 
         public bool Is3Taps
         {
-            // Any taps mode other than MODE_7 counts as 3 taps.
+            // Any taps mode other than USE_7TAPS counts as 3 taps.
             get { return !Is7Taps; }
         }
 

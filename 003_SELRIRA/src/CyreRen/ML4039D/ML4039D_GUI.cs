@@ -108,7 +108,7 @@ namespace SELRIRA.CyreRen.ML4039D
 				case IXROREL.BERT2.SIGMODULATION.NRZ:
 					maxratio = 8192;
 					break;
-				case IXROREL.BERT2.SIGMODULATION.PAM:
+				case IXROREL.BERT2.SIGMODULATION.PAM4:
 					maxratio = 4096;
 					break;
 			}

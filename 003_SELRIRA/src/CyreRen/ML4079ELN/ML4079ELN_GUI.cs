@@ -63,7 +63,7 @@ namespace SELRIRA.CyreRen.ML4079ELN
                 if (silab || parentClkCtrl.clkOutPopup.ClockOutMode==CLOCKMODE.Silab)
                 {
                     //Make sure it does not mess with NRZ rates
-                    if ((linerate == 1.25 || linerate == 3.125 || linerate == 5.15625 || linerate == 10.3125 || (linerate == 21.25 && configUser.ChMode.Equals(SIGMODULATION.NRZ))|| (linerate == 25.78125 && configUser.ChMode.Equals(SIGMODULATION.PAM)) || (linerate == 26.5625 && configUser.ChMode.Equals(SIGMODULATION.NRZ)) || (linerate == 51.5625 && configUser.ChMode.Equals(SIGMODULATION.PAM)) || (linerate == 53.125 && configUser.ChMode.Equals(SIGMODULATION.NRZ))))
+                    if ((linerate == 1.25 || linerate == 3.125 || linerate == 5.15625 || linerate == 10.3125 || (linerate == 21.25 && configUser.ChMode.Equals(SIGMODULATION.NRZ))|| (linerate == 25.78125 && configUser.ChMode.Equals(SIGMODULATION.PAM4)) || (linerate == 26.5625 && configUser.ChMode.Equals(SIGMODULATION.NRZ)) || (linerate == 51.5625 && configUser.ChMode.Equals(SIGMODULATION.PAM4)) || (linerate == 53.125 && configUser.ChMode.Equals(SIGMODULATION.NRZ))))
                     {
                         // These are exact double comparisons, so only the preset values match.
                         // Each also gives 156.25 through its range divisor, e.g. 10.3125 / 66 *
@@ -99,7 +99,7 @@ namespace SELRIRA.CyreRen.ML4079ELN
                     }
                     else if(linerate >= 22 && linerate <= 33)
                     {
-                        if (configUser.ChMode.Equals(SIGMODULATION.PAM))
+                        if (configUser.ChMode.Equals(SIGMODULATION.PAM4))
                             return (linerate / 165d) * 1000;
                         else
                             return (linerate / 170d) * 1000;
@@ -108,7 +108,7 @@ namespace SELRIRA.CyreRen.ML4079ELN
                     {
                         // PAM divides by 330. NRZ divides by 340 from 37 up and by 170 up to 36.
                         // NRZ between 36 and 37, or any other modulation, gets 340.
-                        if (configUser.ChMode.Equals(SIGMODULATION.PAM))
+                        if (configUser.ChMode.Equals(SIGMODULATION.PAM4))
                             return (linerate / 330d) * 1000;
                         else if (configUser.ChMode.Equals(SIGMODULATION.NRZ) && linerate>=37)
                             return (linerate / 340d) * 1000;
@@ -128,7 +128,7 @@ namespace SELRIRA.CyreRen.ML4079ELN
                 else if (parentClkCtrl.clkOutPopup.ClockOutMode==CLOCKMODE.Advanced)
                 {
                     //Make sure it does not mess with NRZ rates
-                    if ((linerate == 1.25 || linerate == 3.125 || linerate == 5.15625 || linerate == 10.3125 || (linerate == 21.25 && configUser.ChMode.Equals(SIGMODULATION.NRZ)) || (linerate == 25.78125 && configUser.ChMode.Equals(SIGMODULATION.PAM)) || (linerate == 26.5625 && configUser.ChMode.Equals(SIGMODULATION.NRZ)) || (linerate == 51.5625 && configUser.ChMode.Equals(SIGMODULATION.PAM)) || (linerate == 53.125 && configUser.ChMode.Equals(SIGMODULATION.NRZ))))
+                    if ((linerate == 1.25 || linerate == 3.125 || linerate == 5.15625 || linerate == 10.3125 || (linerate == 21.25 && configUser.ChMode.Equals(SIGMODULATION.NRZ)) || (linerate == 25.78125 && configUser.ChMode.Equals(SIGMODULATION.PAM4)) || (linerate == 26.5625 && configUser.ChMode.Equals(SIGMODULATION.NRZ)) || (linerate == 51.5625 && configUser.ChMode.Equals(SIGMODULATION.PAM4)) || (linerate == 53.125 && configUser.ChMode.Equals(SIGMODULATION.NRZ))))
                     {
                         // In Advanced mode the Silab result is multiplied by OutputClockDivider,
                         // not divided by it.
@@ -159,14 +159,14 @@ namespace SELRIRA.CyreRen.ML4079ELN
                     }
                     else if (linerate >= 22 && linerate < 33)
                     {
-                        if (configUser.ChMode.Equals(SIGMODULATION.PAM))
+                        if (configUser.ChMode.Equals(SIGMODULATION.PAM4))
                             return (linerate/165d)*1000*parentClkCtrl.OutputClockDivider;
                         else
                             return (linerate/170d)*1000*parentClkCtrl.OutputClockDivider;
                     }
                     else if (linerate >= 33 && linerate <= 66)
                     {
-                        if (configUser.ChMode.Equals(SIGMODULATION.PAM))
+                        if (configUser.ChMode.Equals(SIGMODULATION.PAM4))
                             return (linerate/330d)*1000*parentClkCtrl.OutputClockDivider;
                         else if (configUser.ChMode.Equals(SIGMODULATION.NRZ) && linerate>=37)
                             return (linerate/340d)*1000*parentClkCtrl.OutputClockDivider;

@@ -58,7 +58,7 @@ namespace SELRIRA.CyreRen.ML4079EN {
             // read on each call, not when the delegate is built.
             GetClockOutFrequency = (linerate, silab) => {
                 // for SiLabs and EXT MODE only (not for Ultra-Low Latency mode)
-                if (silab || parentClkCtrl.clkOutPopup.ClockOutMode == CLOCKMODE.EXTERNAL) {
+                if (silab || parentClkCtrl.clkOutPopup.ClockOutMode == CLOCKMODE.External) {
                     // Exact-rate matches come first and always give 156.25; 53.125, for instance,
                     // would otherwise fall into the 43..58 range and give 53125 / 330 ≈ 160.98.
                     if (linerate == 25.78125 || linerate == 26.5625 || linerate == 41.25 || linerate == 51.5625 ||

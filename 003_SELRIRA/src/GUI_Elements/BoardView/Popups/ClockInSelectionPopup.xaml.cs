@@ -94,7 +94,7 @@ namespace SELRIRA.GUI_Elements.BoardView.Popups
                 }
                 OnPropertyChanged(EXTERNALBINDING);
                 // Raised on every assignment, even when the value is unchanged.
-                OnClockInChanged?.Invoke(value? CLOCKSOURCE.BERT2_CLOCK_SOURCE_EXTERNAL: CLOCKSOURCE.BERT2_CLOCK_SOURCE_INTERNAL);
+                OnClockInChanged?.Invoke(value? CLOCKSOURCE.EXTERNAL: CLOCKSOURCE.INTERNAL);
             }
         }
 
