@@ -1,0 +1,951 @@
+using IXROREL.BERT2;
+using SELRIRA.CyreRen;
+using SELRIRA.GUI_Elements;
+using SELRIRA.GUI_Elements.AdapterLayout;
+using SELRIRA.GUI_Elements.BoardModel;
+using SELRIRA.GUI_Elements.BoardView.Popups;
+using SELRIRA.GUI_Elements.Interfaces;
+using SELRIRA.GUI_Elements.MeasurementController;
+using SELRIRA.GUI_Elements.MeasurementLayout;
+using SELRIRA.GUI_Elements.TransceiverControls;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace SELRIRA
+{
+    /// <summary>
+    /// The core of the board view: what the constructor builds, the state the handler files share,
+    /// the board-specific members the per-board views override and the events the tab view listens
+    /// to.
+    /// </summary>
+    public partial class BaseBoardGUI : UserControl, IConfiguratorPipeline, IPopUpContainer, IMeasurementDisplay, IConnectionLost, INotifyPropertyChanged
+    {
+        #region Board, driver and views
+        public BoardInfo myBoardInfo;
+        public BertAcquisitionManager bertAcqMgr;
+        public FWOptionsDetails myFWOptions;
+        public MeasurementView measView;
+        protected IConfiguratorPipeline myPipeline;
+
+        public List<TxChannel> txList = new List<TxChannel>();
+        public List<RxChannel> rxList = new List<RxChannel>();
+        /// <summary>
+        /// The TX channel popup while one is open, null otherwise.
+        /// </summary>
+        public TXChConfigControl popupContent;
+        protected RXChConfigControl rxPopupContent;
+        protected AdapterMeasurements adapterMeasurements;
+
+        public MonitorBackgroundWorker monitorBW;
+        internal BackgroundBERCapture berCaptureBW;
+        internal BERAcquisitionWorker berAcquisition;
+
+        /// <summary>
+        /// Holds the board view state; every change reaches GUIStateFunction on the UI thread.
+        /// </summary>
+        public GUIStateHolder UpdateGUIState;
+        #endregion
+
+        #region Shared state of the handler files
+        public AllJTOLTable allJTOLTable = new AllJTOLTable();
+        public AllITOLTable allITOLTable1 = new AllITOLTable();
+        public AllITOLTable allITOLTable2 = new AllITOLTable();
+
+        /// <summary>
+        /// True while no BER run is in progress (the static backing field starts true).
+        /// </summary>
+        public static bool FINISHED
+        {
+            get { return _finished; }
+            set { _finished = value; }
+        }
+
+        public bool isPMenabled;
+        public bool isFMenabled;
+        protected bool isRunning;
+        public bool isBERRunning;
+
+        protected readonly object connStateLock = new object();
+        protected readonly object simLock = new object();
+        private bool isConnected_;
+        protected List<MeasurementsData> simData = new List<MeasurementsData>();
+
+        protected string ipString;
+        protected int JitterTolerance_AutomaticStep;
+        protected int LicenseTries;
+        protected int EnabledLinksCount;
+        protected bool Is100MHz;
+        protected bool SetClockSource;
+        protected bool unsetExternal_ClockSource_OnIntializedGUI;
+        protected ConfigurationSettings preMonitorConfiguration;
+        protected List<double> NoiseArr = new List<double>();
+
+        /// <summary>
+        /// Actual burst period the board applied on the last SetNoiseBurstRateAsync.
+        /// </summary>
+        protected double ActualNoiseBurstRate;
+        /// <summary>
+        /// Approximate amplitude the board reported for the last setAdvancedAmplitudeAsync.
+        /// </summary>
+        protected int ApproximateAmplitude;
+        /// <summary>
+        /// Error rate the board actually applied on the last SetErrorRateAsync.
+        /// </summary>
+        protected double ActualErrorRate;
+
+        public bool VGAgainSet;
+        public int[] gainSet = new int[BertAcquisitionManager.MAXCHANNELS];
+
+        /// <summary>
+        /// Indices of the RX channels that are switched on, in channel order.
+        /// </summary>
+        public int[] enabledRXChans
+        {
+            get { return rxList.Where(rx => rx.IsChannelEnabled).Select(rx => rx.IndexChannel).ToArray(); }
+        }
+
+        /// <summary>
+        /// The last values the monitor worker delivered.
+        /// </summary>
+        protected MonitorValues lastMonitorValues;
+        #endregion
+
+        #region Adapter (ALB) and licence state
+        /// <summary>
+        /// True when the firmware reports an ALB adapter generation.
+        /// </summary>
+        public bool isALB2
+        {
+            get { return myFWOptions != null && myFWOptions.ALBtype != 0; }
+        }
+        public ulong isALB2ratesfixed
+        {
+            get { return myFWOptions != null ? myFWOptions.ALBratesfixed : 0; }
+        }
+        public ulong isALB2VgaGainSetAvailability
+        {
+            get { return myFWOptions != null ? myFWOptions.ALBVgaSetAvailability : 0; }
+        }
+
+        private bool isCMISEnabled_;
+        /// <summary>
+        /// CMIS management of the module. Setting it sends the mode to the board off the UI thread
+        /// and raises PropertyChanged; if the board refuses, the previous value comes back.
+        /// </summary>
+        public bool IsCMISEnabled
+        {
+            get { return isCMISEnabled_; }
+            set
+            {
+                if (isCMISEnabled_ == value)
+                    return;
+                bool previous = isCMISEnabled_;
+                isCMISEnabled_ = value;
+                NotifyPropertyChanged(nameof(IsCMISEnabled));
+                ApplyCMISModeAsync(value, previous);
+            }
+        }
+
+        private async void ApplyCMISModeAsync(bool enable, bool previous)
+        {
+            try
+            {
+                await Task.Run(() => setCMISMode(enable ? 1 : 0, true));
+            }
+            catch (ConfigurationException)
+            {
+                isCMISEnabled_ = previous;
+                NotifyPropertyChanged(nameof(IsCMISEnabled));
+                MessageBoxUserControl.Show("Failed to change CMIS mode!", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
+            }
+        }
+
+        /// <summary>
+        /// The module select line is shown only for adapters that have one (QSFP family).
+        /// </summary>
+        public bool IsModeSellVisible
+        {
+            get
+            {
+                return myBoardInfo.adapterType == ADAPTERTYPEVALUES.ATV_QSFP ||
+                       myBoardInfo.adapterType == ADAPTERTYPEVALUES.ATV_QSFPDD ||
+                       myBoardInfo.adapterType == ADAPTERTYPEVALUES.ADAPTERTYPE_QSFP ||
+                       myBoardInfo.adapterType == ADAPTERTYPEVALUES.ADAPTERTYPE_QDD;
+            }
+        }
+
+        /// <summary>
+        /// The DDM button is offered when the board runs with a transceiver adapter.
+        /// </summary>
+        public bool IsDDMButtonVisible
+        {
+            get { return myBoardInfo.isAdapterMode && myFWOptions != null && myFWOptions.TransceiverMaximumSequentialRead > 0; }
+        }
+
+        private bool isLicenseApplied_;
+        /// <summary>
+        /// FEC licence state, as the board reported it when the last key was applied.
+        /// </summary>
+        public bool IsLicenseApplied
+        {
+            get { return isLicenseApplied_; }
+            protected set { isLicenseApplied_ = value; NotifyPropertyChanged(nameof(IsLicenseApplied)); }
+        }
+
+        private bool isJTOLLicenseApplied_;
+        /// <summary>
+        /// JTOL/ITOL licence state, as the board reported it when the last key was applied.
+        /// </summary>
+        public bool IsJTOLLicenseApplied
+        {
+            get { return isJTOLLicenseApplied_; }
+            protected set { isJTOLLicenseApplied_ = value; NotifyPropertyChanged(nameof(IsJTOLLicenseApplied)); }
+        }
+
+        /// <summary>
+        /// PCIE licence state (shared by all board views).
+        /// </summary>
+        public static bool IsPCIELicenseApplied { get; protected set; }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void NotifyPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+        #endregion
+
+        #region Board-specific members (overridden by the per-board views)
+        protected virtual int nChannels
+        {
+            get { return myFWOptions != null && myFWOptions.BERChannels != null && myFWOptions.BERChannels.Count > 0 ? myFWOptions.BERChannels.Count : 4; }
+        }
+        protected virtual CHIP_TYPE ChipType
+        {
+            get { return CHIP_TYPE.Undefined; }
+        }
+        /// <summary>
+        /// Line rate (Gb/s) from which the high-rate dividers and FEC lists apply.
+        /// </summary>
+        protected virtual int rateThreshold
+        {
+            get { return 20; }
+        }
+        protected virtual bool NoiseModulationAvailable
+        {
+            get { return false; }
+        }
+        protected virtual int HistogramValueNumber
+        {
+            get { return 128; }
+        }
+        protected virtual bool isClockDisabled
+        {
+            get { return false; }
+        }
+        protected virtual bool FECLicenseNeeded
+        {
+            get { return true; }
+        }
+        public virtual bool IsRxAutoDetect
+        {
+            get { return false; }
+        }
+
+        private int nLinks_ = 1;
+        /// <summary>
+        /// Number of FEC links; the configuration toolbar follows it.
+        /// </summary>
+        protected int nLinks
+        {
+            get { return nLinks_; }
+            set
+            {
+                nLinks_ = value;
+                if (configUser != null)
+                    configUser.nLinks = value;
+            }
+        }
+
+        private CHANNELTYPELAYOUT usesCondensedChannels_ = CHANNELTYPELAYOUT.NORMAL;
+        /// <summary>
+        /// Tile layout of the channels; setting it re-lays every tile.
+        /// </summary>
+        protected CHANNELTYPELAYOUT UsesCondensedChannels
+        {
+            get { return usesCondensedChannels_; }
+            set
+            {
+                usesCondensedChannels_ = value;
+                foreach (BaseChannel ch in txList.Cast<BaseChannel>().Concat(rxList))
+                    ch.CondensedChannel = value;
+            }
+        }
+
+        private FrequencyGetter getClockOutFrequency_;
+        /// <summary>
+        /// Clock-out frequency (MHz) for a line rate; setting it refreshes the clock-out tile.
+        /// </summary>
+        protected FrequencyGetter GetClockOutFrequency
+        {
+            get { return getClockOutFrequency_; }
+            set
+            {
+                getClockOutFrequency_ = value;
+                UpdateClockOutFrequency();
+            }
+        }
+
+        private ChannelNameGetter getChannelName_;
+        /// <summary>
+        /// Name of a channel tile; setting it renames every tile.
+        /// </summary>
+        protected ChannelNameGetter GetChannelName
+        {
+            get { return getChannelName_; }
+            set
+            {
+                getChannelName_ = value;
+                NameChannels();
+            }
+        }
+
+        protected double RXMin;
+        protected double RXMax;
+        protected double[] RXRangeThresholds = new double[0];
+        protected int MaxValueError = 127;
+
+        /// <summary>
+        /// Clock-out modes the firmware offers, each with the dividers it takes (null: none).
+        /// Monitor clocks divide the line rate by one of the firmware's rate dividers, the CDR
+        /// clock by one of its CDR dividers; the reference and external clocks take no divider.
+        /// </summary>
+        protected Dictionary<CLOCKMODE, int[]> ClockModesDict
+        {
+            get
+            {
+                var dict = new Dictionary<CLOCKMODE, int[]>();
+                IEnumerable<CLOCKMODE> modes = myFWOptions?.ClockModes ?? new List<CLOCKMODE> { CLOCKMODE.Internal };
+                int[] rateDividers = (myFWOptions?.HighRateDividers ?? new List<int>())
+                    .Concat(myFWOptions?.LowRateDividers ?? new List<int>())
+                    .Distinct().OrderBy(d => d).ToArray();
+                foreach (CLOCKMODE mode in modes.Where(m => ClockOutSettingsPopup.ModesMapping.ContainsKey(m)))
+                {
+                    switch (mode)
+                    {
+                        case CLOCKMODE.Monitor:
+                        case CLOCKMODE.Monitor5_8:
+                        case CLOCKMODE.MonClock:
+                            dict[mode] = rateDividers.Length > 0 ? rateDividers : null;
+                            break;
+                        case CLOCKMODE.CDR:
+                        case CLOCKMODE.CDR_5_8:
+                            dict[mode] = myFWOptions?.CDRDividers?.ToArray();
+                            break;
+                        default:
+                            dict[mode] = null;
+                            break;
+                    }
+                }
+                return dict;
+            }
+        }
+        #endregion
+
+        #region Events
+        public event GUIStateUpdateHandle OnGUIStateUpdate;
+        public event Action<double> OnTemperatureMonitorUpdate;
+        public event PopupUpdateEventForwarder OnPopupUpdate;
+        public event DisconnectEventHandler OnDisconnectEvent;
+        #endregion
+
+        #region Constructor
+        public BaseBoardGUI(BoardInfo bi, BertAcquisitionManager bertMgr, MeasurementView measView, FWOptionsDetails fwopts)
+        {
+            // The channel tiles and channel popups read the board through MainElements while they
+            // are built, so the board is published before anything else.
+            this.myBoardInfo = bi;
+            this.bertAcqMgr = bertMgr;
+            this.measView = measView;
+            this.myFWOptions = fwopts;
+            this.ipString = BoardInfo.getIPString(bi.ipAddress);
+            this.myPipeline = new BertPipeline(bertMgr);
+            MainElements.GetInstance().BaseBoard = this;
+            isSpica = ChipType == CHIP_TYPE.Spica;
+
+            InitializeComponent();
+            BaseBoardGUI.config = configUser;
+            configUser.nLinks = nLinks_;
+
+            UpdateGUIState = new GUIStateHolder(this);
+            UpdateGUIState.OnStateChange += GUIStateFunction;
+
+            BuildChannels();
+            BuildAdapterView();
+            WireControls();
+
+            // Workers: the monitor runs for the life of the view, the BER workers during a run.
+            monitorBW = new MonitorBackgroundWorker(bertMgr, nChannels, bi.adapterType);
+            monitorBW.OnMonitorUpdate += MonitorBW_OnMonitorUpdate;
+            monitorBW.OnMonitorError += MonitorBW_OnMonitorError;
+
+            berCaptureBW = new BackgroundBERCapture(bertMgr);
+            berCaptureBW.OnAcquisitionUpdate += BerCaptureBw_OnAcquisitionUpdate;
+            berCaptureBW.OnBERCaptureError += BerCaptureBW_OnBERCaptureError;
+            berCaptureBW.RunWorkerCompleted += BerCaptureBw_RunWorkerCompleted;
+
+            berAcquisition = new BERAcquisitionWorker(bertMgr);
+            berAcquisition.OnBERDataAcquired += BerAcquisition_OnBERDataAcquired;
+            berAcquisition.OnBERAcquisitionError += BerAcquisition_OnBERAcquisitionError;
+
+            IsConnected = true;
+            UpdateGUIState.CurrentState = BOARDGUISTATE.INITIALIZING;
+
+            // Runs on after the per-board constructor has set its clock, names and rates: the
+            // first await returns here, and the rest continues on the UI thread.
+            LoadBoardAsync();
+        }
+
+        /// <summary>
+        /// Reads the active configuration, fills the view and the measurement tabs, starts the
+        /// monitor and reports the view as loaded.
+        /// </summary>
+        private async void LoadBoardAsync()
+        {
+            try
+            {
+                ConfigurationSettings activeConfig = await LoadActiveConfiguration();
+                if (myFWOptions != null && myFWOptions.GrayCoding)
+                    configUser.IsGrayCodingEnabled = await Task.Run(() => bertAcqMgr.GetGrayCoding());
+                InitializeGUI(activeConfig, unsetExternal_ClockSource_OnIntializedGUI);
+
+                if (myBoardInfo.isAdapterMode && adapterMeasurements != null)
+                    monitorBW.EnableAdapterMonitor();
+                monitorBW.RunWorkerAsync();
+
+                OnGUILoaded?.Invoke(myBoardInfo, bertAcqMgr);
+                UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
+            }
+            catch (ConfigurationException ex)
+            {
+                Logger.Log(ex, ipString);
+                UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
+                MessageBoxUserControl.Show("Failed to read the board configuration.", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
+            }
+            catch (BERException ex)
+            {
+                Logger.Log(ex, ipString);
+                UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
+                IsConnected = false;
+                OnConnectionLost?.Invoke("Failed to initialize the board");
+            }
+        }
+        #endregion
+
+        #region Building the view
+        /// <summary>
+        /// One TX and one RX tile per channel, each opening its channel popup on click.
+        /// </summary>
+        private void BuildChannels()
+        {
+            for (int idx = 0; idx < nChannels; idx++)
+            {
+                TxChannel tx = new TxChannel(idx);
+                RxChannel rx = new RxChannel(idx);
+                tx.CondensedChannel = rx.CondensedChannel = usesCondensedChannels_;
+                tx.OnChannelClick += TxChannel_OnChannelClick;
+                rx.OnChannelClick += RxChannel_OnChannelClick;
+                rx.OnLockBack += Channel_OnLockBack;
+                txList.Add(tx);
+                rxList.Add(rx);
+                txPanel.Children.Add(tx);
+                rxPanel.Children.Add(rx);
+            }
+            NameChannels();
+        }
+
+        private void NameChannels()
+        {
+            for (int idx = 0; idx < txList.Count; idx++)
+            {
+                txList[idx].ChannelName = getChannelName_ != null ? getChannelName_(idx + 1, CHANNELTYPE.TXCHANNEL) : string.Format("TX {0}", idx + 1);
+                rxList[idx].ChannelName = getChannelName_ != null ? getChannelName_(idx + 1, CHANNELTYPE.RXCHANNEL) : string.Format("RX {0}", idx + 1);
+            }
+        }
+
+        /// <summary>
+        /// Boards with an adapter show the transceiver tile and the adapter supply readings.
+        /// </summary>
+        private void BuildAdapterView()
+        {
+            if (!myBoardInfo.isAdapterMode)
+                return;
+            transceiverCtrl.Visibility = Visibility.Visible;
+            adapterMeasurements = new AdapterMeasurements();
+            adapterHost.Content = adapterMeasurements;
+        }
+
+        /// <summary>
+        /// Subscribes the handlers of the toolbar, clock, measurement view, transceiver tile and
+        /// jitter controls.
+        /// </summary>
+        private void WireControls()
+        {
+            configUser.OnConfigurationReset += ConfigUser_OnConfigurationReset;
+            configUser.OnConfigurationSave += ConfigUser_OnConfigurationSave;
+            configUser.OnConfigurationLoad += ConfigUser_OnConfigurationLoad;
+            configUser.OnTapsModeApplied += ConfigUser_OnTapsModeApplied;
+            configUser.OnFECChanged += ConfigUser_OnFECChanged;
+            configUser.OnRangeSelected += ConfigUser_OnRangeSelected;
+            configUser.OnNoiseEnabled += ConfigUser_OnNoiseEnabled;
+            configUser.OnShallowLoopBackEnabled += ConfigUser_OnShallowLoopBackEnabled;
+            configUser.OnNoiseLineRateChange += ConfigUser_OnNoiseLineRateChange;
+            configUser.OnGrayCodingChange += ConfigUser_OnGrayCodingChange;
+            configUser.OnLineRateChange += ConfigUser_OnLineRateChangeAsync;
+            configUser.OnChannelModeChange += ConfigUser_OnChannelModeChange;
+            configUser.OnExternalModeChange += ConfigUser_OnExternalModeChange;
+            configUser.OnLicenseKeyPressed += OpenLicenseKeyWindow;
+            configUser.OnPopupDisplay += UC_OnPopupDisplay;
+            configUser.OnPopupClosed += UC_OnPopupClosed;
+            configUser.OnPopupUpdate += BaseBoardGUI_OnPopupUpdate;
+
+            parentClkCtrl.OnFrequencyValueChanged += ParentClkCtrl_OnFrequencyValueEntered;
+            parentClkCtrl.OnClockInIs100MHzChanged += ParentClkCtrl_OnClockInIs100MHzChanged;
+            parentClkCtrl.OnClockInChanged += ParentClkCtrl_OnClockInChanged;
+            parentClkCtrl.OnClockOutChange += ParentClkCtrl_OnClockOutChange;
+            parentClkCtrl.OnPopupDisplay += UC_OnPopupDisplay;
+            parentClkCtrl.OnPopupClosed += UC_OnPopupClosed;
+            parentClkCtrl.OnPopupUpdate += BaseBoardGUI_OnPopupUpdate;
+
+            measView.OnAcquisitionRun += MeasView_OnAcquisitionRun;
+            measView.OnChannelSelection += MeasView_OnChannelSelection;
+
+            transceiverCtrl.OnTransceiverMonitorEnabled += TransceiverCtrl_OnTransceiverMonitorEnabled;
+            transceiverCtrl.transceiver.advancedRW.OnReadEventTriggered += AdvancedRW_OnReadEventTriggered;
+            transceiverCtrl.transceiver.i_o.OnReadPressed += I_o_OnReadPressed;
+            transceiverCtrl.transceiver.i_o.OnWritePressed += I_o_OnWritePressed;
+
+            Pj_on.Click += Pj_on_Click;
+            Rj_on.Click += Rj_on_Click;
+        }
+        #endregion
+
+        #region Configuration into the view
+        /// <summary>
+        /// Shows a board configuration in the toolbar, the clock tiles, the channel tiles and the
+        /// measurement view.
+        /// </summary>
+        /// <param name="config">Configuration read from (or just written to) the board.</param>
+        /// <param name="unsetExternalClockSource">True to leave the external clock source as the
+        /// user set it instead of following the configuration's line rate.</param>
+        public void InitializeGUI(ConfigurationSettings config, bool unsetExternalClockSource)
+        {
+            configUser.LineRate = config.linerate;
+            configUser.FECmode = config.FECMode;
+            if (myFWOptions != null)
+            {
+                configUser.IsGrayCodingAvailable = myFWOptions.GrayCoding;
+                configUser.ShallowLoopbackAvailability = myFWOptions.shallowLoopbackAvailability;
+                if (myFWOptions.EyeMode != null)
+                    configUser.SetEyeMode = myFWOptions.EyeMode;
+                configUser.AvailableFECModes = GetSupportedFECModes();
+            }
+            configUser.SupportsDDM = IsDDMButtonVisible;
+            configUser.ShallowLoopbackEnabled = config.ShallowLoopback;
+            configUser.NoiseStatus = config.NoiseSettings.NoiseStatus;
+            configUser.NoiselineRate = config.NoiseSettings.NoiseLinerate;
+
+            for (int idx = 0; idx < nChannels; idx++)
+            {
+                TxChannel tx = txList[idx];
+                RxChannel rx = rxList[idx];
+
+                tx.ChannelMode = rx.ChannelMode = configUser.ChMode;
+                tx.FECMode = rx.FECMode = config.FECMode;
+                tx.PatternType = ValueAt(config.txPattern, idx, tx.PatternType);
+                tx.PatternInvert = ValueAt(config.txInvert, idx, tx.PatternInvert);
+                rx.PatternType = ValueAt(config.rxPattern, idx, rx.PatternType);
+                tx.ChannelAmplitude = ValueAt(config.amplitude, idx, tx.ChannelAmplitude);
+                if (config.amplitudeRange != null && idx < config.amplitudeRange.Length)
+                    tx.AmplitudeRange = config.amplitudeRange[idx];
+                if (config.advancedAmplitude != null && idx < config.advancedAmplitude.Length)
+                {
+                    AdvancedAmplitude adv = config.advancedAmplitude[idx];
+                    tx.MainTap = adv.mainTap;
+                    tx.PreEmphasis = adv.preEmphasis;
+                    tx.PostEmphasis = adv.postEmphasis;
+                    tx.Scaling = adv.scalingLevel;
+                    tx.InnerEye = adv.innerLevel;
+                    tx.OuterEye = adv.outterLevel;
+                    if (adv.taps != null)
+                        tx.Taps = adv.taps.ToArray();
+                }
+                tx.AdvancedErrorGap = ValueAt(config.gap, idx, tx.AdvancedErrorGap);
+                tx.AdvancedErrorDuration = ValueAt(config.duration, idx, tx.AdvancedErrorDuration);
+                tx.AdvancedErrorPattern = ValueAt(config.errorModes, idx, tx.AdvancedErrorPattern);
+                tx.ErroIns_IsEnabled = ValueAt(config.errorState, idx, tx.ErroIns_IsEnabled);
+                rx.DSPModeValue = ValueAt(config.DSPmode, idx, rx.DSPModeValue);
+                rx.CTLEValue = ValueAt(config.CTLE, idx, rx.CTLEValue);
+                if (config.UserDefinedPattern != null && idx < config.UserDefinedPattern.Length)
+                    tx.PredefinedPattern = config.UserDefinedPattern[idx];
+                tx.NoiseInjectionEnabled = ValueAt(config.NoiseSettings.NoiseChannelEnabled, idx, false);
+            }
+            RefreshNoiseChannels(config);
+
+            // Reference clock: the dividers follow the line rate unless the external source is
+            // kept as the user set it.
+            if (!unsetExternalClockSource && myFWOptions != null)
+            {
+                var dividers = config.linerate < rateThreshold ? myFWOptions.SupportedRefClkLowRateDividers : myFWOptions.SupportedRefClkHighRateDividers;
+                if (dividers != null && dividers.Count > 0)
+                    parentClkCtrl.UpdateClockInDividers(config.linerate, dividers.ToArray(), false);
+            }
+            parentClkCtrl.clkCtrl_In.IsEnabled = myFWOptions != null && myFWOptions.ExternalClockAvailability;
+            parentClkCtrl.clkCtrl_Out.IsEnabled = !isClockDisabled;
+            UpdateClockOutFrequency();
+
+            // Measurement tabs for this modulation and FEC mode.
+            measView.MaxChannels = nChannels;
+            measView.MaxLinks = nLinks;
+            measView.AddMeasurementsGraph(GetsupportedMeasurementsView(configUser.ChMode, config.FECMode));
+        }
+
+        private static T ValueAt<T>(T[] values, int idx, T fallback)
+        {
+            return values != null && idx < values.Length ? values[idx] : fallback;
+        }
+
+        private void UpdateClockOutFrequency()
+        {
+            if (getClockOutFrequency_ == null || configUser == null || parentClkCtrl == null)
+                return;
+            try
+            {
+                parentClkCtrl.OutputClockFrequency = getClockOutFrequency_(configUser.LineRate);
+            }
+            catch (DivideByZeroException)
+            {
+                // No divider chosen yet: the tile keeps its previous value.
+            }
+        }
+        #endregion
+
+        #region Monitor
+        /// <summary>
+        /// Spreads the monitor readings: temperature to the tab header, lock state to the RX tiles,
+        /// supplies to the adapter view and module readings to the transceiver tile.
+        /// </summary>
+        private void MonitorBW_OnMonitorUpdate(MonitorValues values)
+        {
+            lastMonitorValues = values;
+            OnTemperatureMonitorUpdate?.Invoke(values.temperature1);
+
+            if (values.RXLock != null)
+            {
+                for (int idx = 0; idx < rxList.Count && idx < values.RXLock.Length; idx++)
+                    rxList[idx].ChannelLock = values.RXLock[idx] != 0;
+            }
+
+            if (values.AdapterEnabled && adapterMeasurements != null)
+                adapterMeasurements.UpdateMeasurements(values.adaptValues);
+
+            if (values.transceiverInfoEnabled)
+            {
+                transceiverCtrl.UpdateTransceiverInfo(values.transInfo);
+                WireTransceiverControlTab();
+            }
+            if (values.transceiverMonitorEnabled)
+                transceiverCtrl.UpdateMonitorData(values.transMntrValues);
+            if (values.transceiverControlEnabled)
+                transceiverCtrl.UpdateControlData(values.transCtrlValues);
+        }
+
+        private ControlsTab wiredControlsTab;
+        /// <summary>
+        /// The transceiver's Control tab is rebuilt whenever the module type is known; its switches
+        /// are wired to Ctrl_OnControlChecked each time a new one appears.
+        /// </summary>
+        private void WireTransceiverControlTab()
+        {
+            ControlsTab ctrl = transceiverCtrl.transceiver.control.Content as ControlsTab;
+            if (ctrl == null || ReferenceEquals(ctrl, wiredControlsTab))
+                return;
+            ctrl.OnControlChecked += Ctrl_OnControlChecked;
+            wiredControlsTab = ctrl;
+        }
+        #endregion
+
+        #region Channel tiles and channel popups
+        private void Channel_OnLockBack(ChannelLockModel lockEvent)
+        {
+            Dispatcher.BeginInvoke(new Action(() => ChannelLockPopUp.Add(lockEvent)));
+        }
+
+        /// <summary>
+        /// Opens the TX settings of the clicked channel and wires its tabs to the board.
+        /// </summary>
+        private void TxChannel_OnChannelClick(int index, object chObject)
+        {
+            if (UpdateGUIState.CurrentState == BOARDGUISTATE.BUSY || index < 0 || index >= txList.Count)
+                return;
+            TxChannel channel = txList[index];
+            TXChConfigControl content = new TXChConfigControl(channel);
+            content.IsChannelEnabled = channel.IsChannelEnabled;
+
+            content.OnTabChange += PopupContent_OnTabChange;
+            content.OnPopupUpdate += BaseBoardGUI_OnPopupUpdate;
+            content.OnChannelEnableChanged += PopupContent_TXChannelEnabledChanged;
+
+            ALTEVIK_OptimalTXChSettings optimal = content.OptimalTXChSettings;
+            optimal.OnErrorInjection += OptimalTXChSettings_OnErrorInjection;
+            optimal.OnErrorStoped += OnErrorInjectionStopped;
+            optimal.OnAmplitudeChanged += OptimalTXChSettings_OnAmpTextChange;
+            optimal.OnTxPatternChange += ConfigTXChSettings_OnTxPatternChange;
+            optimal.OnChannelNoiseInjectionToggleChanged += OnChannelNoiseInjectionToggleChanged;
+            optimal.OnSetUserDefinedPattern += OnSetUserDefinedPattern;
+            optimal.OnSetUserDefinedPatternDouble += OnSetUserDefinedPatternDouble;
+            WireNoiseLevel(optimal.UCNoiseLevel);
+
+            ALTEVIK_AdvancedTXChSettings advanced = content.AdvancedTXChSettings;
+            advanced.OnAdvancedAmplitudeChanged += AdvancedTXChSettings_OnAdvancedSettingChanged;
+            advanced.OnAdvSetTXEmulationFromNyQuist += AdvancedTXChSettings_OnAdvSetTXEmulationFromNyQuist;
+            advanced.OnAdvTXEmulationFromSPARAM += AdvancedTXChSettings_OnAdvTXEmulationFromSPARAM;
+            advanced.OnErrorInjected += AdvancedTXChSettings_OnErrorInjected;
+            advanced.OnErrorInsertionStop += OnErrorInjectionStopped;
+            advanced.OnAdvTxPatternChange += ConfigTXChSettings_OnTxPatternChange;
+            advanced.OnChannelNoiseInjectionToggleChanged += OnChannelNoiseInjectionToggleChanged;
+            advanced.OnSetUserDefinedPattern += OnSetUserDefinedPattern;
+            advanced.OnSetUserDefinedPatternDouble += OnSetUserDefinedPatternDouble;
+            advanced.OnLoadTaps += AdvancedTXChSettings_OnLoadTaps;
+            WireNoiseLevel(advanced.UCNoiseLevel);
+
+            TX_TransceiverChannelControl trans = content.TransceiverTXSettings;
+            trans.OnEqualizationChanged += TransceiverTXSettings_OnEqualizationChanged;
+            trans.OnDataPathDeInit += TransceiverTXSettings_OnDataPathDeInit;
+            trans.OnForceSquelch += TransceiverTXSettings_OnForceSquelch;
+            trans.OnSquelchDisabled += TransceiverTXSettings_OnSquelchDisabled;
+            trans.OnPolarityFlipped += TransceiverTXSettings_OnPolarityFlipped;
+            trans.OnOutputDisabled += TransceiverTXSettings_OnOutputDisabled;
+
+            popupContent = content;
+            ShowChannelPopup(content, chObject, () =>
+            {
+                if (ReferenceEquals(popupContent, content))
+                    popupContent = null;
+            });
+        }
+
+        private void WireNoiseLevel(CyreRen.ALTEVIK.NoiseLevel noiseLevel)
+        {
+            noiseLevel.OnNoiseLevelChanged += OnNoiseLevelChanged;
+            noiseLevel.OnNoisePatternChanged += OnNoisePatternChanged;
+            noiseLevel.OnNoiseBurstRateChanged += OnNoiseBurstRateChanged;
+        }
+
+        /// <summary>
+        /// Opens the RX settings of the clicked channel and wires them to the board.
+        /// </summary>
+        private void RxChannel_OnChannelClick(int index, object chObject)
+        {
+            if (UpdateGUIState.CurrentState == BOARDGUISTATE.BUSY || index < 0 || index >= rxList.Count)
+                return;
+            RxChannel channel = rxList[index];
+            RXChConfigControl content = new RXChConfigControl(channel);
+
+            content.OnRxPatternChange += RXChConfigControl_OnRxPatternChange;
+            content.OnSetRxDSP += PopupContent_OnSetRxDSP;
+            content.OnChannelEnableChanged += PopupContent_RXChannelEnabledChanged;
+            content.TransceiverRXSettings.OnPolarityFlipped += TransceiverRXSettings_OnPolarityFlipped;
+            content.TransceiverRXSettings.OnOutputDisabled += TransceiverRXSettings_OnOutputDisabled;
+
+            rxPopupContent = content;
+            ShowChannelPopup(content, chObject, () =>
+            {
+                if (ReferenceEquals(rxPopupContent, content))
+                    rxPopupContent = null;
+            });
+        }
+
+        /// <summary>
+        /// Asks the window to show a channel popup next to the clicked tile.
+        /// </summary>
+        private void ShowChannelPopup(UserControl content, object chObject, Action onClose)
+        {
+            PopupProperties properties = new PopupProperties
+            {
+                height = double.NaN,
+                width = double.NaN,
+                OnClose = onClose
+            };
+            UIElement tile = chObject as UIElement;
+            if (tile != null)
+            {
+                Point at = tile.TranslatePoint(new Point(0, 0), this);
+                properties.margin = new Thickness(at.X + tile.RenderSize.Width, at.Y, 0, 0);
+            }
+            OnPopupDisplay?.Invoke(content, properties);
+        }
+        #endregion
+
+        #region Clock out, external adapter mode, jitter switches
+        /// <summary>
+        /// Applies a clock-out mode, divider and source chosen in the clock-out popup.
+        /// </summary>
+        private async void ParentClkCtrl_OnClockOutChange(CLOCKMODE mode, int divider, int source, int channel)
+        {
+            UpdateGUIState.CurrentState = BOARDGUISTATE.BUSY;
+            try
+            {
+                await Task.Run(() =>
+                {
+                    if (mode == CLOCKMODE.CDR || mode == CLOCKMODE.CDR_5_8)
+                    {
+                        SetCDRsource(source);
+                        SetCDRDivider(divider);
+                    }
+                    else if (mode == CLOCKMODE.Monitor || mode == CLOCKMODE.Monitor5_8 || mode == CLOCKMODE.MonClock)
+                    {
+                        setMonitorChannel(channel);
+                    }
+                    setDivider(divider);
+                    setClockMode(mode, true);
+                });
+                parentClkCtrl.OutputClockMode = mode;
+                parentClkCtrl.OutputClockDivider = divider;
+                UpdateClockOutFrequency();
+            }
+            catch (ConfigurationException)
+            {
+                UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
+                MessageBoxUserControl.Show("Failed to apply clock out mode!", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
+            }
+            finally
+            {
+                UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
+            }
+        }
+
+        private async void ConfigUser_OnExternalModeChange(bool isExternal)
+        {
+            UpdateGUIState.CurrentState = BOARDGUISTATE.BUSY;
+            try
+            {
+                if (!await SetExternalAdapterMode(isExternal))
+                    MessageBoxUserControl.Show("Failed to change the adapter mode!", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
+            }
+            finally
+            {
+                UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
+            }
+        }
+
+        private async void Pj_on_Click(object sender, RoutedEventArgs e)
+        {
+            bool enable = Pj_on.IsChecked == true;
+            try
+            {
+                await SetPhaseModulationAsync(enable, (ushort)(enable ? 1 : 0), true);
+            }
+            catch (ConfigurationException)
+            {
+                Pj_on.IsChecked = !enable;
+                MessageBoxUserControl.Show("Failed to change phase jitter!", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
+            }
+        }
+
+        private async void Rj_on_Click(object sender, RoutedEventArgs e)
+        {
+            bool enable = Rj_on.IsChecked == true;
+            try
+            {
+                await SetPhaseModulationRJAsync(enable, true);
+            }
+            catch (ConfigurationException)
+            {
+                Rj_on.IsChecked = !enable;
+                MessageBoxUserControl.Show("Failed to change random jitter!", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
+            }
+        }
+        #endregion
+
+        #region Called from the window and the tab view
+        /// <summary>
+        /// Opens the licence-key window; the key it returns goes to License_OnLicenseKeyUpdate.
+        /// </summary>
+        public void OpenLicenseKeyWindow()
+        {
+            LicenseKeyWindow window = new LicenseKeyWindow();
+            window.Owner = Window.GetWindow(this);
+            window.OnLicenseKeyUpdate += License_OnLicenseKeyUpdate;
+            window.ShowDialog();
+        }
+
+        /// <summary>
+        /// Re-applies the theme to the views that draw in code.
+        /// </summary>
+        public void RefreshGui(bool light)
+        {
+            Appearance.DarkTheme = !light;
+            foreach (BaseChannel ch in txList.Cast<BaseChannel>().Concat(rxList))
+                ch.InvalidateVisual();
+            configUser.InvalidateVisual();
+            parentClkCtrl.InvalidateVisual();
+            transceiverCtrl.InvalidateVisual();
+        }
+
+        /// <summary>
+        /// Closes the board view: the tab view forwards this as its window-closed event.
+        /// </summary>
+        protected void RaiseDisconnect()
+        {
+            OnDisconnectEvent?.Invoke();
+        }
+        #endregion
+
+        /// <summary>
+        /// The board view state; every change is reported on the UI thread.
+        /// </summary>
+        public class GUIStateHolder
+        {
+            private readonly UserControl owner_;
+            private BOARDGUISTATE currentState_ = BOARDGUISTATE.UNLOADED;
+
+            public event GUIStateUpdateHandle OnStateChange;
+
+            public GUIStateHolder(UserControl owner)
+            {
+                owner_ = owner;
+            }
+
+            public BOARDGUISTATE CurrentState
+            {
+                get { return currentState_; }
+                set
+                {
+                    BOARDGUISTATE old = currentState_;
+                    currentState_ = value;
+                    if (owner_.Dispatcher.CheckAccess())
+                        OnStateChange?.Invoke(old, value);
+                    else
+                        owner_.Dispatcher.BeginInvoke(new Action(() => OnStateChange?.Invoke(old, value)));
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The jitter group of the board view.
+    /// </summary>
+    public class JitterControlsExpander : Expander
+    {
+        public void Collapse()
+        {
+            IsExpanded = false;
+        }
+    }
+}
