@@ -193,6 +193,29 @@ namespace Tests
         }
 
         [Fact]
+        public void AwayFromTheNewestDataTheSliderWindowIsDrawnAgainFromTheSession()
+        {
+            AcquisitionManager manager = Started(mask: 0x1);
+            manager.AddFrames(new List<FrameContent> { Frame(1000, 1, 1), Frame(2000, 2, 2), Frame(3000, 3, 3) });
+            var replayed = new System.Threading.ManualResetEventSlim();
+            MeasurementPoints[] received = null;
+            bool append = true;
+            manager.OnAcquisitionDataReceived += (data, points, ct, a, r, e) => { received = points; append = a; replayed.Set(); };
+
+            manager.SetSliderData(1, 1, false, true);
+
+            Assert.True(replayed.Wait(5000));
+            Assert.False(append);
+            Assert.Equal(new[] { 2.0 }, received.Single(p => p.measurement == MEASUREMENTSCONTROL.TBPC).Y);
+
+            // Newer frames are kept but not drawn while the view stays on the older stretch.
+            replayed.Reset();
+            manager.AddFrames(new List<FrameContent> { Frame(4000, 4, 4) });
+            Assert.True(replayed.Wait(5000));
+            Assert.Empty(received);
+        }
+
+        [Fact]
         public void PerSymbolValuesAreDrawnAgainstTheSymbolNumber()
         {
             AcquisitionManager manager = Started();
