@@ -112,7 +112,7 @@ namespace SELRIRA
                         popupContent.TransceiverTXSettings.Equalization = chan.InputEqualization;
                         switch (chan.CalMode)
                         {
-                            case SELRIRA.GUI_Elements.BoardModel.TxChannel.TXCALMODE.OPTIMAL:
+                            case SELRIRA.TxChannel.TXCALMODE.OPTIMAL:
                                 // In OPTIMAL mode, error insertion stays enabled only when the
                                 // channel is in continuous mode. Otherwise the flag is cleared on
                                 // the channel itself before the checkbox is set.
@@ -134,7 +134,7 @@ namespace SELRIRA
                                 }
                                 break;
 
-                            case SELRIRA.GUI_Elements.BoardModel.TxChannel.TXCALMODE.ADVANCED:
+                            case SELRIRA.TxChannel.TXCALMODE.ADVANCED:
                                 popupContent.AdvancedTXChSettings.advancedErrorInsertion.NumericGap = chan.AdvancedErrorGap;
                                 // The ELN error-insertion controls receive the same gap and
                                 // duration as the standard controls, shown as selected bit and
