@@ -12,6 +12,7 @@ namespace SELRIRA
     using SELRIRA.GUI_Elements.TransceiverControls;
     using SELRIRA.CyreRen;
     using System.Windows.Controls;
+    using BriroZo;
 
     /// <summary>
     /// Interaction logic for BaseBoardGUI.xaml

@@ -1003,7 +1003,7 @@ namespace SELRIRA
                     }
                 }
 
-                else if (RXChConfigControl.DFEIconFlag)
+                else if (CyreRen.RXChConfigControl.DFEIconFlag)
                 {
                     if (grid_features.Children[index] is Image turnOnIcon)
                     {
