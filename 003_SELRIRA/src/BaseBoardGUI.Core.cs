@@ -437,12 +437,12 @@ namespace SELRIRA
                 UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
                 MessageBoxUserControl.Show("Failed to read the board configuration.", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
             }
-            catch (BERException ex)
+            catch (MonitorException ex)
             {
                 Logger.Log(ex, ipString);
                 UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
                 IsConnected = false;
-                OnConnectionLost?.Invoke("Failed to initialize the board");
+                OnConnectionLost?.Invoke("Monitor failed");
             }
         }
         #endregion
@@ -486,8 +486,25 @@ namespace SELRIRA
             if (!myBoardInfo.isAdapterMode)
                 return;
             transceiverCtrl.Visibility = Visibility.Visible;
+            // The adapter's module type picks the transceiver's Control tab.
+            transceiverCtrl.TransType = getAdapterType().Trim();
+            WireTransceiverControlTab();
             adapterMeasurements = new AdapterMeasurements();
             adapterHost.Content = adapterMeasurements;
+        }
+
+        /// <summary>
+        /// Starts the capture loop and the BER polling once MeasView_OnAcquisitionRun has set the
+        /// channels and the interval of a new run; StopBERAsync cancels both.
+        /// </summary>
+        private void MeasView_StartBERWorkers(AcquisitionDetails details)
+        {
+            if (!IsConnected || details.state != ACQUISITIONSTATE.Running)
+                return;
+            if (!berCaptureBW.IsBusy)
+                berCaptureBW.RunWorkerAsync();
+            if (!berAcquisition.IsBusy)
+                berAcquisition.RunWorkerAsync();
         }
 
         /// <summary>
@@ -523,6 +540,7 @@ namespace SELRIRA
             parentClkCtrl.OnPopupUpdate += BaseBoardGUI_OnPopupUpdate;
 
             measView.OnAcquisitionRun += MeasView_OnAcquisitionRun;
+            measView.OnAcquisitionRun += MeasView_StartBERWorkers;
             measView.OnChannelSelection += MeasView_OnChannelSelection;
 
             transceiverCtrl.OnTransceiverMonitorEnabled += TransceiverCtrl_OnTransceiverMonitorEnabled;

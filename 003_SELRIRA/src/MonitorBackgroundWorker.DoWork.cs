@@ -1,0 +1,197 @@
+using IXROREL.BERT2;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Threading;
+
+namespace SELRIRA
+{
+    /// <summary>
+    /// The monitor loop: once a period it reads the enabled monitors from the board in one
+    /// multi-read, keeps the per-channel flags the channel popups bind to, and reports a
+    /// MonitorValues snapshot through ProgressChanged (a board error reports -1 and ends the loop).
+    /// </summary>
+    public partial class MonitorBackgroundWorker
+    {
+        /// <summary>
+        /// Time between two reads, in milliseconds.
+        /// </summary>
+        public int MonitorPeriod { get; set; } = 1000;
+
+        private const int MAX_TRANSCEIVER_LANES = 8;
+
+        private void BWorker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            BertAcquisitionManager board = monitor_ as BertAcquisitionManager;
+            if (board == null)
+                return;
+
+            while (!CancellationPending)
+            {
+                try
+                {
+                    MonitorValues values = ReadMonitors(board);
+                    ReportProgress(0, values);
+                }
+                catch (MonitorException)
+                {
+                    if (!CancellationPending)
+                        ReportProgress(-1);
+                    return;
+                }
+
+                // Waits in short steps so a cancellation is seen quickly.
+                for (int waited = 0; waited < MonitorPeriod && !CancellationPending; waited += 100)
+                    Thread.Sleep(100);
+            }
+        }
+
+        /// <summary>
+        /// One read of the lock state, the enabled groups and, when they are on, the adapter and
+        /// module blocks.
+        /// </summary>
+        private MonitorValues ReadMonitors(BertAcquisitionManager board)
+        {
+            List<MONITORFLAGS> flags = EnabledMonitors.Concat(new[] { MONITORFLAGS.PRBSLOCK }).Distinct().ToList();
+            if (AdapterMonitorEnabled)
+                flags.Add(MONITORFLAGS.MONITOR_ADAPTER);
+            if (TransceiverMonitorEnabled || TransceiverControlEnabled)
+                flags.Add(MONITORFLAGS.MONITOR_TRANSCEIVER);
+
+            Dictionary<MONITORFLAGS, ushort[]> read = board.MultiRead(nChannels, flags.ToArray());
+
+            MonitorValues values = new MonitorValues();
+            ushort[] words;
+
+            if (read.TryGetValue(MONITORFLAGS.PRBSLOCK, out words))
+            {
+                // 1 = locked
+                values.RXLock = words.ToArray();
+                for (int ch = 0; ch < words.Length && ch < _PRBS_Lock_arr.Length; ch++)
+                    _PRBS_Lock_arr[ch] = words[ch] == 1;
+                PRBS_Lock = PRBS_Lock;
+            }
+            if (read.TryGetValue(MONITORFLAGS.MONITOR_CDR, out words))
+            {
+                for (int ch = 0; ch < words.Length && ch < _CDR_Lock_arr.Length; ch++)
+                    _CDR_Lock_arr[ch] = words[ch] == 1;
+                CDR_Lock = CDR_Lock;
+            }
+            if (read.TryGetValue(MONITORFLAGS.LOS, out words))
+            {
+                // 1 = no signal
+                for (int ch = 0; ch < words.Length && ch < _losarr.Length; ch++)
+                    _losarr[ch] = words[ch] == 1;
+                Los = Los;
+            }
+            if (read.TryGetValue(MONITORFLAGS.MONITOR_GAIN, out words))
+            {
+                for (int ch = 0; ch < words.Length && ch < _VGAgain_arr.Length; ch++)
+                    _VGAgain_arr[ch] = words[ch];
+                VGAgain = VGAgain;
+            }
+            if (read.TryGetValue(MONITORFLAGS.MONITOR_EPPSACT, out words) && words.Length > 0)
+            {
+                EppsActivity = words[0];
+                EppsActivityBool = words[0] != 0;
+            }
+            if (read.TryGetValue(MONITORFLAGS.MONITOR_FFETAPS, out words))
+            {
+                values.DiagnosticsEnabled = DiagnosticsEnabled;
+                values.diagsValues = SplitTaps(words);
+                if (IsOptimizationEnabled && values.diagsValues.Length > 0)
+                    FFeTapsListVal = values.diagsValues.SelectMany(d => d.ffeTaps).ToList();
+            }
+            if (read.TryGetValue(MONITORFLAGS.MONITOR_ADAPTER, out words))
+            {
+                values.AdapterEnabled = true;
+                values.adaptValues = DecodeAdapter(words);
+                values.temperature1 = values.adaptValues.temp1;
+                values.temperature2 = values.adaptValues.temp2;
+            }
+            if (read.TryGetValue(MONITORFLAGS.MONITOR_TRANSCEIVER, out words))
+            {
+                values.transceiverMonitorEnabled = TransceiverMonitorEnabled;
+                values.transMntrValues = DecodeTransceiver(words);
+                if (!values.AdapterEnabled)
+                    values.temperature1 = values.transMntrValues.temperature;
+            }
+            return values;
+        }
+
+        /// <summary>
+        /// The FFE block holds the same number of signed words for every channel.
+        /// </summary>
+        private Diagnostics[] SplitTaps(ushort[] words)
+        {
+            int perChannel = nChannels > 0 ? words.Length / nChannels : 0;
+            Diagnostics[] diags = new Diagnostics[nChannels];
+            for (int ch = 0; ch < nChannels; ch++)
+            {
+                diags[ch].ffeTaps = new short[perChannel];
+                for (int i = 0; i < perChannel; i++)
+                    diags[ch].ffeTaps[i] = unchecked((short)words[ch * perChannel + i]);
+            }
+            return diags;
+        }
+
+        /// <summary>
+        /// Adapter block: supplies VCC, VCC1, VCCTX, VCCRX in mV, their currents in mA, two
+        /// temperatures in 0.1 °C, the external-mode flag and the control pins (bit 0 ModPrs,
+        /// bit 1 LPMode, bit 2 ModSelL, bit 3 Reset).
+        /// </summary>
+        private static AdapterValues DecodeAdapter(ushort[] w)
+        {
+            AdapterValues a = new AdapterValues();
+            if (w.Length < 12)
+                return a;
+            a.vcc = w[0] / 1000.0;
+            a.vcc1 = w[1] / 1000.0;
+            a.vcctx = w[2] / 1000.0;
+            a.vccrx = w[3] / 1000.0;
+            a.I_vcc = w[4];
+            a.I_vcc1 = w[5];
+            a.I_vcctx = w[6];
+            a.I_vccrx = w[7];
+            a.temp1 = unchecked((short)w[8]) / 10.0;
+            a.temp2 = unchecked((short)w[9]) / 10.0;
+            a.isExternalMode = w[10] != 0;
+            a.modPrs = (w[11] & 0x1) != 0;
+            a.lpMode = (w[11] & 0x2) != 0;
+            a.modSelL = (w[11] & 0x4) != 0;
+            a.reset = (w[11] & 0x8) != 0;
+            return a;
+        }
+
+        /// <summary>
+        /// Module block: temperature (0.1 °C), supply (0.1 mV), then for 8 lanes the TX bias
+        /// (2 µA), the TX power and the RX power (0.1 µW, as the channel monitors read them).
+        /// </summary>
+        private static TransceiverMonitorValues DecodeTransceiver(ushort[] w)
+        {
+            TransceiverMonitorValues t = new TransceiverMonitorValues();
+            int n = MAX_TRANSCEIVER_LANES;
+            t.txPower = new double[n];
+            t.txBias = new double[n];
+            t.rxPower = new double[n];
+            t.txPowerHA = new bool[n]; t.txPowerLA = new bool[n]; t.txPowerHW = new bool[n]; t.txPowerLW = new bool[n];
+            t.txBiasHA = new bool[n]; t.txBiasLA = new bool[n]; t.txBiasHW = new bool[n]; t.txBiasLW = new bool[n];
+            t.rxPowerHA = new bool[n]; t.rxPowerLA = new bool[n]; t.rxPowerHW = new bool[n]; t.rxPowerLW = new bool[n];
+            t.txFault = new bool[n]; t.txLos = new bool[n]; t.txLol = new bool[n]; t.stateChange = new bool[n];
+            t.rxLos = new bool[n]; t.rxLol = new bool[n];
+            if (w.Length < 2 + 3 * n)
+                return t;
+            t.temperature = unchecked((short)w[0]) / 10.0;
+            t.supply = w[1] / 10000.0;
+            for (int lane = 0; lane < n; lane++)
+            {
+                t.txBias[lane] = w[2 + lane] * 0.002;
+                t.txPower[lane] = w[2 + n + lane];
+                t.rxPower[lane] = w[2 + 2 * n + lane];
+                t.rxLos[lane] = t.rxPower[lane] == 0;
+            }
+            return t;
+        }
+    }
+}
