@@ -624,10 +624,10 @@ namespace SELRIRA
 
         }
 
-        private void AboutInfo_OnThemeChanged(bool isblackTheme)
+        private void AboutInfo_OnThemeChanged(bool islighttheme)
         {
-            // RefreshGui takes a light-theme flag, so the dark-theme value is inverted.
-            this.activeTab.AssociatedTabView.view.RefreshGui(!isblackTheme);
+            // The About window reports the light-theme choice, the flag RefreshGui takes.
+            this.activeTab.AssociatedTabView.view.RefreshGui(islighttheme);
 
         }
     }

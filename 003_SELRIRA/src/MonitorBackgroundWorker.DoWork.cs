@@ -60,6 +60,8 @@ namespace SELRIRA
                 flags.Add(MONITORFLAGS.MONITOR_TRANSCEIVER);
 
             Dictionary<MONITORFLAGS, ushort[]> read = board.MultiRead(nChannels, flags.ToArray());
+            // The channel popups read the last blocks through multiVal.
+            multiVal = read;
 
             MonitorValues values = new MonitorValues();
             ushort[] words;
@@ -80,9 +82,9 @@ namespace SELRIRA
             }
             if (read.TryGetValue(MONITORFLAGS.LOS, out words))
             {
-                // 1 = no signal
+                // 1 = no signal; as the channel popups keep it, _losarr is true while a signal is seen
                 for (int ch = 0; ch < words.Length && ch < _losarr.Length; ch++)
-                    _losarr[ch] = words[ch] == 1;
+                    _losarr[ch] = words[ch] != 1;
                 Los = Los;
             }
             if (read.TryGetValue(MONITORFLAGS.MONITOR_GAIN, out words))
@@ -138,8 +140,8 @@ namespace SELRIRA
 
         /// <summary>
         /// Adapter block: supplies VCC, VCC1, VCCTX, VCCRX in mV, their currents in mA, two
-        /// temperatures in 0.1 °C, the external-mode flag and the control pins (bit 0 ModPrs,
-        /// bit 1 LPMode, bit 2 ModSelL, bit 3 Reset).
+        /// temperatures in 0.1 °C, the external-mode flag and the control pins SetControlPin sets
+        /// (bit n = HWSIGNAL_CNTRL n); the module is present when the block carries data.
         /// </summary>
         private static AdapterValues DecodeAdapter(ushort[] w)
         {
@@ -157,10 +159,10 @@ namespace SELRIRA
             a.temp1 = unchecked((short)w[8]) / 10.0;
             a.temp2 = unchecked((short)w[9]) / 10.0;
             a.isExternalMode = w[10] != 0;
-            a.modPrs = (w[11] & 0x1) != 0;
-            a.lpMode = (w[11] & 0x2) != 0;
-            a.modSelL = (w[11] & 0x4) != 0;
-            a.reset = (w[11] & 0x8) != 0;
+            a.modPrs = w.Any(x => x != 0);
+            a.lpMode = (w[11] & (1 << (int)HWSIGNAL_CNTRL.LPMODE_PACER | 1 << (int)HWSIGNAL_CNTRL.LPMODE_PACER1400 | 1 << (int)HWSIGNAL_CNTRL.LPMODE_NDMRC3)) != 0;
+            a.modSelL = (w[11] & (1 << (int)HWSIGNAL_CNTRL.MOD_SELECT_L_PACER | 1 << (int)HWSIGNAL_CNTRL.MOD_SELECT_L_PACER1400)) != 0;
+            a.reset = (w[11] & (1 << (int)HWSIGNAL_CNTRL.RESETL_PACER | 1 << (int)HWSIGNAL_CNTRL.RESETL_PACER1400 | 1 << (int)HWSIGNAL_CNTRL.RESETL_NDMRC3)) != 0;
             return a;
         }
 

@@ -100,7 +100,7 @@ namespace SELRIRA
         }
 
         // Saved enabled monitor flags
-        MONITORFLAGS[] basicMonitors = new MONITORFLAGS[] { };
+        MONITORFLAGS[] basicMonitors = new MONITORFLAGS[] { MONITORFLAGS.PRBSLOCK, MONITORFLAGS.LOS };
         MONITORFLAGS[] diagMonitors = new MONITORFLAGS[] { };
         MONITORFLAGS[] adapterMonitors = new MONITORFLAGS[] { };
         MONITORFLAGS[] transceiverMonitors = new MONITORFLAGS[] { };

@@ -104,6 +104,9 @@ namespace SELRIRA
                     currState = GUISTATE.CONNECTING;
                     if (await ConnectAsync(comboboxUserControl_IP.EditableTextBoxContent))
                     {
+                        // The board detects its adapter before the success handler reads the board
+                        // information, so the adapter type and mode it reports are current.
+                        await DetectAdapterAsync();
                         // The address is stored as the default and in the ';'-separated history
                         // only when the driver reports true.
                         Properties.Settings.Default.IPHISTORYDEFAULT = comboboxUserControl_IP.EditableTextBoxContent;

@@ -115,7 +115,11 @@ namespace SELRIRA.GUI_Elements
             view.OnPopupUpdate += View_OnPopupUpdate;
             view.OnDisconnectEvent += View_OnDisconnectEvent;
             view.OnConnectionLost += View_OnConnectionLost;
-           
+
+            // The connection window reads the module's identification only in adapter mode;
+            // otherwise transInfo is the default value and there is nothing to show.
+            if (transInfo.vendorName != null)
+                view.transceiverCtrl.UpdatePopupContent(transInfo);
 
             // No column is set, so the view lands in column 0 (Auto width). MeasurementView sits
             // in column 1 through SecondGrid.

@@ -175,6 +175,7 @@ namespace SELRIRA.GUI_Elements
                     // them.
                     BaseGraphControlPanel.AllMeasurementSelected = false;
                     MeasurementControl.AllSelectedMeasurement.Clear();
+                    this.Disconnect?.Invoke();
                     await this.CloseAsync();
                 }
             }
