@@ -315,9 +315,30 @@ namespace SELRIRA
             }
         }
 
-        protected double RXMin;
-        protected double RXMax;
-        protected double[] RXRangeThresholds = new double[0];
+        /// <summary>
+        /// Lower end of the RX amplitude selector in the toolbar.
+        /// </summary>
+        protected double RXMin
+        {
+            get { return configUser.RXAmpControl.minValue; }
+            set { configUser.RXAmpControl.minValue = value; }
+        }
+        /// <summary>
+        /// Upper end of the RX amplitude selector in the toolbar.
+        /// </summary>
+        protected double RXMax
+        {
+            get { return configUser.RXAmpControl.maxValue; }
+            set { configUser.RXAmpControl.maxValue = value; }
+        }
+        /// <summary>
+        /// Split points of the RX amplitude ranges (one range more than thresholds).
+        /// </summary>
+        protected double[] RXRangeThresholds
+        {
+            get { return configUser.RXAmpControl.supportedthresholdValues.ToArray(); }
+            set { configUser.RXAmpControl.supportedthresholdValues = value.ToList(); }
+        }
         protected int MaxValueError = 127;
 
         /// <summary>
@@ -574,6 +595,8 @@ namespace SELRIRA
                 configUser.AvailableFECModes = GetSupportedFECModes();
             }
             configUser.SupportsDDM = IsDDMButtonVisible;
+            // FEC stays locked on boards that need a licence until a key has unlocked it.
+            configUser.FEC_popup.Enabled = !FECLicenseNeeded || IsLicenseApplied;
             configUser.ShallowLoopbackEnabled = config.ShallowLoopback;
             configUser.NoiseStatus = config.NoiseSettings.NoiseStatus;
             configUser.NoiselineRate = config.NoiseSettings.NoiseLinerate;
@@ -900,7 +923,19 @@ namespace SELRIRA
             LicenseKeyWindow window = new LicenseKeyWindow();
             window.Owner = Window.GetWindow(this);
             window.OnLicenseKeyUpdate += License_OnLicenseKeyUpdate;
+            window.OnLicenseKeyUpdate += key => RefreshLicenseState();
             window.ShowDialog();
+        }
+
+        /// <summary>
+        /// Reads back what the last key unlocked: License_OnLicenseKeyUpdate enables the FEC
+        /// popup and the JTOL tab only for the features the board's answer grants.
+        /// </summary>
+        private void RefreshLicenseState()
+        {
+            IsLicenseApplied = configUser.FEC_popup.Enabled && FECLicenseNeeded;
+            IsJTOLLicenseApplied = measView.graph_control.Items.OfType<TabItem>()
+                .Any(tab => "JTOL".Equals(tab.Header) && tab.IsEnabled);
         }
 
         /// <summary>
@@ -909,11 +944,10 @@ namespace SELRIRA
         public void RefreshGui(bool light)
         {
             Appearance.DarkTheme = !light;
-            foreach (BaseChannel ch in txList.Cast<BaseChannel>().Concat(rxList))
-                ch.InvalidateVisual();
-            configUser.InvalidateVisual();
-            parentClkCtrl.InvalidateVisual();
-            transceiverCtrl.InvalidateVisual();
+            foreach (IAppearance themed in this.FindChildren<FrameworkElement>().OfType<IAppearance>())
+                themed.ChangeTheme(!light);
+            foreach (FrameworkElement element in this.FindChildren<FrameworkElement>())
+                element.InvalidateVisual();
         }
 
         /// <summary>
