@@ -406,15 +406,11 @@ namespace SELRIRA
             UpdateGUIState = new GUIStateHolder(this);
             UpdateGUIState.OnStateChange += GUIStateFunction;
 
-            BuildChannels();
             BuildAdapterView();
             WireControls();
 
-            // Workers: the monitor runs for the life of the view, the BER workers during a run.
-            monitorBW = new MonitorBackgroundWorker(bertMgr, nChannels, bi.adapterType);
-            monitorBW.OnMonitorUpdate += MonitorBW_OnMonitorUpdate;
-            monitorBW.OnMonitorError += MonitorBW_OnMonitorError;
-
+            // Workers: the monitor runs for the life of the view (created with the channels in
+            // LoadBoardAsync), the BER workers during a run.
             berCaptureBW = new BackgroundBERCapture(bertMgr);
             berCaptureBW.OnAcquisitionUpdate += BerCaptureBw_OnAcquisitionUpdate;
             berCaptureBW.OnBERCaptureError += BerCaptureBW_OnBERCaptureError;
@@ -427,17 +423,25 @@ namespace SELRIRA
             IsConnected = true;
             UpdateGUIState.CurrentState = BOARDGUISTATE.INITIALIZING;
 
-            // Runs on after the per-board constructor has set its clock, names and rates: the
-            // first await returns here, and the rest continues on the UI thread.
+            // Runs on after the per-board constructor has set its fields, clock, names and rates:
+            // the first await returns here, and the rest continues on the UI thread.
             LoadBoardAsync();
         }
 
         /// <summary>
-        /// Reads the active configuration, fills the view and the measurement tabs, starts the
-        /// monitor and reports the view as loaded.
+        /// Builds the channel tiles and the monitor, reads the active configuration, fills the
+        /// view and the measurement tabs, starts the monitor and reports the view as loaded.
         /// </summary>
         private async void LoadBoardAsync()
         {
+            // Per-board views work nChannels out from their own fields, which they set only after
+            // this constructor has returned.
+            await Task.Yield();
+            BuildChannels();
+            monitorBW = new MonitorBackgroundWorker(bertAcqMgr, nChannels, myBoardInfo.adapterType);
+            monitorBW.OnMonitorUpdate += MonitorBW_OnMonitorUpdate;
+            monitorBW.OnMonitorError += MonitorBW_OnMonitorError;
+
             try
             {
                 ConfigurationSettings activeConfig = await LoadActiveConfiguration();

@@ -268,20 +268,49 @@ namespace SELRIRA
         }
 
         /// <summary>
-        /// Mean TX optical power of the module lanes in dBm, from the last transceiver monitor
-        /// reading (raw lane readings are in units of 0.1 µW).
+        /// Mean TX optical power of the module lanes in dBm, from a fresh module reading (raw lane
+        /// readings are in units of 0.1 µW).
         /// </summary>
-        public Task<double> FetchOpticalAmplitude()
+        public async Task<double> FetchOpticalAmplitude()
         {
-            return Task.Run(() => MeanPowerdBm(lastMonitorValues.transMntrValues.txPower));
+            TransceiverMonitorValues reading = await FreshTransceiverReadingAsync();
+            return MeanPowerdBm(reading.txPower);
         }
 
         /// <summary>
         /// Mean RX optical power of the module lanes in dBm, as FetchOpticalAmplitude.
         /// </summary>
-        public Task<double> FetchOpticalReceivedAmplitude()
+        public async Task<double> FetchOpticalReceivedAmplitude()
         {
-            return Task.Run(() => MeanPowerdBm(lastMonitorValues.transMntrValues.rxPower));
+            TransceiverMonitorValues reading = await FreshTransceiverReadingAsync();
+            return MeanPowerdBm(reading.rxPower);
+        }
+
+        /// <summary>
+        /// Switches the module monitor on if needed and waits for the next monitor report that
+        /// carries module readings (at most three monitor periods; then the last known values).
+        /// </summary>
+        private async Task<TransceiverMonitorValues> FreshTransceiverReadingAsync()
+        {
+            if (!monitorBW.TransceiverMonitorEnabled)
+                await Task.Run(() => monitorBW.EnableTransceiverMonitor());
+
+            var reading = new TaskCompletionSource<TransceiverMonitorValues>();
+            MonitorBackgroundWorker.MonitorBackgroundWorkerEventHandler onUpdate = values =>
+            {
+                if (values.transceiverMonitorEnabled)
+                    reading.TrySetResult(values.transMntrValues);
+            };
+            monitorBW.OnMonitorUpdate += onUpdate;
+            try
+            {
+                Task first = await Task.WhenAny(reading.Task, Task.Delay(3 * monitorBW.MonitorPeriod));
+                return first == reading.Task ? reading.Task.Result : lastMonitorValues.transMntrValues;
+            }
+            finally
+            {
+                monitorBW.OnMonitorUpdate -= onUpdate;
+            }
         }
 
         private static double MeanPowerdBm(double[] rawLanes)
