@@ -118,6 +118,11 @@ namespace SELRIRA
                 }
             }
             /// <summary>
+            /// PM bit rate the point was taken at; it has no slot in allMeasurment.
+            /// </summary>
+            public double UIFrequency { get; set; }
+
+            /// <summary>
             /// Preset to three zeros for the setters; direct writes bypass the backing fields.
             /// </summary>
             public List<double> allMeasurment = new List<double>(new double[3]);
