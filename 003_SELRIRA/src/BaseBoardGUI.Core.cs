@@ -596,7 +596,16 @@ namespace SELRIRA
                 configUser.ShallowLoopbackAvailability = myFWOptions.shallowLoopbackAvailability;
                 if (myFWOptions.EyeMode != null)
                     configUser.SetEyeMode = myFWOptions.EyeMode;
-                configUser.AvailableFECModes = GetSupportedFECModes();
+                try
+                {
+                    configUser.AvailableFECModes = GetSupportedFECModes();
+                }
+                catch (KeyNotFoundException ex)
+                {
+                    // The firmware lists a FEC mode this program has no description of.
+                    Logger.Log(ex, ipString);
+                    configUser.AvailableFECModes = new FECMODE[0];
+                }
             }
             configUser.SupportsDDM = IsDDMButtonVisible;
             // FEC stays locked on boards that need a licence until a key has unlocked it.
