@@ -449,6 +449,16 @@ namespace SELRIRA
                     configUser.IsGrayCodingEnabled = await Task.Run(() => bertAcqMgr.GetGrayCoding());
                 InitializeGUI(activeConfig, unsetExternal_ClockSource_OnIntializedGUI);
 
+                // The tiles show which transmitters and receivers the board has switched on.
+                int count = nChannels;
+                bool[][] enabled = await Task.Run(() => Enumerable.Range(0, count)
+                    .Select(ch => new[] { bertAcqMgr.GetTxStatus(ch), bertAcqMgr.GetRxStatus(ch) }).ToArray());
+                for (int ch = 0; ch < count; ch++)
+                {
+                    txList[ch].IsChannelEnabled = enabled[ch][0];
+                    rxList[ch].IsChannelEnabled = enabled[ch][1];
+                }
+
                 if (myBoardInfo.isAdapterMode && adapterMeasurements != null)
                     monitorBW.EnableAdapterMonitor();
                 monitorBW.RunWorkerAsync();
@@ -810,6 +820,7 @@ namespace SELRIRA
                 return;
             RxChannel channel = rxList[index];
             RXChConfigControl content = new RXChConfigControl(channel);
+            content.IsChannelEnabled = channel.IsChannelEnabled;
 
             content.OnRxPatternChange += RXChConfigControl_OnRxPatternChange;
             content.OnSetRxDSP += PopupContent_OnSetRxDSP;
