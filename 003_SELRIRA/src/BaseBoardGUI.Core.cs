@@ -688,14 +688,11 @@ namespace SELRIRA
         {
             if (getClockOutFrequency_ == null || configUser == null || parentClkCtrl == null)
                 return;
-            try
-            {
-                parentClkCtrl.OutputClockFrequency = getClockOutFrequency_(configUser.LineRate);
-            }
-            catch (DivideByZeroException)
-            {
-                // No divider chosen yet: the tile keeps its previous value.
-            }
+            // With no divider chosen yet the formula has no finite value, and the tile keeps its
+            // previous one.
+            double frequency = getClockOutFrequency_(configUser.LineRate);
+            if (!double.IsNaN(frequency) && !double.IsInfinity(frequency))
+                parentClkCtrl.OutputClockFrequency = frequency;
         }
         #endregion
 
@@ -868,16 +865,20 @@ namespace SELRIRA
             {
                 await Task.Run(() =>
                 {
+                    // The CDR clock takes its receiver and its own divider; the other modes divide
+                    // the line rate (divider 1 for the modes that take none), and the monitor
+                    // clocks also name the channel they follow.
                     if (mode == CLOCKMODE.CDR || mode == CLOCKMODE.CDR_5_8)
                     {
                         SetCDRsource(source);
                         SetCDRDivider(divider);
                     }
-                    else if (mode == CLOCKMODE.Monitor || mode == CLOCKMODE.Monitor5_8 || mode == CLOCKMODE.MonClock)
+                    else
                     {
-                        setMonitorChannel(channel);
+                        if (mode == CLOCKMODE.Monitor || mode == CLOCKMODE.Monitor5_8 || mode == CLOCKMODE.MonClock)
+                            setMonitorChannel(channel);
+                        setDivider(divider);
                     }
-                    setDivider(divider);
                     setClockMode(mode, true);
                 });
                 parentClkCtrl.OutputClockMode = mode;
