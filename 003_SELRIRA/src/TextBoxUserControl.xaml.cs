@@ -62,7 +62,7 @@ namespace SELRIRA
 
         
         private const string LABELWIDTH = "LabelWidth";
-        private double LabelWidth_ = 0;
+        private double LabelWidth_ = double.NaN;
         public double LabelWidth
         {
             get { return LabelWidth_; }
@@ -78,7 +78,7 @@ namespace SELRIRA
         /// The widths default to 0, which renders the label or box with no width until the host
         /// sets a value.
         /// </summary>
-        private double TextBoxWidth_ = 0;
+        private double TextBoxWidth_ = double.NaN;
         public double TextBoxWidth
         {
             get { return TextBoxWidth_; }
