@@ -286,7 +286,7 @@ namespace SELRIRA
                 configUser.TxOpticalPowerDisplay = $"Tx Pwr: {configUser.GetTxOpticalAmps.ToString("F2")} dBm";
 
                 //Disable Shallow loopback on monitoring
-                if(configUser.ShallowLoopBack.IsEnabled)
+                if(configUser.ShallowLoopbackEnabled)
                 {
                     ConfigUser_OnShallowLoopBackEnabled(false);
                 }
@@ -301,7 +301,7 @@ namespace SELRIRA
                 }
 
                 //Configure receiver when Txs are optimized
-                if(configUser.TxOptimizationEnabled)
+                if(txList.Exists(tx => tx.TxOptimizationEnabled))
                 {
                     //don't verify locally and don't raise events
                     ConfigureRxBCS(false, true);
@@ -313,12 +313,12 @@ namespace SELRIRA
                 MessageBoxUserControl.Show("Failed to Initiate Monitoring.", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
                 return;
             }
-            if (transceiverCtrl.TransceiverListCtrl.Items.Count > 0)
+            if (transceiverCtrl.transceiver.transceiverControl.Items.Count > 0)
             {
                 // Graph sections are set before the monitor section is rebuilt.
                 GraphManager.Instance.GraphSections = Transceiver.MAX_TRANSCEIVER_LINKS;
                 transceiverCtrl.UpdateTransceiverMonitorSection();
-                transceiverCtrl.TransceiverListCtrl.SelectedItem = tabItem;
+                transceiverCtrl.transceiver.transceiverControl.SelectedItem = tabItem;
             }
             else
             {

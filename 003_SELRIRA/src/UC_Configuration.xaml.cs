@@ -183,6 +183,36 @@ namespace SELRIRA
             }
         }
 
+        /// <summary>
+        /// Optical powers read when transceiver monitoring starts, in dBm, and their texts shown
+        /// in the toolbar.
+        /// </summary>
+        public double GetTxOpticalAmps { get; set; }
+        public double GetRxOpticalAmps { get; set; }
+
+        private string txOpticalPowerDisplay_ = "";
+        private string rxOpticalPowerDisplay_ = "";
+
+        public string TxOpticalPowerDisplay
+        {
+            get { return txOpticalPowerDisplay_; }
+            set
+            {
+                txOpticalPowerDisplay_ = value;
+                OnPropertyChanged("TxOpticalPowerDisplay");
+            }
+        }
+
+        public string RxOpticalPowerDisplay
+        {
+            get { return rxOpticalPowerDisplay_; }
+            set
+            {
+                rxOpticalPowerDisplay_ = value;
+                OnPropertyChanged("RxOpticalPowerDisplay");
+            }
+        }
+
 
 		private double Linerate_;
 		public double LineRate

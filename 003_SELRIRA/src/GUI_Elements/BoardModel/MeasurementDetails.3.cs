@@ -37,7 +37,7 @@ namespace SELRIRA.GUI_Elements.BoardModel
             /// The defaults give an opaque curve (opacity 255 of 255) with no dash pattern and a
             /// filled marker. A null color leaves the color unset.
             /// </summary>
-            public CurveInfo(AnnotationType annotationType_, PointShape shape_, double[] dashArray_ = null, Color? color_ = null, byte opacity_ = 255, bool fill_ = true)
+            public CurveInfo(AnnotationType annotationType_, PointShape shape_ = PointShape.Point, double[] dashArray_ = null, Color? color_ = null, byte opacity_ = 255, bool fill_ = true)
             {
                 annotationType = annotationType_;
                 pointMarker = shape_;

@@ -158,6 +158,26 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
         private void On_MeasurementSubTab_onAutomatic_xlaui4_rd_caui4Changed(List<double> FmFreq, List<double> UIValues) =>
             MeasurementView_onAutomatic_xlaui4_rd_caui4Changed?.Invoke(FmFreq, UIValues);
        
+        /// <summary>
+        /// The board took a new line rate: every JTOL control checks it against the rate its
+        /// mask needs (the rate itself is read from the configuration toolbar).
+        /// </summary>
+        public void UpdateBitRate(double linerate)
+        {
+            UpdateJtolLineRate(this);
+        }
+
+        private static void UpdateJtolLineRate(DependencyObject parent)
+        {
+            foreach (object child in LogicalTreeHelper.GetChildren(parent))
+            {
+                if (child is UC_JtolControls jtol)
+                    jtol.UpdateLineRate();
+                else if (child is DependencyObject element)
+                    UpdateJtolLineRate(element);
+            }
+        }
+
         public void ResetTimeLine()
         {
             // InvokeAsync returns at once; the reset runs later at Render priority on the UI
@@ -527,6 +547,19 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                     isSERSelected = true;
                 }
             }
+        }
+    }
+
+    /// <summary>
+    /// The dock right of the measurement tabs; its left child is the tolerance-mask channel
+    /// picker.
+    /// </summary>
+    public class SideLayout : DockPanel
+    {
+        public UIElement leftChild
+        {
+            get { return Children.Count > 0 ? Children[0] : null; }
+            set { Children.Clear(); SetDock(value, Dock.Left); Children.Add(value); }
         }
     }
 }

@@ -214,6 +214,14 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
             { }
         }
 
+        /// <summary>
+        /// Checks the board's new line rate against the rate the chosen JTOL mask needs.
+        /// </summary>
+        public void UpdateLineRate()
+        {
+            ChangesVisibility(CurrentLineRate);
+        }
+
         public void ChangesVisibility(double LineRate, bool Calledoutside = false)
         {
             // Before the control has loaded this does nothing unless the caller passes

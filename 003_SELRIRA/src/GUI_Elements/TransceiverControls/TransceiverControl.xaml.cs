@@ -245,6 +245,14 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
             transceiver.identification.CableLengthCopper = info.lengthCopper.ToString();
         }
 
+        /// <summary>
+        /// Makes the module's monitor tabs available before monitoring starts on one of them.
+        /// </summary>
+        public void UpdateTransceiverMonitorSection()
+        {
+            transceiver.tiMonitor.IsEnabled = transceiver.ddmTabItem.IsEnabled = true;
+        }
+
         public void UpdateMonitorData(object data)
         {
             // A direct cast, so any payload that is not TransceiverMonitorValues throws
