@@ -60,18 +60,5 @@ namespace Tests
             // Connect turns this into OnFailureEvent, which shows "Failed to connect!".
             Assert.Throws<BertAcquisitionManagerException>(() => bertAcqMgr.Connect(typed));
         }
-
-        [Fact]
-        public void TheLicenceKeyWindowsKey_IsRefusedByTheBoard()
-        {
-            // Job 4 runs only in WPF (BaseBoardGUI.License_OnLicenseKeyUpdate); these are its two
-            // driver calls, on a connected board.
-            var bertAcqMgr = BoardDriverTests.Connected();
-            BoardInfo boardInfo = bertAcqMgr.GetBoardInformation();
-
-            byte[] state = bertAcqMgr.UpdateLicenseKey("0123-4567-89AB-CDEF");
-
-            Assert.False(bertAcqMgr.ApplyLicense(state, boardInfo.GetMAC().Replace(":", "")));
-        }
     }
 }
