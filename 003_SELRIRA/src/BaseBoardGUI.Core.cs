@@ -561,6 +561,7 @@ namespace SELRIRA
             configUser.OnLineRateChange += ConfigUser_OnLineRateChangeAsync;
             configUser.OnChannelModeChange += ConfigUser_OnChannelModeChange;
             configUser.OnExternalModeChange += ConfigUser_OnExternalModeChange;
+            configUser.OnDDMPressed += () => TransceiverCtrl_OnTransceiverMonitorEnabled(transceiverCtrl.transceiver.ddmTabItem);
             configUser.OnLicenseKeyPressed += OpenLicenseKeyWindow;
             configUser.OnPopupDisplay += UC_OnPopupDisplay;
             configUser.OnPopupClosed += UC_OnPopupClosed;
@@ -901,13 +902,27 @@ namespace SELRIRA
             UpdateGUIState.CurrentState = BOARDGUISTATE.BUSY;
             try
             {
-                if (!await SetExternalAdapterMode(isExternal))
+                bool applied = await SetExternalAdapterMode(isExternal);
+                UpdateExternalModeLayout(applied ? isExternal : !isExternal);
+                if (!applied)
                     MessageBoxUserControl.Show("Failed to change the adapter mode!", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
             }
             finally
             {
                 UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
             }
+        }
+
+        /// <summary>
+        /// Shows the adapter mode the board now runs in on the Additional Options popup: its
+        /// button offers the other mode, and the warning stands while external mode is on.
+        /// </summary>
+        private void UpdateExternalModeLayout(bool isExternal)
+        {
+            AdditionalOptionsPopup popup = configUser.additionalOPT_popup;
+            popup.IsExternalModeEnabled = isExternal;
+            popup.UpdateExternalModeLayout(!myBoardInfo.isAdapterMode ? ADAPTER_EXTERNALMODE.NO_ADAPTER
+                : isExternal ? ADAPTER_EXTERNALMODE.READY_DISABLE : ADAPTER_EXTERNALMODE.READY_ENABLE);
         }
 
         private async void Pj_on_Click(object sender, RoutedEventArgs e)

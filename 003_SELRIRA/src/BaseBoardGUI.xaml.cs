@@ -270,7 +270,8 @@ namespace SELRIRA
                     preMonitorConfiguration = await LoadActiveConfiguration();
                 }
 
-                SetExternalAdapterMode(true);
+                if (await SetExternalAdapterMode(true))
+                    UpdateExternalModeLayout(true);
                 await SelectClockSourceAsync(CLOCKSOURCE.INTERNAL_VCXO, true);
                 await SelectModulationSourceAsync(MODSOURCE.OFF, true);
                 configUser.GetTxOpticalAmps = await FetchOpticalAmplitude();
