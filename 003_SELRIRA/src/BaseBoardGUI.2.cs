@@ -346,6 +346,9 @@ namespace SELRIRA
                         measView.channelLock[i] = rxList[i].ChannelLock;
 
                     }
+                    // The session keeps the batch and adds the derived values (elapsed time, bit
+                    // and error counts, window BER) before the views read it.
+                    _acquisitionManager?.AddFrames(_Frames);
                     // While ITOL is selected, the frames built above are not drawn.
                     if (!MeasurementView.IsITOLSelected)
                     {

@@ -2,6 +2,7 @@ using SELRIRA.CyreRen;
 using IXROREL.BERT2;
 using SELRIRA.GUI_Elements;
 using SELRIRA.GUI_Elements.BoardModel;
+using SELRIRA.GUI_Elements.BoardView.Popups;
 using SELRIRA.GUI_Elements.Interfaces;
 using SELRIRA.GUI_Elements.MeasurementLayout;
 using System;
@@ -378,6 +379,77 @@ namespace SELRIRA
             }
 
             return data;
+        }
+
+        /// <summary>
+        /// Opens the RX diagnostics with the tabs the firmware offers: FFE taps and SNR follow the
+        /// monitor worker's diagnostics while the popup is open; Update reads the histograms.
+        /// </summary>
+        private void RxChannel_OnRxDiagnosticsPressed(RxChannel channel)
+        {
+            List<DIAGNOSTICSMEASUREMENTS> supported = new List<DIAGNOSTICSMEASUREMENTS>();
+            if (myFWOptions.FFETapsAvailableChannels != null && myFWOptions.FFETapsAvailableChannels.Count > 0)
+                supported.Add(DIAGNOSTICSMEASUREMENTS.FFETAPS);
+            if (myFWOptions.SNRAvailability != null && myFWOptions.SNRAvailability.Any(available => available))
+                supported.Add(DIAGNOSTICSMEASUREMENTS.SNR);
+            if (myFWOptions.HistogramAvailableChannels != null && myFWOptions.HistogramAvailableChannels.Count > 0)
+                supported.Add(DIAGNOSTICSMEASUREMENTS.HISTOGRAM);
+
+            RxDiagnosticsPopup popup = new RxDiagnosticsPopup
+            {
+                SupportMeasurements = supported.ToArray(),
+                channelNumber = nChannels,
+                rxChannel = channel,
+                xValueNumber = HistogramValueNumber,
+                AvailableHistogramChannels = myFWOptions.HistogramAvailableChannels ?? new List<int>(),
+                AvailableFFEChannels = myFWOptions.FFETapsAvailableChannels ?? new List<int>()
+            };
+            MonitorBackgroundWorker.MonitorBackgroundWorkerEventHandler forward = values =>
+            {
+                if (values.DiagnosticsEnabled)
+                    popup.UpdateData(values.diagsValues);
+            };
+            popup.OnDiagnosticsStart += () =>
+            {
+                try
+                {
+                    monitorBW.EnableDiagnostics();
+                    monitorBW.OnMonitorUpdate += forward;
+                }
+                catch (MonitorException ex)
+                {
+                    Logger.Log(ex, ipString);
+                    MessageBoxUserControl.Show("Failed to start the diagnostics!", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
+                }
+            };
+            popup.OnHistogramUpdate += async sender =>
+            {
+                ushort mask = 0;
+                foreach (int ch in popup.AvailableHistogramChannels)
+                    mask |= (ushort)(1 << ch);
+                try
+                {
+                    sender.UpdateData(await GetHistogramDataAsync(mask));
+                }
+                catch (BertAcquisitionManagerException ex)
+                {
+                    Logger.Log(ex, ipString);
+                    MessageBoxUserControl.Show("Failed to read the histogram!", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
+                }
+            };
+            ShowChannelPopup(popup, null, () =>
+            {
+                monitorBW.OnMonitorUpdate -= forward;
+                try
+                {
+                    if (monitorBW.DiagnosticsEnabled)
+                        monitorBW.StopDiagnostics();
+                }
+                catch (MonitorException ex)
+                {
+                    Logger.Log(ex, ipString);
+                }
+            });
         }
         /// <summary>
         /// Gets the maximum bit rate of the error insertion depending

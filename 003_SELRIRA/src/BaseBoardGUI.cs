@@ -189,9 +189,9 @@ namespace SELRIRA
                 Logger.Log(ex, ipString);
             }
         }
-        protected double[] TimeValues { get; set; }
+        protected double[] TimeValues { get; set; } = new double[BertAcquisitionManager.MAXCHANNELS];
 
-        protected double[] BerValues { get; set; }
+        protected double[] BerValues { get; set; } = new double[BertAcquisitionManager.MAXCHANNELS];
 
         protected double timeSpentIns { get; set; }
 
@@ -208,6 +208,41 @@ namespace SELRIRA
         protected List<double> FMFrequency { get; set; }
 
         protected List<double> UIFrequency { get; set; }
+
+        /// <summary>
+        /// The JTOL inputs as typed: target BER, BER time, and for the manual sweep the jitter
+        /// frequency and the UI points from UI start to UI finish in UI steps equal steps (the
+        /// last point is timeEndIns). An empty or unreadable box keeps the previous value.
+        /// </summary>
+        private void MeasView_OnJTOLValueChanged(UC_JtolControls values)
+        {
+            BERTargetIns = ReadJTOLValue(values.tb_target.Text, BERTargetIns);
+            timeSpentIns = ReadJTOLValue(values.tb_time.Text, timeSpentIns);
+            frequencyIns = ReadJTOLValue(values.tb_frequency.Text, frequencyIns);
+            timeStartIns = ReadJTOLValue(values.tb_start.Text, timeStartIns);
+            timeEndIns = ReadJTOLValue(values.tb_finish.Text, timeEndIns);
+            BERStepsIns = ReadJTOLValue(values.tb_steps.Text, BERStepsIns);
+            if (values.IsManual)
+            {
+                int steps = Math.Max(1, (int)BERStepsIns);
+                UIFrequency = Enumerable.Range(0, steps + 1).Select(k => timeStartIns + (timeEndIns - timeStartIns) * k / steps).ToList();
+            }
+        }
+
+        private static double ReadJTOLValue(string text, double previous)
+        {
+            return double.TryParse(text, out double value) ? value : previous;
+        }
+
+        /// <summary>
+        /// The automatic sweep follows the mask of the chosen standard: its frequencies and UI
+        /// amplitudes.
+        /// </summary>
+        private void MeasView_OnJTOLMaskChanged(List<double> fmFrequency, List<double> uiValues)
+        {
+            FMFrequency = fmFrequency;
+            UIFrequency = uiValues;
+        }
 
         /// <summary>
         ///     Handles the OnBERAcquisitionError event of the BERAcquisition control.
