@@ -1,0 +1,387 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using IXROREL.BERT2;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The driver's jobs, through BertAcquisitionManager as the program calls it, against the board
+    /// stand-in (stubs/BertAcquisitionManagerLib) on 127.0.0.1. The board answering is the
+    /// stand-in's default (4279) unless BERT_STUB_BOARD_ID names another, so these tests share one
+    /// collection and never run alongside each other.
+    /// </summary>
+    [Collection("board")]
+    public class BoardDriverTests
+    {
+        internal const string Address = "127.0.0.1";
+
+        internal static BertAcquisitionManager Connected()
+        {
+            var mgr = new BertAcquisitionManager();
+            mgr.Connect(Address);
+            return mgr;
+        }
+
+        /// <summary>
+        /// GetAvailableBERData passes 1024 MeasurementsData records (about 21 KB each) as an [Out]
+        /// array; Mono copies such an array through a buffer on the calling thread's stack, which
+        /// needs more than the default 8 MB. The program reads from its capture worker; here the
+        /// reads run on a thread with room for that buffer.
+        /// </summary>
+        internal static MeasurementsData[] ReadBER(BertAcquisitionManager mgr)
+        {
+            MeasurementsData[] data = null;
+            Exception error = null;
+            var reader = new Thread(() =>
+            {
+                try { data = mgr.GetAvailableBERData(); }
+                catch (Exception ex) { error = ex; }
+            }, 32 * 1024 * 1024);
+            reader.Start();
+            reader.Join();
+            if (error != null)
+                ExceptionDispatchInfo.Capture(error).Throw();
+            return data;
+        }
+
+        [Fact]
+        public void Connect_ReadsBoardIdInformationAndFirmwareOptions()
+        {
+            var mgr = new BertAcquisitionManager();
+
+            Assert.True(mgr.Connect(Address));
+            ushort id = mgr.ReadBoardID();
+            BoardInfo info = mgr.GetBoardInformation();
+            FWOptionsDetails options = mgr.ReadFWoption(true);
+
+            Assert.Equal(4279, id);
+            Assert.Equal(id, info.deviceID);
+            Assert.Equal(Address, BoardInfo.getIPString(info.ipAddress));
+            Assert.Equal("255.0.0.0", BoardInfo.getIPString(info.Mask));
+            Assert.Equal("127.0.0.1", BoardInfo.getIPString(info.Gateway));
+            // MAC: 02, the device ID (0x10B7), the low three bytes of the address.
+            Assert.Equal("02::10::B7::00::00::01", info.GetMAC());
+            Assert.Equal("42797F000001", info.GetSerialNumber().Substring(0, 12));
+            Assert.Equal("4.9", BoardInfo.getRevisionString(info.hardwareRev));
+            Assert.False(info.isAdapterMode);
+            // 8 channels on this board.
+            Assert.Equal(Enumerable.Range(0, 8), options.BERChannels);
+            Assert.Equal(Enumerable.Range(0, 8), options.HistogramAvailableChannels);
+            Assert.DoesNotContain(PATTERN.AUTO, options.SupportedTXPatterns);
+            Assert.Contains(PATTERN.AUTO, options.SupportedRXPatterns);
+            Assert.True(options.EyeMode[0] && options.EyeMode[1]);
+            mgr.Disconnect();
+        }
+
+        [Fact]
+        public void Connect_AnotherAddress_InformationFollowsIt()
+        {
+            var mgr = new BertAcquisitionManager();
+            mgr.Connect("192.168.7.20");
+
+            BoardInfo info = mgr.GetBoardInformation();
+
+            Assert.Equal("192.168.7.20", BoardInfo.getIPString(info.ipAddress));
+            Assert.Equal("255.255.255.0", BoardInfo.getIPString(info.Mask));
+            Assert.Equal("192.168.7.1", BoardInfo.getIPString(info.Gateway));
+            Assert.Equal("02::10::B7::A8::07::14", info.GetMAC());
+        }
+
+        [Fact]
+        public void Connect_BoardChosenByEnvironment()
+        {
+            Environment.SetEnvironmentVariable("BERT_STUB_BOARD_ID", "4839");
+            try
+            {
+                var mgr = Connected();
+
+                BoardInfo info = mgr.GetBoardInformation();
+                FWOptionsDetails options = mgr.ReadFWoption(true);
+
+                Assert.Equal(4839, mgr.ReadBoardID());
+                Assert.Equal(4839, info.deviceID);
+                Assert.True(info.isAdapterMode);
+                Assert.Equal(ADAPTERTYPEVALUES.QSFPDD, info.adapterType);
+                Assert.Equal(16, options.BERChannels.Count);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("BERT_STUB_BOARD_ID", null);
+            }
+        }
+
+        [Theory]
+        [InlineData("")]
+        [InlineData("127.0.0")]
+        [InlineData("127.0.0.256")]
+        [InlineData("127.0.0.1x")]
+        [InlineData("0.0.0.0")]
+        public void Connect_EmptyOrMalformedAddress_Refused(string address)
+        {
+            var mgr = new BertAcquisitionManager();
+
+            Assert.Throws<BertAcquisitionManagerException>(() => mgr.Connect(address));
+            // Nothing is connected afterwards.
+            Assert.Throws<BertAcquisitionManagerException>(() => mgr.ReadBoardID());
+        }
+
+        [Fact]
+        public void Configuration_SetThroughSetters_ReadBackThroughActiveConfiguration()
+        {
+            var mgr = Connected();
+
+            mgr.setLineRate(new[] { 25.78125 });
+            mgr.setEyeMode(SIGMODULATION.NRZ);
+            mgr.setTXPattern(0, new PatternConfig { pattern = PATTERN.PRBS13, invert = true, repetition = 1 });
+            mgr.setRXPattern(1, new PatternConfig { pattern = PATTERN.PRBS9 });
+            mgr.setAmplitude(2, 450, true);
+            mgr.setPreEmphasis(3, -120, false);
+            mgr.setMainTap(3, 700, false);
+            mgr.setPostEmphasis(3, -80, false);
+            mgr.setScalingLevel(3, 90, false);
+            double actual = mgr.SetErrorRate(4, 1e-6, true);
+            mgr.SetErrorPattern(5, new ErrorStruct { pattern = ERRORPATTERN.MSB, gap = 3, duration = 2 }, true);
+            mgr.SetNoiseStatus(true);
+            mgr.SetNoiseLinerate(new[] { 26.5625 });
+            mgr.EnableNoise(6, true);
+            mgr.SetNoiseLevel(6, 1200);
+            mgr.SetNoiseTxPattern(6, new PatternConfig { pattern = PATTERN.PRBS15 });
+            mgr.SetShallowLoopback(true);
+            mgr.setDSPMode(7, DSPMODE.POR_DSP_MODE_DFE1, true);
+            mgr.SetCTLE(7, 12, true);
+            mgr.setGrayCoding(true, true);
+            mgr.SetDivider(8);
+            mgr.SetUserDefinedPattern(1, new UserDefinedPatternDefinition
+            {
+                Pattern1 = new FixedPatternDefinition { Pattern = 0xFF00FF00FF00FF00, Repetition = 4 },
+                Pattern2 = new FixedPatternDefinition { Pattern = 0x00000000FFFFFFFF, Repetition = 2 }
+            });
+            mgr.RXEnable(5, false);
+            ConfigurationSettings config = mgr.GetActiveConfiguration();
+
+            Assert.Equal(25.78125, config.linerate);
+            Assert.Equal(PATTERN.PRBS13, config.txPattern[0]);
+            Assert.True(config.txInvert[0]);
+            Assert.Equal(PATTERN.PRBS9, config.rxPattern[1]);
+            Assert.Equal(450, config.amplitude[2]);
+            Assert.Equal(new[] { 700, -120, -80, 90 },
+                new[] { config.advancedAmplitude[3].mainTap, config.advancedAmplitude[3].preEmphasis,
+                        config.advancedAmplitude[3].postEmphasis, config.advancedAmplitude[3].scalingLevel });
+            Assert.Equal(1e-6, actual);
+            Assert.True(config.errorState[4]);
+            Assert.Equal(ERRORPATTERN.MSB, config.errorModes[5]);
+            Assert.Equal(3, config.gap[5]);
+            Assert.Equal(2, config.duration[5]);
+            Assert.True(config.NoiseSettings.NoiseStatus);
+            Assert.Equal(26.5625, config.NoiseSettings.NoiseLinerate);
+            Assert.True(config.NoiseSettings.NoiseChannelEnabled[6]);
+            Assert.Equal(1200, config.NoiseSettings.NoiseLevel[6]);
+            Assert.Equal(PATTERN.PRBS15, config.NoiseSettings.txPatternNoise[6]);
+            Assert.True(config.ShallowLoopback);
+            Assert.Equal(DSPMODE.POR_DSP_MODE_DFE1, config.DSPmode[7]);
+            Assert.Equal(12, config.CTLE[7]);
+            Assert.Equal(0xFF00FF00FF00FF00ul, config.UserDefinedPattern[1].Pattern1.Pattern);
+            Assert.Equal(2, config.UserDefinedPattern[1].Pattern2.Repetition);
+            Assert.True(mgr.GetGrayCoding());
+            Assert.False(mgr.GetRxStatus(5));
+            Assert.True(mgr.GetTxStatus(5));
+            // NRZ: one bit per symbol, 25781.25 MHz over the divider of 8.
+            Assert.Equal(25781.25 / 8, mgr.GetClockOut());
+        }
+
+        [Fact]
+        public void Configuration_SetActiveAndResetToDefault_ReplaceIt()
+        {
+            var mgr = Connected();
+            ConfigurationSettings config = mgr.GetActiveConfiguration();
+            config.linerate = 106.25;
+            config.txPattern[2] = PATTERN.PRBS7;
+            config.rxPattern[2] = PATTERN.PRBS7;
+            config.amplitude[2] = 800;
+
+            mgr.SetActiveConfiguration(config);
+            ConfigurationSettings replaced = mgr.GetActiveConfiguration();
+            mgr.ResetConfigToDefault(true);
+            ConfigurationSettings reset = mgr.GetActiveConfiguration();
+
+            Assert.Equal(106.25, replaced.linerate);
+            Assert.Equal(PATTERN.PRBS7, replaced.txPattern[2]);
+            Assert.Equal(800, replaced.amplitude[2]);
+            Assert.Equal(53.125, reset.linerate);
+            Assert.Equal(PATTERN.PRBS31, reset.txPattern[2]);
+            Assert.Equal(600, reset.amplitude[2]);
+        }
+
+        [Fact]
+        public void SetActiveConfiguration_ValueOutOfRange_NothingChanges()
+        {
+            var mgr = Connected();
+            ConfigurationSettings config = mgr.GetActiveConfiguration();
+            config.amplitude[0] = 300;
+            config.linerate = 500;
+
+            Assert.Throws<ConfigurationException>(() => mgr.SetActiveConfiguration(config));
+            Assert.Equal(600, mgr.GetActiveConfiguration().amplitude[0]);
+        }
+
+        [Fact]
+        public void BERCapture_BitsFollowRateAndTime_ErrorsFollowInsertedRate()
+        {
+            var mgr = Connected();
+            mgr.setLineRate(new[] { 53.125 });
+            double rate = mgr.SetErrorRate(0, 1e-6, true);
+            var clock = Stopwatch.StartNew();
+
+            mgr.StartBERCaptureLoop(0x3);
+            Thread.Sleep(200);
+            MeasurementsData[] first = ReadBER(mgr);
+            double elapsed = clock.Elapsed.TotalSeconds;
+            mgr.StopErrorInsertion(0, true);
+            MeasurementsData[] second = ReadBER(mgr);
+            mgr.StopBER();
+            MeasurementsData[] afterStop = ReadBER(mgr);
+
+            Assert.Single(first);
+            BERData ber = first[0].berData;
+            Assert.True(ber.IsEnabled);
+            Assert.True(ber.enabledChannels[0] && ber.enabledChannels[1]);
+            Assert.False(ber.enabledChannels[2]);
+            Assert.True(ber.lockedChannels[0]);
+            // Bits since the start: line rate x time, between the sleep and the time measured.
+            Assert.InRange(ber.BitCount[0], 53.125e9 * 0.19, 53.125e9 * elapsed);
+            Assert.Equal(ber.BitCount[0], ber.BitCount[1]);
+            // Errors: the inserted rate on channel 0, none on channel 1.
+            Assert.InRange(ber.ErrorCount[0], Math.Floor(ber.BitCount[0] * rate) - 1, Math.Floor(ber.BitCount[0] * rate) + 1);
+            Assert.Equal(0, ber.ErrorCount[1]);
+            Assert.Equal(ber.ErrorCount[0] / ber.BitCount[0], ber.BER_Interval[0], 12);
+            // PAM4: errors split between the MSB and LSB eyes.
+            Assert.Equal(ber.ErrorCount[0], ber.ErrorCount_MSB[0] + ber.ErrorCount_LSB[0]);
+            // After the insertion stops, the count only grows by the bits, not by errors.
+            Assert.Equal(0, second[0].berData.ErrorCount[0]);
+            Assert.Equal(ber.AccumulatedErrorCount[0], second[0].berData.AccumulatedErrorCount[0]);
+            Assert.Equal(ber.TotalBitCount[0] + second[0].berData.BitCount[0], second[0].berData.TotalBitCount[0]);
+            Assert.Empty(afterStop);
+        }
+
+        [Fact]
+        public void BERCapture_ReceiverExpectingAnotherPattern_IsNotLocked()
+        {
+            var mgr = Connected();
+            mgr.setRXPattern(0, new PatternConfig { pattern = PATTERN.PRBS7 });
+
+            mgr.StartBERCaptureLoop(0x1);
+            Thread.Sleep(20);
+            BERData ber = ReadBER(mgr)[0].berData;
+            mgr.StopBER();
+
+            Assert.False(ber.lockedChannels[0]);
+            Assert.Equal(0.5, ber.BER_Interval[0], 3);
+        }
+
+        [Fact]
+        public void MonitorRead_ReportsLocksLossOfSignalAndAdapterSupplies()
+        {
+            var mgr = Connected();
+            mgr.SetExternalAdapterMode(true);
+            mgr.RXEnable(3, false);
+            mgr.setRXPattern(4, new PatternConfig { pattern = PATTERN.PRBS7 });
+
+            var values = mgr.MultiRead(8, MONITORFLAGS.LOS, MONITORFLAGS.PRBSLOCK, MONITORFLAGS.MONITOR_ADAPTER);
+            ushort[] single = mgr.SingleRead(8, MONITORFLAGS.PRBSLOCK);
+
+            Assert.Equal(new ushort[] { 1, 1, 1, 0, 0, 1, 1, 1 }, values[MONITORFLAGS.PRBSLOCK]);
+            Assert.Equal(new ushort[] { 0, 0, 0, 1, 0, 0, 0, 0 }, values[MONITORFLAGS.LOS]);
+            Assert.Equal(values[MONITORFLAGS.PRBSLOCK], single);
+            ushort[] adapter = values[MONITORFLAGS.MONITOR_ADAPTER];
+            Assert.Equal(26, adapter.Length);
+            Assert.InRange(adapter[0], 3000, 3300);          // VCC, mV
+            Assert.InRange(adapter[8] / 10.0, 25.0, 60.0);   // temperature, degC
+            Assert.Equal(1, adapter[10]);                    // external adapter mode
+        }
+
+        [Fact]
+        public void Monitor_TemperatureRisesWithTransmitterSwing()
+        {
+            var mgr = Connected();
+            mgr.SetExternalAdapterMode(true);
+            ushort before = mgr.MultiRead(8, MONITORFLAGS.MONITOR_ADAPTER)[MONITORFLAGS.MONITOR_ADAPTER][8];
+
+            for (int ch = 0; ch < 8; ch++)
+                mgr.setAmplitude(ch, 1200, true);
+            ushort after = mgr.MultiRead(8, MONITORFLAGS.MONITOR_ADAPTER)[MONITORFLAGS.MONITOR_ADAPTER][8];
+
+            Assert.True(after > before);
+        }
+
+        private static int Peaks(uint[] bins)
+        {
+            int peaks = 0;
+            for (int i = 1; i < bins.Length - 1; i++)
+                if (bins[i] > bins[i - 1] && bins[i] >= bins[i + 1] && bins[i] > bins.Max() / 10)
+                    peaks++;
+            return peaks;
+        }
+
+        [Fact]
+        public void Histogram_BinsFollowTheEyeMode()
+        {
+            var mgr = Connected();
+
+            mgr.setEyeMode(SIGMODULATION.PAM4);
+            ushort captured = mgr.CaptureHistogramData(0x5);
+            HistogramData pam4 = mgr.ReadHistogramData(2);
+            mgr.setEyeMode(SIGMODULATION.NRZ);
+            mgr.CaptureHistogramData(0x1);
+            HistogramData nrz = mgr.ReadHistogramData(0);
+
+            Assert.Equal(0x5, captured);
+            Assert.Equal(256, pam4.values.Length);
+            Assert.Equal(4, Peaks(pam4.values));
+            Assert.Equal(2, Peaks(nrz.values));
+        }
+
+        [Fact]
+        public void Transceiver_WriteThenRead_PerPage_WithIdentificationFilledIn()
+        {
+            var mgr = Connected();
+            mgr.SetExternalAdapterMode(true);
+            var page10 = new ushort[] { 0x0F, 0xA5, 0x00, 0x3C };
+            var page11 = new ushort[] { 0x01, 0x02 };
+
+            mgr.TransceiverWrite(0x10, 130, 4, page10, 0);
+            mgr.TransceiverWrite(0x11, 130, 2, page11, 0);
+            var read10 = new ushort[4];
+            var read11 = new ushort[4];
+            mgr.TransceiverRead(0x10, 130, 4, read10, 0);
+            mgr.TransceiverRead(0x11, 130, 4, read11, 0);
+            Trans_Info info = mgr.ReadTransceiverInfo();
+
+            Assert.Equal(page10, read10);
+            Assert.Equal(new ushort[] { 0x01, 0x02, 0, 0 }, read11);
+            Assert.Equal(IDENTIFIER.IDENTIFIER_QSFP_DD, info.identifier);
+            Assert.Equal("STAND-IN", info.vendorName);
+            Assert.Equal("LPBK-8CH-4279", info.partNumber);
+            Assert.Equal("42797F000001", info.serialNumber);
+        }
+
+        [Fact]
+        public void LicenceKey_Refused_AndFECStaysLocked()
+        {
+            var mgr = Connected();
+
+            byte[] state = mgr.UpdateLicenseKey("0123-4567-89AB-CDEF");
+            bool applied = mgr.ApplyLicense(state, mgr.GetBoardInformation().GetMAC());
+            FWOptionsDetails options = mgr.ReadFWoption(true);
+
+            Assert.Equal(new byte[16], state);
+            Assert.False(applied);
+            Assert.Empty(options.FECChannels);
+            Assert.Equal(new[] { FECMODE.NONE }, options.SupportedHighPAMFECModes.ToArray());
+            Assert.Throws<ConfigurationException>(() => mgr.setFECMode(FECMODE.FEC_2x100, FECPATTERN.NONE, true));
+        }
+    }
+}
