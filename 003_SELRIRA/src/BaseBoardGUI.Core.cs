@@ -578,6 +578,9 @@ namespace SELRIRA
             measView.OnAcquisitionRun += MeasView_OnAcquisitionRun;
             measView.OnAcquisitionRun += MeasView_StartBERWorkers;
             measView.OnChannelSelection += MeasView_OnChannelSelection;
+            measView.MeasurementView_OnValueChangedEvent += MeasView_OnJTOLValueChanged;
+            measView.MeasurementView_onAutomatic_xlaui4_rd_caui4Changed += MeasView_OnJTOLMaskChanged;
+            measView.MeasurementView_OnITOLValueChangedEvent += FillNoise;
 
             transceiverCtrl.OnTransceiverMonitorEnabled += TransceiverCtrl_OnTransceiverMonitorEnabled;
             transceiverCtrl.transceiver.advancedRW.OnReadEventTriggered += AdvancedRW_OnReadEventTriggered;
@@ -822,6 +825,7 @@ namespace SELRIRA
 
             content.OnRxPatternChange += RXChConfigControl_OnRxPatternChange;
             content.OnSetRxDSP += PopupContent_OnSetRxDSP;
+            content.OnRxDiagnosticsPressed += RxChannel_OnRxDiagnosticsPressed;
             content.OnChannelEnableChanged += PopupContent_RXChannelEnabledChanged;
             content.TransceiverRXSettings.OnPolarityFlipped += TransceiverRXSettings_OnPolarityFlipped;
             content.TransceiverRXSettings.OnOutputDisabled += TransceiverRXSettings_OnOutputDisabled;
