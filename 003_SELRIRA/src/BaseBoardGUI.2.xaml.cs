@@ -757,6 +757,7 @@ namespace SELRIRA
                         InputFrequency = (linerate < rateThreshold) ? myFWOptions.SupportedRefClkLowRateDividers.ToArray() : myFWOptions.SupportedRefClkHighRateDividers.ToArray();
                     }
                     parentClkCtrl.UpdateClockInDividers(configUser.LineRate, InputFrequency, true);
+                    UpdateClockOutFrequency();
                 }
                 else
                 {

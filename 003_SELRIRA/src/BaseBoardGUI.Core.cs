@@ -578,9 +578,6 @@ namespace SELRIRA
             measView.OnAcquisitionRun += MeasView_OnAcquisitionRun;
             measView.OnAcquisitionRun += MeasView_StartBERWorkers;
             measView.OnChannelSelection += MeasView_OnChannelSelection;
-            measView.MeasurementView_OnValueChangedEvent += MeasView_OnJTOLValueChanged;
-            measView.MeasurementView_onAutomatic_xlaui4_rd_caui4Changed += MeasView_OnJTOLMaskChanged;
-            measView.MeasurementView_OnITOLValueChangedEvent += FillNoise;
 
             transceiverCtrl.OnTransceiverMonitorEnabled += TransceiverCtrl_OnTransceiverMonitorEnabled;
             transceiverCtrl.transceiver.advancedRW.OnReadEventTriggered += AdvancedRW_OnReadEventTriggered;
@@ -774,7 +771,7 @@ namespace SELRIRA
             optimal.OnChannelNoiseInjectionToggleChanged += OnChannelNoiseInjectionToggleChanged;
             optimal.OnSetUserDefinedPattern += OnSetUserDefinedPattern;
             optimal.OnSetUserDefinedPatternDouble += OnSetUserDefinedPatternDouble;
-            WireNoiseLevel(optimal.UCNoiseLevel);
+            WireNoiseLevel(optimal.UCNoiseLevel, channel);
 
             ALTEVIK_AdvancedTXChSettings advanced = content.AdvancedTXChSettings;
             advanced.OnAdvancedAmplitudeChanged += AdvancedTXChSettings_OnAdvancedSettingChanged;
@@ -787,7 +784,7 @@ namespace SELRIRA
             advanced.OnSetUserDefinedPattern += OnSetUserDefinedPattern;
             advanced.OnSetUserDefinedPatternDouble += OnSetUserDefinedPatternDouble;
             advanced.OnLoadTaps += AdvancedTXChSettings_OnLoadTaps;
-            WireNoiseLevel(advanced.UCNoiseLevel);
+            WireNoiseLevel(advanced.UCNoiseLevel, channel);
 
             TX_TransceiverChannelControl trans = content.TransceiverTXSettings;
             trans.OnEqualizationChanged += TransceiverTXSettings_OnEqualizationChanged;
@@ -805,8 +802,16 @@ namespace SELRIRA
             });
         }
 
-        private void WireNoiseLevel(CyreRen.ALTEVIK.NoiseLevel noiseLevel)
+        /// <summary>
+        /// The noise control of a TX popup reports for its channel and offers the board's TX
+        /// patterns as noise patterns.
+        /// </summary>
+        private void WireNoiseLevel(CyreRen.ALTEVIK.NoiseLevel noiseLevel, TxChannel channel)
         {
+            noiseLevel.Channel = channel;
+            noiseLevel.SignalMode = channel.ChannelMode;
+            if (myFWOptions?.SupportedTXPatterns != null)
+                noiseLevel.NoiseSupportedPatterns = myFWOptions.SupportedTXPatterns;
             noiseLevel.OnNoiseLevelChanged += OnNoiseLevelChanged;
             noiseLevel.OnNoisePatternChanged += OnNoisePatternChanged;
             noiseLevel.OnNoiseBurstRateChanged += OnNoiseBurstRateChanged;
@@ -825,7 +830,6 @@ namespace SELRIRA
 
             content.OnRxPatternChange += RXChConfigControl_OnRxPatternChange;
             content.OnSetRxDSP += PopupContent_OnSetRxDSP;
-            content.OnRxDiagnosticsPressed += RxChannel_OnRxDiagnosticsPressed;
             content.OnChannelEnableChanged += PopupContent_RXChannelEnabledChanged;
             content.TransceiverRXSettings.OnPolarityFlipped += TransceiverRXSettings_OnPolarityFlipped;
             content.TransceiverRXSettings.OnOutputDisabled += TransceiverRXSettings_OnOutputDisabled;
