@@ -588,7 +588,7 @@ namespace SELRIRA
 
                 chan.RefreshAmplitudeDisplay();
             }
-            catch (ConfigurationException)
+            catch (Exception ex) when (ex is ConfigurationException || ex is TXEmulationException)
             {
                 UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
                 MessageBoxUserControl.Show("Failed to apply settings!",
@@ -629,7 +629,7 @@ namespace SELRIRA
                 });
                 chan.RefreshAmplitudeDisplay();
             }
-            catch (ConfigurationException)
+            catch (Exception ex) when (ex is ConfigurationException || ex is TXEmulationException)
             {
                 UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
                 MessageBoxUserControl.Show("Failed to apply settings!",

@@ -110,6 +110,9 @@ namespace SELRIRA
                         popupContent.TransceiverTXSettings.IsOutputDisabled = chan.OutputDisable;
                         popupContent.TransceiverTXSettings.IsDataPathDeinit = chan.DataPathDeInit;
                         popupContent.TransceiverTXSettings.Equalization = chan.InputEqualization;
+                        popupContent.TransceiverTXSettings.IsPolarityFlipped = chan.PolarityFlip;
+                        popupContent.TransceiverTXSettings.IsSquelchDisabled = chan.SquelchDisable;
+                        popupContent.TransceiverTXSettings.IsForceSquelch = chan.ForceSquelch;
                         switch (chan.CalMode)
                         {
                             case SELRIRA.TxChannel.TXCALMODE.OPTIMAL:
@@ -202,7 +205,7 @@ namespace SELRIRA
 
                 channel.DSPModeValue = dspMode;
             }
-            catch (IXROREL.BERT2.ErrorInsertionException)  //this is a user error, not a programatic error
+            catch (IXROREL.BERT2.ConfigurationException)  //this is a user error, not a programatic error
             {
                 // The state returns to IDLE before the modal message, so the GUI is not left BUSY
                 // while the user reads it. The finally block sets IDLE again.

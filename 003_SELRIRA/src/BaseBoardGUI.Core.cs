@@ -461,6 +461,9 @@ namespace SELRIRA
 
                 if (myBoardInfo.isAdapterMode && adapterMeasurements != null)
                     monitorBW.EnableAdapterMonitor();
+                // The module's control pins are read back while its type has a Control tab.
+                if (transceiverCtrl.transceiver.control.Content is ITransceiverControl)
+                    monitorBW.EnableTransceiverControl();
                 monitorBW.RunWorkerAsync();
 
                 OnGUILoaded?.Invoke(myBoardInfo, bertAcqMgr);
@@ -566,6 +569,10 @@ namespace SELRIRA
             configUser.OnPopupDisplay += UC_OnPopupDisplay;
             configUser.OnPopupClosed += UC_OnPopupClosed;
             configUser.OnPopupUpdate += BaseBoardGUI_OnPopupUpdate;
+            configUser.OnPmIconChanged += ConfigUser_OnPmIconChanged;
+            configUser.OnFmIconChanged += ConfigUser_OnFmIconChanged;
+            configUser.PmFmConfig_popup.PhaseModulation.OnPMSetter += PhaseModulation_OnPMSetter;
+            configUser.PmFmConfig_popup.FrequencyModulation.OnFMSetter += FrequencyModulation_OnFMSetter;
 
             parentClkCtrl.OnFrequencyValueChanged += ParentClkCtrl_OnFrequencyValueEntered;
             parentClkCtrl.OnClockInIs100MHzChanged += ParentClkCtrl_OnClockInIs100MHzChanged;
@@ -578,8 +585,15 @@ namespace SELRIRA
             measView.OnAcquisitionRun += MeasView_OnAcquisitionRun;
             measView.OnAcquisitionRun += MeasView_StartBERWorkers;
             measView.OnChannelSelection += MeasView_OnChannelSelection;
+            measView.MeasurementView_OnValueChangedEvent += MeasView_OnJTOLValueChanged;
+            measView.MeasurementView_onAutomatic_xlaui4_rd_caui4Changed += MeasView_OnJTOLMaskChanged;
+            measView.MeasurementView_OnITOLValueChangedEvent += FillNoise;
 
             transceiverCtrl.OnTransceiverMonitorEnabled += TransceiverCtrl_OnTransceiverMonitorEnabled;
+            transceiverCtrl.OnTransceiverPressed += tabs => ShowChannelPopup((UserControl)tabs, transceiverCtrl, null);
+            transceiverCtrl.OnIdentificationRefresh += TransceiverCtrl_OnIdentificationRefresh;
+            transceiverCtrl.transceiver.advancedRW.OnWriteEventTriggered += I_o_OnWritePressed;
+            transceiverCtrl.transceiver.advancedRW.OnMultipleReadEventTriggered += AdvancedRW_OnMultipleReadEventTriggered;
             transceiverCtrl.transceiver.advancedRW.OnReadEventTriggered += AdvancedRW_OnReadEventTriggered;
             transceiverCtrl.transceiver.i_o.OnReadPressed += I_o_OnReadPressed;
             transceiverCtrl.transceiver.i_o.OnWritePressed += I_o_OnWritePressed;
@@ -624,6 +638,7 @@ namespace SELRIRA
             configUser.ShallowLoopbackEnabled = config.ShallowLoopback;
             configUser.NoiseStatus = config.NoiseSettings.NoiseStatus;
             configUser.NoiselineRate = config.NoiseSettings.NoiseLinerate;
+            configUser.NoiseModulationStatus = NoiseModulationAvailable;
 
             for (int idx = 0; idx < nChannels; idx++)
             {
@@ -723,6 +738,8 @@ namespace SELRIRA
             }
             if (values.transceiverMonitorEnabled)
                 transceiverCtrl.UpdateMonitorData(values.transMntrValues);
+            if (values.transceiverMonitorEnabled && diagnosticPopup != null && diagnosticPopup.IsLoaded)
+                diagnosticPopup.UpdateMonitorData(values.transMntrValues);
             if (values.transceiverControlEnabled)
                 transceiverCtrl.UpdateControlData(values.transCtrlValues);
         }
@@ -758,10 +775,13 @@ namespace SELRIRA
             TxChannel channel = txList[index];
             TXChConfigControl content = new TXChConfigControl(channel);
             content.IsChannelEnabled = channel.IsChannelEnabled;
+            LoadTxPopup(content, channel);
 
             content.OnTabChange += PopupContent_OnTabChange;
+            content.OnAllTxChannelsApplied += PopupContent_OnAllTxChannelsApplied;
             content.OnPopupUpdate += BaseBoardGUI_OnPopupUpdate;
             content.OnChannelEnableChanged += PopupContent_TXChannelEnabledChanged;
+            content.OnMonitorPressed += PopupContent_OnMonitorPressed;
 
             ALTEVIK_OptimalTXChSettings optimal = content.OptimalTXChSettings;
             optimal.OnErrorInjection += OptimalTXChSettings_OnErrorInjection;
@@ -784,6 +804,8 @@ namespace SELRIRA
             advanced.OnSetUserDefinedPattern += OnSetUserDefinedPattern;
             advanced.OnSetUserDefinedPatternDouble += OnSetUserDefinedPatternDouble;
             advanced.OnLoadTaps += AdvancedTXChSettings_OnLoadTaps;
+            advanced.OnTxOptimizationClicked += AdvancedTXChSettings_OnTxOptimizationClicked;
+            advanced.OnTxOptimizationResetClicked += AdvancedTXChSettings_OnTxOptimizationResetClicked;
             WireNoiseLevel(advanced.UCNoiseLevel, channel);
 
             TX_TransceiverChannelControl trans = content.TransceiverTXSettings;
@@ -827,12 +849,22 @@ namespace SELRIRA
             RxChannel channel = rxList[index];
             RXChConfigControl content = new RXChConfigControl(channel);
             content.IsChannelEnabled = channel.IsChannelEnabled;
+            LoadRxPopup(content, channel);
 
             content.OnRxPatternChange += RXChConfigControl_OnRxPatternChange;
+            content.OnCTLEValueChanged += RXChConfigControl_OnCTLEValueChanged;
+            content.OnRxAutoDetectChanged += RXChConfigControl_OnRxAutoDetectChanged;
+            content.OnAllRxChannelApplied += PopupContent_OnAllRxChannelApplied;
             content.OnSetRxDSP += PopupContent_OnSetRxDSP;
+            content.OnRxDiagnosticsPressed += RxChannel_OnRxDiagnosticsPressed;
             content.OnChannelEnableChanged += PopupContent_RXChannelEnabledChanged;
             content.TransceiverRXSettings.OnPolarityFlipped += TransceiverRXSettings_OnPolarityFlipped;
             content.TransceiverRXSettings.OnOutputDisabled += TransceiverRXSettings_OnOutputDisabled;
+            content.TransceiverRXSettings.OnSquelchDisabled += (ch, disabled) => ApplyTransceiverSetting(() => SetRX_SquelchDisable(ch.IndexChannel, disabled), "Failed to set RX Squelch Disable!");
+            content.TransceiverRXSettings.OnPreCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PreCursor(ch.IndexChannel, value), "Failed to set RX pre-cursor!");
+            content.TransceiverRXSettings.OnPostCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PostCursor(ch.IndexChannel, value), "Failed to set RX post-cursor!");
+            content.TransceiverRXSettings.OnAmplitudeChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_Amplitude(ch.IndexChannel, (RX_AMPLITUDE)value), "Failed to set RX amplitude!");
+            content.OnMonitorPressed += PopupContent_OnMonitorPressed;
 
             rxPopupContent = content;
             ShowChannelPopup(content, chObject, () =>

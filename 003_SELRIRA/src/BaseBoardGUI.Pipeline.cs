@@ -335,7 +335,7 @@ namespace SELRIRA
             {
                 await Task.Run(() => bertAcqMgr.SetTXOptimization((taps ?? new List<short>()).ToArray()));
             }
-            catch (ConfigurationException)
+            catch (TXOptimizationException)
             {
                 if (raiseEvents)
                     MessageBoxUserControl.Show("Failed to configure the receivers!", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
@@ -400,6 +400,10 @@ namespace SELRIRA
         public Task<bool> SetTX_SquelchDisable(int channel, bool status) => Task.Run(() => bertAcqMgr.SetTX_SquelchDisable(channel, status));
         public Task<bool> SetRX_OutputDisable(int channel, bool status) => Task.Run(() => bertAcqMgr.SetRX_OutputDisable(channel, status));
         public Task<bool> SetRX_PolarityFlip(int channel, bool status) => Task.Run(() => bertAcqMgr.SetRX_PolarityFlip(channel, status));
+        public Task<bool> SetRX_SquelchDisable(int channel, bool status) => Task.Run(() => bertAcqMgr.SetRX_SquelchDisable(channel, status));
+        public Task<bool> SetRX_PreCursor(int channel, int value) => Task.Run(() => bertAcqMgr.SetRX_OutputPreCursor(channel, value));
+        public Task<bool> SetRX_PostCursor(int channel, int value) => Task.Run(() => bertAcqMgr.SetRX_OutputPostCursor(channel, value));
+        public Task<bool> SetRX_Amplitude(int channel, RX_AMPLITUDE amplitude) => Task.Run(() => bertAcqMgr.SetRX_Amplitude(channel, amplitude));
         #endregion
     }
 }

@@ -223,6 +223,28 @@ namespace SELRIRA
 				UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
 			}
 		}
+
+		/// <summary>
+		/// Sends one module lane setting (RX squelch, cursors, amplitude) with the view busy; a
+		/// refusal is reported with the failure text.
+		/// </summary>
+		private async void ApplyTransceiverSetting(Func<Task<bool>> setting, string failure)
+		{
+			UpdateGUIState.CurrentState = BOARDGUISTATE.BUSY;
+			try
+			{
+				await setting();
+			}
+			catch (ConfigurationException)
+			{
+				UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
+				SELRIRA.GUI_Elements.MessageBoxUserControl.Show(failure, "ThunderBERT", SELRIRA.GUI_Elements.MessageBoxUserControl.MESSAGEBUTTONS.ONE);
+			}
+			finally
+			{
+				UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
+			}
+		}
 		#endregion
 
 		/// <summary>
@@ -695,6 +717,7 @@ namespace SELRIRA
 
 				int cdrFlag = 0;
 				int vga_g = 0;
+				bertAcqMgr.GetCDRLock(channel.IndexChannel, ref cdrFlag);
 
 				if (isALB2 == true && myFWOptions.ALBtype != 0x04)//VGAgain currently not available for OFC and PPLG
 				{

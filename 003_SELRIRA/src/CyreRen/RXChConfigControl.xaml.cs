@@ -609,16 +609,16 @@ namespace SELRIRA.CyreRen {
 
         private bool showDFEOptions_;
 
-        /// <summary>
-        /// ShowDFEOptions, ShowRXEqu and ShowALBmonitors raise no PropertyChanged. Their bound
-        /// visibility reflects only the value set before the binding reads it.
-        /// </summary>
         public bool ShowDFEOptions
         {
             get { return showDFEOptions_; }
-            set { showDFEOptions_ = value; }
+            set { showDFEOptions_ = value; OnPropertyChanged("ShowDFEOptions"); }
         }
 
+        /// <summary>
+        /// ShowRXEqu and ShowALBmonitors raise no PropertyChanged. Their bound visibility reflects
+        /// only the value set before the binding reads it.
+        /// </summary>
         private bool showRXEqu_;
         public bool ShowRXEqu
         {
