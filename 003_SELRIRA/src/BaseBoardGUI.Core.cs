@@ -464,6 +464,9 @@ namespace SELRIRA
                 // The module's control pins are read back while its type has a Control tab.
                 if (transceiverCtrl.transceiver.control.Content is ITransceiverControl)
                     monitorBW.EnableTransceiverControl();
+                // The module's control pins are read back while its type has a Control tab.
+                if (transceiverCtrl.transceiver.control.Content is ITransceiverControl)
+                    monitorBW.EnableTransceiverControl();
                 monitorBW.RunWorkerAsync();
 
                 OnGUILoaded?.Invoke(myBoardInfo, bertAcqMgr);
@@ -590,6 +593,10 @@ namespace SELRIRA
             measView.MeasurementView_OnITOLValueChangedEvent += FillNoise;
 
             transceiverCtrl.OnTransceiverMonitorEnabled += TransceiverCtrl_OnTransceiverMonitorEnabled;
+            transceiverCtrl.OnTransceiverPressed += tabs => ShowChannelPopup((UserControl)tabs, transceiverCtrl, null);
+            transceiverCtrl.OnIdentificationRefresh += TransceiverCtrl_OnIdentificationRefresh;
+            transceiverCtrl.transceiver.advancedRW.OnWriteEventTriggered += I_o_OnWritePressed;
+            transceiverCtrl.transceiver.advancedRW.OnMultipleReadEventTriggered += AdvancedRW_OnMultipleReadEventTriggered;
             transceiverCtrl.OnTransceiverPressed += tabs => ShowChannelPopup((UserControl)tabs, transceiverCtrl, null);
             transceiverCtrl.OnIdentificationRefresh += TransceiverCtrl_OnIdentificationRefresh;
             transceiverCtrl.transceiver.advancedRW.OnWriteEventTriggered += I_o_OnWritePressed;
@@ -740,6 +747,8 @@ namespace SELRIRA
                 transceiverCtrl.UpdateMonitorData(values.transMntrValues);
             if (values.transceiverMonitorEnabled && diagnosticPopup != null && diagnosticPopup.IsLoaded)
                 diagnosticPopup.UpdateMonitorData(values.transMntrValues);
+            if (values.transceiverMonitorEnabled && diagnosticPopup != null && diagnosticPopup.IsLoaded)
+                diagnosticPopup.UpdateMonitorData(values.transMntrValues);
             if (values.transceiverControlEnabled)
                 transceiverCtrl.UpdateControlData(values.transCtrlValues);
         }
@@ -781,6 +790,7 @@ namespace SELRIRA
             content.OnAllTxChannelsApplied += PopupContent_OnAllTxChannelsApplied;
             content.OnPopupUpdate += BaseBoardGUI_OnPopupUpdate;
             content.OnChannelEnableChanged += PopupContent_TXChannelEnabledChanged;
+            content.OnMonitorPressed += PopupContent_OnMonitorPressed;
             content.OnMonitorPressed += PopupContent_OnMonitorPressed;
 
             ALTEVIK_OptimalTXChSettings optimal = content.OptimalTXChSettings;
@@ -860,6 +870,11 @@ namespace SELRIRA
             content.OnChannelEnableChanged += PopupContent_RXChannelEnabledChanged;
             content.TransceiverRXSettings.OnPolarityFlipped += TransceiverRXSettings_OnPolarityFlipped;
             content.TransceiverRXSettings.OnOutputDisabled += TransceiverRXSettings_OnOutputDisabled;
+            content.TransceiverRXSettings.OnSquelchDisabled += (ch, disabled) => ApplyTransceiverSetting(() => SetRX_SquelchDisable(ch.IndexChannel, disabled), "Failed to set RX Squelch Disable!");
+            content.TransceiverRXSettings.OnPreCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PreCursor(ch.IndexChannel, value), "Failed to set RX pre-cursor!");
+            content.TransceiverRXSettings.OnPostCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PostCursor(ch.IndexChannel, value), "Failed to set RX post-cursor!");
+            content.TransceiverRXSettings.OnAmplitudeChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_Amplitude(ch.IndexChannel, (RX_AMPLITUDE)value), "Failed to set RX amplitude!");
+            content.OnMonitorPressed += PopupContent_OnMonitorPressed;
             content.TransceiverRXSettings.OnSquelchDisabled += (ch, disabled) => ApplyTransceiverSetting(() => SetRX_SquelchDisable(ch.IndexChannel, disabled), "Failed to set RX Squelch Disable!");
             content.TransceiverRXSettings.OnPreCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PreCursor(ch.IndexChannel, value), "Failed to set RX pre-cursor!");
             content.TransceiverRXSettings.OnPostCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PostCursor(ch.IndexChannel, value), "Failed to set RX post-cursor!");

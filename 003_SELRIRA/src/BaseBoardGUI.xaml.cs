@@ -62,6 +62,7 @@ namespace SELRIRA
             switch (name)
             {
                 case "ModSelL":
+                case "MODSELL":
                     switch (myBoardInfo.adapterType)
                     { 
                         case ADAPTERTYPEVALUES.PACER:
@@ -73,6 +74,7 @@ namespace SELRIRA
                     }
                     break;
                 case "ResetL":
+                case "RESETL":
                     switch (myBoardInfo.adapterType)
                     {
                         case ADAPTERTYPEVALUES.PACER:
@@ -87,6 +89,7 @@ namespace SELRIRA
                     }
                     break;
                 case "LPMode":
+                case "LPMODE":
                     switch (myBoardInfo.adapterType)
                     {
                         case ADAPTERTYPEVALUES.PACER:
@@ -101,6 +104,7 @@ namespace SELRIRA
                     }
                     break;
                 case "ModPrsL":
+                case "MODPRS":
                 case "PRSn":
                     switch (myBoardInfo.adapterType)
                     {
@@ -206,6 +210,7 @@ namespace SELRIRA
 
                 //Set DisplayText to the obtained Read values for further manipulation/ Display     
                 transceiverCtrl.transceiver.i_o.DataValue = data[0].ToString("X2");
+                transceiverCtrl.transceiver.i_o.UpdateMSATableData(data);
 
             }
             catch (ConfigurationException)
@@ -320,10 +325,103 @@ namespace SELRIRA
                 GraphManager.Instance.GraphSections = Transceiver.MAX_TRANSCEIVER_LINKS;
                 transceiverCtrl.UpdateTransceiverMonitorSection();
                 transceiverCtrl.transceiver.transceiverControl.SelectedItem = tabItem;
+                if (ReferenceEquals(tabItem, transceiverCtrl.transceiver.tiI_O))
+                    await ReadMSATableAsync();
             }
             else
             {
                 MessageBoxUserControl.Show("Transceiver information not found!", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
+            }
+        }
+
+        /// <summary>
+        /// Fills the I/O tab's memory map: lower memory, then the upper pages 00h, 01h, 02h, 03h,
+        /// 10h and 11h, in the order the map lists them.
+        /// </summary>
+        private async Task ReadMSATableAsync()
+        {
+            PAGE[] pages = (PAGE[])Enum.GetValues(typeof(PAGE));
+            try
+            {
+                transceiverCtrl.UpdateMSATable(await Task.Run(() => bertAcqMgr.GetMSAValues(pages, (byte)pages.Length)));
+            }
+            catch (ConfigurationException)
+            {
+                MessageBoxUserControl.Show("Failed to read the memory map!", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
+            }
+        }
+
+        /// <summary>
+        /// Refresh in the Identification tab: the module's identification is read again.
+        /// </summary>
+        private async void TransceiverCtrl_OnIdentificationRefresh()
+        {
+            UpdateGUIState.CurrentState = BOARDGUISTATE.BUSY;
+            try
+            {
+                transceiverCtrl.UpdatePopupContent(await Task.Run(() => bertAcqMgr.ReadTransceiverInfo()));
+            }
+            catch (ConfigurationException)
+            {
+                UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
+                MessageBoxUserControl.Show("Failed to read transceiver information!", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
+            }
+            finally
+            {
+                UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
+            }
+        }
+
+        /// <summary>
+        /// Multi-byte read in the Advanced R/W tab: the bytes from address to address + count, both
+        /// ends included, each listed in its row.
+        /// </summary>
+        private async void AdvancedRW_OnMultipleReadEventTriggered(ushort address, ushort pageSelected, ushort bank, ushort[] data, int count)
+        {
+            if (count < 0)
+                return;
+            UpdateGUIState.CurrentState = BOARDGUISTATE.BUSY;
+            try
+            {
+                ushort[] bytes = new ushort[count + 1];
+                await TransceiverReadAsync(address, pageSelected, bank, bytes);
+                for (int idx = 0; idx < bytes.Length; idx++)
+                    transceiverCtrl.transceiver.advancedRW.UpdateListValues(new[] { bytes[idx] }, idx);
+            }
+            catch (ConfigurationException)
+            {
+                UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
+                GUI_Elements.MessageBoxUserControl.Show("Failed to read registers!", "ThunderBERT", GUI_Elements.MessageBoxUserControl.MESSAGEBUTTONS.ONE);
+            }
+            finally
+            {
+                UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
+            }
+        }
+
+        private UC_DiagnosticMonitoringPopup diagnosticPopup;
+
+        /// <summary>
+        /// Monitor button of a channel's transceiver tab: the module's per-lane monitor opens in
+        /// the popup, and the monitor worker's module readings fill it while it is open.
+        /// </summary>
+        private async void PopupContent_OnMonitorPressed(object sender, BaseChannel channel)
+        {
+            UC_DiagnosticMonitoringPopup popup = new UC_DiagnosticMonitoringPopup(Transceiver.MAX_TRANSCEIVER_LINKS);
+            diagnosticPopup = popup;
+            ShowChannelPopup(popup, null, () =>
+            {
+                if (ReferenceEquals(diagnosticPopup, popup))
+                    diagnosticPopup = null;
+            });
+            try
+            {
+                if (!monitorBW.TransceiverMonitorEnabled)
+                    await Task.Run(() => monitorBW.EnableTransceiverMonitor());
+            }
+            catch (MonitorException)
+            {
+                MessageBoxUserControl.Show("Failed to Initiate Monitoring.", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
             }
         }
 

@@ -34,6 +34,10 @@ namespace SELRIRA
                     MonitorValues values = ReadMonitors(board);
                     ReportProgress(0, values);
                 }
+                catch (ConfigurationException)
+                {
+                    // A module read the board refused: this period is skipped and read again.
+                }
                 catch (MonitorException)
                 {
                     if (!CancellationPending)
@@ -97,6 +101,15 @@ namespace SELRIRA
             {
                 EppsActivity = words[0];
                 EppsActivityBool = words[0] != 0;
+                // The EPPS tab also shows the spread spectrum's frequency, duty cycle and
+                // modulation period, and the supply current.
+                int activity = 0, frequency = 0, dutyCycle = 0, period = 0, current = 0;
+                board.ReadEPPS(ref activity, ref frequency, ref dutyCycle, ref period, false);
+                board.ReadCurrent(ref current, false);
+                EppsFrequency = frequency;
+                EppsDutyCycle = dutyCycle;
+                EppsModulationPeriod = period;
+                CurrentAmp = current;
             }
             if (read.TryGetValue(MONITORFLAGS.MONITOR_FFETAPS, out words))
             {
@@ -111,11 +124,33 @@ namespace SELRIRA
                 values.adaptValues = DecodeAdapter(words);
                 values.temperature1 = values.adaptValues.temp1;
                 values.temperature2 = values.adaptValues.temp2;
+                // A module put in or taken out: its serial number and MSA revision are read once.
+                if (values.adaptValues.modPrs != previousTransState)
+                {
+                    values.transInfo = values.adaptValues.modPrs ? board.ReadTransceiverBasicInfo() : new TransBasicInfo();
+                    values.transInfo.isPresent = previousTransState = values.adaptValues.modPrs;
+                    values.transceiverInfoEnabled = true;
+                }
+            }
+            if (TransceiverControlEnabled)
+            {
+                // LPMode and ResetL as the module's control pins stand; QSFP-DD also has ModSelL.
+                bool lpMode = false, resetL = false, modSelL = false;
+                if (adapterType == ADAPTERTYPEVALUES.ATV_QSFPDD)
+                    board.ReadLPModeandResetandModSelLQDD(ref lpMode, ref resetL, ref modSelL, false);
+                else
+                    board.ReadLPModeandResetL(ref lpMode, ref resetL, false);
+                values.transceiverControlEnabled = true;
+                values.transCtrlValues.lpMode = lpMode;
+                values.transCtrlValues.reset = resetL;
+                values.transCtrlValues.modSelL = modSelL;
+                values.transCtrlValues.modPrs = values.adaptValues.modPrs;
             }
             if (read.TryGetValue(MONITORFLAGS.MONITOR_TRANSCEIVER, out words))
             {
                 values.transceiverMonitorEnabled = TransceiverMonitorEnabled;
                 values.transMntrValues = DecodeTransceiver(words);
+                board.GetInsertionCounter(ref values.transMntrValues.insertionCounter, false);
                 if (!values.AdapterEnabled)
                     values.temperature1 = values.transMntrValues.temperature;
             }

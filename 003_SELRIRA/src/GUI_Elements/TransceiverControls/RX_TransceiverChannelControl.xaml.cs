@@ -326,6 +326,11 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
         #endregion
 
         #region Callbacks
+        private void btn_monitor_Click(object sender, RoutedEventArgs e)
+        {
+            OnMonitorButtonPressed?.Invoke(sender);
+        }
+
         /// <summary>
         /// Click is raised after the toggle, once the two-way IsChecked binding has written back,
         /// so the event carries the state just chosen. Click is not raised when the property is set

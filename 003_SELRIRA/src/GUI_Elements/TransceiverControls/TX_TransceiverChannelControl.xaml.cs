@@ -245,6 +245,11 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
             OnEqualizationChanged?.Invoke(Channel, Value);
         }
 
+        private void btn_monitor_Click(object sender, RoutedEventArgs e)
+        {
+            OnMonitorButtonPressed?.Invoke(sender);
+        }
+
         private void chb_OutputDisable_Click(object sender, RoutedEventArgs e)
         {
             // IsChecked is bound TwoWay, and WPF toggles the checkbox before raising Click. The

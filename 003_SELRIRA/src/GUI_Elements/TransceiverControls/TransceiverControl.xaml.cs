@@ -339,6 +339,40 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
 
 
                 transceiver.verticalMonitorControls.MonitorInsertionCounter = values.insertionCounter.ToString();
+
+                // The Monitor tab shows the same module readings as the DDM tab.
+                MonitorControl monitor = transceiver.monitor;
+                VerticalMonitorControl ddm = transceiver.verticalMonitorControls;
+                monitor.MonitorTemp = ddm.MonitorTemp;
+                monitor.MonitorTempLowAlarmState = ddm.MonitorTempLowAlarmState;
+                monitor.MonitorTempHighAlarmState = ddm.MonitorTempHighAlarmState;
+                monitor.MonitorTempLowWarningState = ddm.MonitorTempLowWarningState;
+                monitor.MonitorTempHighWarningState = ddm.MonitorTempHighWarningState;
+                monitor.MonitorTempNormalState = ddm.MonitorTempNormalState;
+                monitor.MonitorSupply = ddm.MonitorSupply;
+                monitor.MonitorSupplyLowAlarmState = ddm.MonitorSupplyLowAlarmState;
+                monitor.MonitorSupplyHighAlarmState = ddm.MonitorSupplyHighAlarmState;
+                monitor.MonitorSupplyLowWarningState = ddm.MonitorSupplyLowWarningState;
+                monitor.MonitorSupplyHighWarningState = ddm.MonitorSupplyHighWarningState;
+                monitor.MonitorSupplyNormalState = ddm.MonitorSupplyNormalState;
+                monitor.MonitorAUX1 = ddm.MonitorAUX1;
+                monitor.MonitorAUX1LowAlarmState = ddm.MonitorAUX1LowAlarmState;
+                monitor.MonitorAUX1HighAlarmState = ddm.MonitorAUX1HighAlarmState;
+                monitor.MonitorAUX1LowWarningState = ddm.MonitorAUX1LowWarningState;
+                monitor.MonitorAUX1HighWarningState = ddm.MonitorAUX1HighWarningState;
+                monitor.MonitorAUX1NormalState = ddm.MonitorAUX1NormalState;
+                monitor.MonitorAUX2 = ddm.MonitorAUX2;
+                monitor.MonitorAUX2LowAlarmState = ddm.MonitorAUX2LowAlarmState;
+                monitor.MonitorAUX2HighAlarmState = ddm.MonitorAUX2HighAlarmState;
+                monitor.MonitorAUX2LowWarningState = ddm.MonitorAUX2LowWarningState;
+                monitor.MonitorAUX2HighWarningState = ddm.MonitorAUX2HighWarningState;
+                monitor.MonitorAUX2NormalState = ddm.MonitorAUX2NormalState;
+                monitor.MonitorAUX3 = ddm.MonitorAUX3;
+                monitor.MonitorAUX3LowAlarmState = ddm.MonitorAUX3LowAlarmState;
+                monitor.MonitorAUX3HighAlarmState = ddm.MonitorAUX3HighAlarmState;
+                monitor.MonitorAUX3LowWarningState = ddm.MonitorAUX3LowWarningState;
+                monitor.MonitorAUX3HighWarningState = ddm.MonitorAUX3HighWarningState;
+                monitor.MonitorAUX3NormalState = ddm.MonitorAUX3NormalState;
             }
         }
 
