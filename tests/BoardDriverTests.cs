@@ -161,6 +161,13 @@ namespace Tests
                 Pattern2 = new FixedPatternDefinition { Pattern = 0x00000000FFFFFFFF, Repetition = 2 }
             });
             mgr.RXEnable(5, false);
+            var taps = new int[21];
+            taps[4] = 25;
+            int swing = mgr.setAdvancedAmplitude(4, new AdvancedAmplitude
+            {
+                preEmphasis = -100, mainTap = 600, postEmphasis = -50, scalingLevel = 80, innerLevel = 330,
+                outterLevel = 990, taps = taps
+            }, true);
             ConfigurationSettings config = mgr.GetActiveConfiguration();
 
             Assert.Equal(25.78125, config.linerate);
@@ -171,6 +178,11 @@ namespace Tests
             Assert.Equal(new[] { 700, -120, -80, 90 },
                 new[] { config.advancedAmplitude[3].mainTap, config.advancedAmplitude[3].preEmphasis,
                         config.advancedAmplitude[3].postEmphasis, config.advancedAmplitude[3].scalingLevel });
+            // Swing: (100 + 600 + 50) thousandths of 1200 mV, at 80 %.
+            Assert.Equal(720, swing);
+            Assert.Equal(720, config.amplitude[4]);
+            Assert.Equal(25, config.advancedAmplitude[4].taps[4]);
+            Assert.Equal(990, config.advancedAmplitude[4].outterLevel);
             Assert.Equal(1e-6, actual);
             Assert.True(config.errorState[4]);
             Assert.Equal(ERRORPATTERN.MSB, config.errorModes[5]);

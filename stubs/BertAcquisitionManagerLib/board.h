@@ -39,6 +39,7 @@ typedef int32_t b4_t;
 #define CAL_VALUES 12
 #define ALB_SPOTS 16
 #define MAX_AMPLITUDE_MV 1200    /* largest TX swing, mV */
+#define MAX_TAP 1000             /* tap weights in thousandths of the full swing */
 
 typedef struct {
     int pattern;             /* PATTERN value */

@@ -18,7 +18,6 @@
 
 #define MIN_LINERATE 1.0        /* Gb/s */
 #define MAX_LINERATE 116.0
-#define MAX_TAP 1000
 
 void config_defaults(board_t *b)
 {
@@ -374,12 +373,12 @@ API b1_t CALL mlbertmgr_setAmplitude(void *instance, int32_t channel, int32_t am
     return done(b, applyConfig);
 }
 
-/* The amplitude reached with these taps: the peak-to-peak swing is the sum of the tap
- * magnitudes, scaled by scalingLevel (percent) of the full swing. */
+/* The amplitude reached with these taps, in mV: the sum of the tap magnitudes (in thousandths of
+ * the full swing), scaled by scalingLevel percent. */
 static int advanced_swing(const adv_amp_t *a)
 {
     long sum = labs((long)a->pre) + labs((long)a->main_tap) + labs((long)a->post);
-    return (int)(sum * (long)MAX_AMPLITUDE_MV / MAX_TAP * a->scaling / 100 / 1);
+    return (int)(sum * MAX_AMPLITUDE_MV / MAX_TAP * a->scaling / 100);
 }
 
 API b1_t CALL mlbertmgr_setAdvancedAmplitude(void *instance, int32_t channel, advanced_amplitude_t a,
@@ -948,8 +947,8 @@ API b1_t CALL mlbertmgr_EnableEPPSMonitor(void *instance, int32_t status, b4_t a
     return done(b, applyConfig);
 }
 
-/* Spread-spectrum readout from the state: activity, frequency (kHz), duty cycle (%), modulation
- * period, the last two from the line rate. */
+/* Spread-spectrum readout from the state: activity, a 33 kHz triangle at 50 % duty, and the
+ * modulation period counted in line-rate Mbit per cycle. */
 API b1_t CALL mlbertmgr_ReadEPPS(void *instance, int32_t *activity, int32_t *frequency, int32_t *duty,
                                  int32_t *period, b4_t applyConfig)
 {
@@ -960,7 +959,7 @@ API b1_t CALL mlbertmgr_ReadEPPS(void *instance, int32_t *activity, int32_t *fre
     *activity = b->cfg.epps_status;
     *frequency = b->cfg.epps_status ? 33 : 0;
     *duty = b->cfg.epps_status ? 50 : 0;
-    *period = b->cfg.epps_status ? (int32_t)(b->cfg.linerate * 1000.0 / 33.0 / 1000.0) : 0;
+    *period = b->cfg.epps_status ? (int32_t)(b->cfg.linerate * 1000.0 / 33.0) : 0;
     return 1;
 }
 

@@ -12,8 +12,6 @@
 #include <math.h>
 #include <string.h>
 
-#define MAX_TAP 1000
-
 /* ---- BER capture ------------------------------------------------------------------------ */
 
 API b1_t CALL mlbertmgr_StartBERCaptureLoop(void *inst, uint16_t channels)
