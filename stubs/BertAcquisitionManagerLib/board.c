@@ -208,7 +208,7 @@ static int32_t adapter_type(const board_t *b)
     if (b->adapter_board) {
         switch (b->board_id) {
         case 4044:
-            return ADAPTER_ML4054B_LARGE;
+            return ADAPTER_ML4054B_SMALL;     /* 8 lanes, as the board has */
         case 4555:
             return ADAPTER_ALB;
         default:
