@@ -567,7 +567,7 @@ namespace SELRIRA
             configUser.OnLineRateChange += ConfigUser_OnLineRateChangeAsync;
             configUser.OnChannelModeChange += ConfigUser_OnChannelModeChange;
             configUser.OnExternalModeChange += ConfigUser_OnExternalModeChange;
-            configUser.OnDDMPressed += () => TransceiverCtrl_OnTransceiverMonitorEnabled(transceiverCtrl.transceiver.ddmTabItem);
+            configUser.OnDDMPressed += ConfigUser_OnDDMPressed;
             configUser.OnLicenseKeyPressed += OpenLicenseKeyWindow;
             configUser.OnPopupDisplay += UC_OnPopupDisplay;
             configUser.OnPopupClosed += UC_OnPopupClosed;
@@ -966,6 +966,16 @@ namespace SELRIRA
             {
                 UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
             }
+        }
+
+        /// <summary>
+        /// DDM button: the module's tabs open on the DDM tab, and selecting that tab starts the
+        /// module monitor (TransceiverCtrl_OnTransceiverMonitorEnabled).
+        /// </summary>
+        private void ConfigUser_OnDDMPressed()
+        {
+            transceiverCtrl.transceiver.transceiverControl.SelectedItem = transceiverCtrl.transceiver.ddmTabItem;
+            ShowChannelPopup(transceiverCtrl.transceiver, transceiverCtrl, null);
         }
 
         /// <summary>
