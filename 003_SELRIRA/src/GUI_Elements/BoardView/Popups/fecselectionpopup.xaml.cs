@@ -20,7 +20,7 @@ namespace SELRIRA.GUI_Elements.BoardView.Popups
         /// <summary>
         /// FECMode type binding.
         /// </summary>
-        public const string FECBINDING = "SelectedFECMode";
+        public const string FECBINDING = "selectedFECMode";
         /// <summary>
         /// FECMode message binding.
         /// </summary>
