@@ -464,9 +464,6 @@ namespace SELRIRA
                 // The module's control pins are read back while its type has a Control tab.
                 if (transceiverCtrl.transceiver.control.Content is ITransceiverControl)
                     monitorBW.EnableTransceiverControl();
-                // The module's control pins are read back while its type has a Control tab.
-                if (transceiverCtrl.transceiver.control.Content is ITransceiverControl)
-                    monitorBW.EnableTransceiverControl();
                 monitorBW.RunWorkerAsync();
 
                 OnGUILoaded?.Invoke(myBoardInfo, bertAcqMgr);
@@ -597,10 +594,6 @@ namespace SELRIRA
             transceiverCtrl.OnIdentificationRefresh += TransceiverCtrl_OnIdentificationRefresh;
             transceiverCtrl.transceiver.advancedRW.OnWriteEventTriggered += I_o_OnWritePressed;
             transceiverCtrl.transceiver.advancedRW.OnMultipleReadEventTriggered += AdvancedRW_OnMultipleReadEventTriggered;
-            transceiverCtrl.OnTransceiverPressed += tabs => ShowChannelPopup((UserControl)tabs, transceiverCtrl, null);
-            transceiverCtrl.OnIdentificationRefresh += TransceiverCtrl_OnIdentificationRefresh;
-            transceiverCtrl.transceiver.advancedRW.OnWriteEventTriggered += I_o_OnWritePressed;
-            transceiverCtrl.transceiver.advancedRW.OnMultipleReadEventTriggered += AdvancedRW_OnMultipleReadEventTriggered;
             transceiverCtrl.transceiver.advancedRW.OnReadEventTriggered += AdvancedRW_OnReadEventTriggered;
             transceiverCtrl.transceiver.i_o.OnReadPressed += I_o_OnReadPressed;
             transceiverCtrl.transceiver.i_o.OnWritePressed += I_o_OnWritePressed;
@@ -659,7 +652,12 @@ namespace SELRIRA
                 rx.PatternType = ValueAt(config.rxPattern, idx, rx.PatternType);
                 tx.ChannelAmplitude = ValueAt(config.amplitude, idx, tx.ChannelAmplitude);
                 if (config.amplitudeRange != null && idx < config.amplitudeRange.Length)
+                {
+                    // A range the board holds calibration for has a calibration mode; unused
+                    // channels are saved with none.
                     tx.AmplitudeRange = config.amplitudeRange[idx];
+                    tx.CalibrationIsValid = tx.AmplitudeRange.calMode != CALIBRATION_MODES.NONE;
+                }
                 if (config.advancedAmplitude != null && idx < config.advancedAmplitude.Length)
                 {
                     AdvancedAmplitude adv = config.advancedAmplitude[idx];
@@ -747,8 +745,6 @@ namespace SELRIRA
                 transceiverCtrl.UpdateMonitorData(values.transMntrValues);
             if (values.transceiverMonitorEnabled && diagnosticPopup != null && diagnosticPopup.IsLoaded)
                 diagnosticPopup.UpdateMonitorData(values.transMntrValues);
-            if (values.transceiverMonitorEnabled && diagnosticPopup != null && diagnosticPopup.IsLoaded)
-                diagnosticPopup.UpdateMonitorData(values.transMntrValues);
             if (values.transceiverControlEnabled)
                 transceiverCtrl.UpdateControlData(values.transCtrlValues);
         }
@@ -790,7 +786,6 @@ namespace SELRIRA
             content.OnAllTxChannelsApplied += PopupContent_OnAllTxChannelsApplied;
             content.OnPopupUpdate += BaseBoardGUI_OnPopupUpdate;
             content.OnChannelEnableChanged += PopupContent_TXChannelEnabledChanged;
-            content.OnMonitorPressed += PopupContent_OnMonitorPressed;
             content.OnMonitorPressed += PopupContent_OnMonitorPressed;
 
             ALTEVIK_OptimalTXChSettings optimal = content.OptimalTXChSettings;
@@ -870,11 +865,6 @@ namespace SELRIRA
             content.OnChannelEnableChanged += PopupContent_RXChannelEnabledChanged;
             content.TransceiverRXSettings.OnPolarityFlipped += TransceiverRXSettings_OnPolarityFlipped;
             content.TransceiverRXSettings.OnOutputDisabled += TransceiverRXSettings_OnOutputDisabled;
-            content.TransceiverRXSettings.OnSquelchDisabled += (ch, disabled) => ApplyTransceiverSetting(() => SetRX_SquelchDisable(ch.IndexChannel, disabled), "Failed to set RX Squelch Disable!");
-            content.TransceiverRXSettings.OnPreCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PreCursor(ch.IndexChannel, value), "Failed to set RX pre-cursor!");
-            content.TransceiverRXSettings.OnPostCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PostCursor(ch.IndexChannel, value), "Failed to set RX post-cursor!");
-            content.TransceiverRXSettings.OnAmplitudeChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_Amplitude(ch.IndexChannel, (RX_AMPLITUDE)value), "Failed to set RX amplitude!");
-            content.OnMonitorPressed += PopupContent_OnMonitorPressed;
             content.TransceiverRXSettings.OnSquelchDisabled += (ch, disabled) => ApplyTransceiverSetting(() => SetRX_SquelchDisable(ch.IndexChannel, disabled), "Failed to set RX Squelch Disable!");
             content.TransceiverRXSettings.OnPreCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PreCursor(ch.IndexChannel, value), "Failed to set RX pre-cursor!");
             content.TransceiverRXSettings.OnPostCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PostCursor(ch.IndexChannel, value), "Failed to set RX post-cursor!");
