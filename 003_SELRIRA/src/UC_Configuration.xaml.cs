@@ -819,10 +819,15 @@ namespace SELRIRA
 
         private void PMFMButton_Click(object sender, RoutedEventArgs e)
         {
+            // The popup is kept between clicks, so its handlers are joined once.
+            PmFmConfig_popup.OnPMChanged -= PmFmConfig_popup_OnPMChanged;
             PmFmConfig_popup.OnPMChanged += PmFmConfig_popup_OnPMChanged;
+            PmFmConfig_popup.PhaseModulation.onPMRJChecked -= PhaseModulation_onPMRJChecked;
             PmFmConfig_popup.PhaseModulation.onPMRJChecked += PhaseModulation_onPMRJChecked;
 
+            PmFmConfig_popup.OnFMChanged -= PmFmConfig_popup_OnFMChanged;
             PmFmConfig_popup.OnFMChanged += PmFmConfig_popup_OnFMChanged;
+            PmFmConfig_popup.FrequencyModulation.onFMRJChecked -= FrequencyModulation_onFMRJChecked;
             PmFmConfig_popup.FrequencyModulation.onFMRJChecked += FrequencyModulation_onFMRJChecked;
             // The popup is filled from the stored params each time it opens, so it shows the
             // current state rather than its last edit.
