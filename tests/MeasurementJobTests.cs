@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 24 and 30 (issue 12), in the parts that run without WPF: the BER capture workers the
+    /// Jobs 24, 28/29 and 30 (issue 12), in the parts that run without WPF: the BER capture workers the
     /// board view starts with a run, the measurement classes the layouts compute with, and the monitor
     /// worker's diagnostics, against the board stand-in on 127.0.0.1.
     /// </summary>
@@ -85,6 +85,24 @@ namespace Tests
             Assert.All(errors.Keys, frame => Assert.InRange(errors[frame] / bits[frame], rate * 0.999, rate * 1.001));
             Assert.Equal(taken.Select(ber => ber.BER_Realtime[0]), realTime.GetData(0, MEASUREMENTSCONTROL.RealTimeExactBER, frames, false).Values);
             Assert.InRange(realTime.GetPoint(0, MEASUREMENTSCONTROL.RealTimeExactBER, frames, 2), rate * 0.999, rate * 1.001);
+        }
+
+        /// <summary>
+        /// Jobs 28 and 29 run only behind their licence, which the stand-in never grants, and in
+        /// WPF; what their sweeps ask of the board: the PM bit rate (the line rate in Mb/s) the
+        /// tables and the ITOL sweep take, the jitter switched on, and each point's amplitude at its
+        /// frequency, which the board refuses without a frequency.
+        /// </summary>
+        [Fact]
+        public void JtolItolSweeps_PMBitRateFollowsTheLineRate_AndEachPointSetsItsAmplitude()
+        {
+            var mgr = BoardDriverTests.Connected();
+            mgr.setLineRate(new[] { 26.5625 }, true);
+
+            Assert.Equal(26562.5, mgr.GetPMBitRate());
+            mgr.SetPhaseModulation(true, 1, true);
+            mgr.SetPMAmplitudeUI(0, 4000, 0.05, true);
+            Assert.Throws<ConfigurationException>(() => mgr.SetPMAmplitudeUI(0, 0, 0.05, true));
         }
 
         /// <summary>
