@@ -191,7 +191,7 @@ namespace SELRIRA
                 ((TxChannel)channel).IsOptimizationReset = true;
                 ((ALTEVIK_AdvancedTXChSettings)sender).IsOptimizationReset = true;
             }
-            catch (TXOptimizationException)
+            catch (Exception ex) when (ex is TXOptimizationException || ex is MonitorException)
             {
                 UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
                 MessageBoxUserControl.Show("Failed to reset the TX optimization!", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
