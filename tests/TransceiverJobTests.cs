@@ -64,6 +64,25 @@ namespace Tests
         }
 
         [Fact]
+        public void Job32_ModuleTakenOut_ReportedOnceAsAbsent()
+        {
+            var mgr = ConnectedWithModule();
+            var monitorBW = new MonitorBackgroundWorker(mgr, mgr.ReadFWoption(true).BERChannels.Count, ADAPTERTYPEVALUES.ATV_QSFP) { MonitorPeriod = 50 };
+            monitorBW.OnMonitorUpdate += values => updates.Add(values);
+            Task.Run(() => { monitorBW.EnableAdapterMonitor(); monitorBW.RunWorkerAsync(); }).Wait();
+            Assert.True(updates.TryTake(out MonitorValues present, 5000) && present.transInfo.isPresent);
+
+            mgr.SetExternalAdapterMode(false);
+            MonitorValues values;
+            do
+                Assert.True(updates.TryTake(out values, 5000));
+            while (!values.transceiverInfoEnabled);
+            monitorBW.CancelAsync();
+
+            Assert.False(values.transInfo.isPresent);
+        }
+
+        [Fact]
         public void Job33_ModuleMonitor_ReportsLanePowersAndInsertions()
         {
             var mgr = ConnectedWithModule();
@@ -94,6 +113,21 @@ namespace Tests
             Assert.True(values.transCtrlValues.lpMode);
             Assert.False(values.transCtrlValues.reset);
             Assert.True(values.transCtrlValues.modPrs);
+        }
+
+        [Fact]
+        public void Job34_QsfpDdAdapter_AlsoReadsModSelL()
+        {
+            var mgr = ConnectedWithModule();
+            mgr.SetControlPin(HWSIGNAL_CNTRL.MOD_SELECT_L_PACER, true);
+            var monitorBW = new MonitorBackgroundWorker(mgr, mgr.ReadFWoption(true).BERChannels.Count, ADAPTERTYPEVALUES.ATV_QSFPDD) { MonitorPeriod = 50 };
+            monitorBW.OnMonitorUpdate += values => updates.Add(values);
+            Task.Run(() => { monitorBW.EnableTransceiverControl(); monitorBW.RunWorkerAsync(); }).Wait();
+
+            Assert.True(updates.TryTake(out MonitorValues first, 5000));
+            monitorBW.CancelAsync();
+
+            Assert.True(first.transCtrlValues.modSelL);
         }
 
         [Fact]

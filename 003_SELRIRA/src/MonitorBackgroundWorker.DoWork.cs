@@ -127,9 +127,16 @@ namespace SELRIRA
                 // A module put in or taken out: its serial number and MSA revision are read once.
                 if (values.adaptValues.modPrs != previousTransState)
                 {
-                    values.transInfo = values.adaptValues.modPrs ? board.ReadTransceiverBasicInfo() : new TransBasicInfo();
-                    values.transInfo.isPresent = previousTransState = values.adaptValues.modPrs;
-                    values.transceiverInfoEnabled = true;
+                    try
+                    {
+                        values.transInfo = values.adaptValues.modPrs ? board.ReadTransceiverBasicInfo() : new TransBasicInfo();
+                        values.transInfo.isPresent = previousTransState = values.adaptValues.modPrs;
+                        values.transceiverInfoEnabled = true;
+                    }
+                    catch (ConfigurationException)
+                    {
+                        // The module does not answer yet: read again next period.
+                    }
                 }
             }
             if (TransceiverControlEnabled)
