@@ -474,6 +474,10 @@ namespace SELRIRA
                 Logger.Log(ex, ipString);
                 UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
                 MessageBoxUserControl.Show("Failed to read the board configuration.", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
+                // A view without its configuration can't drive the board: it lets the board go and
+                // the window goes back to the connection screen.
+                await DisconnectAsync();
+                RaiseDisconnect();
             }
             catch (MonitorException ex)
             {
