@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using IXROREL.BERT2;
 using Xunit;
 
@@ -145,6 +146,18 @@ namespace Tests
             Assert.Equal(new[] { 0.5, 1.5, 2.5 }, after);
             // More than the 9 values the load buffer holds is refused.
             Assert.Throws<ErrorInsertionException>(() => mgr.SaveCalibrationValues(1, 2, new double[10], false));
+        }
+
+        [Fact]
+        public void CaptureLoop_EndedByDisconnect_ThrowsBERException()
+        {
+            var mgr = BoardDriverTests.Connected();
+            Task loop = BoardDriverTests.StartCapture(mgr, 0x1);
+
+            mgr.Disconnect();
+
+            var ex = Assert.Throws<AggregateException>(() => loop.Wait(5000));
+            Assert.IsType<BERException>(ex.InnerException);
         }
 
         [Fact]

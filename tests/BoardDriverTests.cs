@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
+using System.Threading.Tasks;
 using IXROREL.BERT2;
 using Xunit;
 
@@ -46,6 +47,19 @@ namespace Tests
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
             return data;
+        }
+
+        /// <summary>
+        /// Starts the capture the way the program's capture worker does: StartBERCaptureLoop runs on
+        /// its own thread until StopBER (or a disconnect) ends it. Returns once records arrive.
+        /// </summary>
+        internal static Task StartCapture(BertAcquisitionManager mgr, ushort channels)
+        {
+            Task loop = Task.Factory.StartNew(() => mgr.StartBERCaptureLoop(channels), TaskCreationOptions.LongRunning);
+            var wait = Stopwatch.StartNew();
+            while (ReadBER(mgr).Length == 0 && !loop.IsCompleted && wait.ElapsedMilliseconds < 5000)
+                Thread.Sleep(5);
+            return loop;
         }
 
         [Fact]
@@ -246,15 +260,17 @@ namespace Tests
             var mgr = Connected();
             mgr.setLineRate(new[] { 53.125 });
             double rate = mgr.SetErrorRate(0, 1e-6, true);
-            var clock = Stopwatch.StartNew();
+            Task loop = StartCapture(mgr, 0x3);
 
-            mgr.StartBERCaptureLoop(0x3);
+            var clock = Stopwatch.StartNew();
+            ReadBER(mgr);
             Thread.Sleep(200);
             MeasurementsData[] first = ReadBER(mgr);
             double elapsed = clock.Elapsed.TotalSeconds;
             mgr.StopErrorInsertion(0, true);
             MeasurementsData[] second = ReadBER(mgr);
             mgr.StopBER();
+            bool loopEnded = loop.Wait(5000);
             MeasurementsData[] afterStop = ReadBER(mgr);
 
             Assert.Single(first);
@@ -263,7 +279,7 @@ namespace Tests
             Assert.True(ber.enabledChannels[0] && ber.enabledChannels[1]);
             Assert.False(ber.enabledChannels[2]);
             Assert.True(ber.lockedChannels[0]);
-            // Bits since the start: line rate x time, between the sleep and the time measured.
+            // Bits since the last read: line rate x time, between the sleep and the time measured.
             Assert.InRange(ber.BitCount[0], 53.125e9 * 0.19, 53.125e9 * elapsed);
             Assert.Equal(ber.BitCount[0], ber.BitCount[1]);
             // Errors: the inserted rate on channel 0, none on channel 1.
@@ -276,6 +292,7 @@ namespace Tests
             Assert.Equal(0, second[0].berData.ErrorCount[0]);
             Assert.Equal(ber.AccumulatedErrorCount[0], second[0].berData.AccumulatedErrorCount[0]);
             Assert.Equal(ber.TotalBitCount[0] + second[0].berData.BitCount[0], second[0].berData.TotalBitCount[0]);
+            Assert.True(loopEnded);
             Assert.Empty(afterStop);
         }
 
@@ -285,10 +302,11 @@ namespace Tests
             var mgr = Connected();
             mgr.setRXPattern(0, new PatternConfig { pattern = PATTERN.PRBS7 });
 
-            mgr.StartBERCaptureLoop(0x1);
+            Task loop = StartCapture(mgr, 0x1);
             Thread.Sleep(20);
             BERData ber = ReadBER(mgr)[0].berData;
             mgr.StopBER();
+            loop.Wait(5000);
 
             Assert.False(ber.lockedChannels[0]);
             Assert.Equal(0.5, ber.BER_Interval[0], 3);

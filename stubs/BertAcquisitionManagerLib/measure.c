@@ -11,12 +11,14 @@
 
 #include <math.h>
 #include <string.h>
+#include <time.h>
 
 /* ---- BER capture ------------------------------------------------------------------------ */
 
 API b1_t CALL mlbertmgr_StartBERCaptureLoop(void *inst, uint16_t channels)
 {
     board_t *b = connected(inst);
+    const struct timespec tick = {0, 10 * 1000 * 1000};
     int ch;
     if (b == NULL || channels == 0 || (channels & ~(uint16_t)((1u << b->nch) - 1)) != 0)
         return 0;
@@ -28,7 +30,11 @@ API b1_t CALL mlbertmgr_StartBERCaptureLoop(void *inst, uint16_t channels)
         b->ber_total_errors[ch] = 0;
         b->ber_error_carry[ch] = 0.0;
     }
-    return 1;
+    /* A capture loop: it returns once stopBER (or closing the connection) ends the run from
+     * another thread, the data being read meanwhile with GetAvailableBERData. */
+    while (__atomic_load_n(&b->ber_running, __ATOMIC_SEQ_CST) && __atomic_load_n(&b->connected, __ATOMIC_SEQ_CST))
+        nanosleep(&tick, NULL);
+    return __atomic_load_n(&b->connected, __ATOMIC_SEQ_CST) ? 1 : 0;
 }
 
 /* One record per read: for each channel captured, the bits that went by since the last read
