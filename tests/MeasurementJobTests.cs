@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 24, 28/29 and 30 (issue 12), in the parts that run without WPF: the BER capture workers the
+    /// Jobs 23, 24, 28/29 and 30 (issue 12), in the parts that run without WPF: the BER capture workers the
     /// board view starts with a run, the measurement classes the layouts compute with, and the monitor
     /// worker's diagnostics, against the board stand-in on 127.0.0.1.
     /// </summary>
@@ -34,6 +34,33 @@ namespace Tests
                 thread.Start();
                 return thread;
             }
+        }
+
+        /// <summary>
+        /// Job 23, Start and Stop: the capture worker stays in the board's capture loop, which
+        /// delivers the selected channels, until StopBER; only then does it complete, which the
+        /// board view takes as the end of the run.
+        /// </summary>
+        [Fact]
+        public void CaptureWorker_RunsUntilStopBER_ThenCompletes()
+        {
+            var mgr = BoardDriverTests.Connected();
+            var capture = new BackgroundBERCapture(mgr) { EnabledBERChannels = new List<int> { 0, 2 } };
+            var completed = new ManualResetEventSlim();
+            bool failed = false;
+            capture.RunWorkerCompleted += (sender, e) => completed.Set();
+            capture.OnBERCaptureError += () => failed = true;
+
+            Task.Run(() => capture.RunWorkerAsync()).Wait();
+            Thread.Sleep(300);
+            bool runningBeforeStop = !completed.IsSet;
+            BERData during = BoardDriverTests.ReadBER(mgr)[0].berData;
+            mgr.StopBER();
+
+            Assert.True(completed.Wait(5000));
+            Assert.True(runningBeforeStop);
+            Assert.False(failed);
+            Assert.Equal(new[] { true, false, true, false }, during.enabledChannels.Take(4));
         }
 
         /// <summary>
