@@ -106,7 +106,7 @@ namespace Tests
             pipeline.setMonitorChannel(2, true).setDivider(4, true).setClockMode(CLOCKMODE.Monitor, true);
             Assert.Equal(10312.5 / 4, mgr.GetClockOut());
 
-            pipeline.SetCDRsource(1).SetCDRDivider(2).setClockMode(CLOCKMODE.CDR, true);
+            pipeline.SetCDRsource(1).SetCDRDivider(256).setClockMode(CLOCKMODE.CDR, true);
             Assert.Throws<ConfigurationException>(() => pipeline.SetCDRsource(99));
             Assert.Throws<ConfigurationException>(() => pipeline.setClockSource((CLOCKSOURCE)9, true));
         }

@@ -30,7 +30,7 @@ void config_defaults(board_t *b)
     c->divider = 1;
     c->input_frequency = 156.25;
     c->noise_linerate = 29.0;
-    c->cdr_divider = 1;
+    c->cdr_divider = 32;
     for (ch = 0; ch < MAXCH; ch++) {
         c->tx_pattern[ch].pattern = PATTERN_DEFAULT;
         c->rx_pattern[ch].pattern = PATTERN_DEFAULT;
@@ -298,7 +298,8 @@ API b1_t CALL mlbertmgr_SetCDRChannelSource(void *inst, int32_t option)
 API b1_t CALL mlbertmgr_SetCDRDivider(void *inst, int32_t divider)
 {
     board_t *b = connected(inst);
-    if (b == NULL || divider < 1 || divider > 4)
+    /* The clock-out popup sends the divider itself: a power of two from 32 to 4096. */
+    if (b == NULL || divider < 32 || divider > 4096 || (divider & (divider - 1)) != 0)
         return 0;
     b->cfg.cdr_divider = divider;
     return 1;
@@ -635,13 +636,14 @@ API b1_t CALL mlbertmgr_SetNoiseStatus(void *inst, b4_t enable, b4_t applyConfig
     return done(b, applyConfig);
 }
 
-/* Bursts come from a 2^16 divider of the noise line rate: the rate in force is the nearest step. */
+/* The burst rate the noise controls give is taken in steps of 1/65536: the rate in force is the
+   nearest step. */
 API b1_t CALL mlbertmgr_SetNoiseBurstRate(void *inst, int32_t channel, double burstRate, double *actual,
                                           b4_t applyConfig)
 {
     board_t *b = board_ch(inst, channel);
     double step;
-    if (b == NULL || actual == NULL || !(burstRate >= 0.0 && burstRate <= 1.0))
+    if (b == NULL || actual == NULL || !(burstRate >= 0.0))
         return 0;
     step = 1.0 / 65536.0;
     b->cfg.noise_burst[channel] = floor(burstRate / step + 0.5) * step;
