@@ -131,6 +131,19 @@ namespace SELRIRA
         {
             get { return myFWOptions != null ? myFWOptions.ALBVgaSetAvailability : 0; }
         }
+        /// <summary>
+        /// The adapter panel's supplies are shown when the firmware reports a voltage or current
+        /// monitor on the adapter.
+        /// </summary>
+        public bool IsAdapterMeasurementsVisible
+        {
+            get
+            {
+                return myFWOptions != null &&
+                       ((myFWOptions.AdapterVoltageMonitorAvailability?.Count ?? 0) > 0 ||
+                        (myFWOptions.AdapterCurrentMonitorAvailability?.Count ?? 0) > 0);
+            }
+        }
 
         private bool isCMISEnabled_;
         /// <summary>
