@@ -95,14 +95,14 @@ namespace Tests
         public void Connect_AnotherAddress_InformationFollowsIt()
         {
             var mgr = new BertAcquisitionManager();
-            mgr.Connect("192.168.7.20");
+            mgr.Connect("127.7.0.20");
 
             BoardInfo info = mgr.GetBoardInformation();
 
-            Assert.Equal("192.168.7.20", BoardInfo.getIPString(info.ipAddress));
-            Assert.Equal("255.255.255.0", BoardInfo.getIPString(info.Mask));
-            Assert.Equal("192.168.7.1", BoardInfo.getIPString(info.Gateway));
-            Assert.Equal("02::10::B7::A8::07::14", info.GetMAC());
+            Assert.Equal("127.7.0.20", BoardInfo.getIPString(info.ipAddress));
+            Assert.Equal("255.0.0.0", BoardInfo.getIPString(info.Mask));
+            Assert.Equal("127.0.0.1", BoardInfo.getIPString(info.Gateway));
+            Assert.Equal("02::10::B7::07::00::14", info.GetMAC());
         }
 
         [Fact]
@@ -119,7 +119,7 @@ namespace Tests
                 Assert.Equal(4839, mgr.ReadBoardID());
                 Assert.Equal(4839, info.deviceID);
                 Assert.True(info.isAdapterMode);
-                Assert.Equal(ADAPTERTYPEVALUES.QSFPDD, info.adapterType);
+                Assert.Equal(ADAPTERTYPEVALUES.ATV_QSFPDD, info.adapterType);
                 Assert.Equal(16, options.BERChannels.Count);
             }
             finally
@@ -149,9 +149,10 @@ namespace Tests
             var mgr = Connected();
 
             mgr.setLineRate(new[] { 25.78125 });
+            mgr.setInputFrequency(161.1328125, 25.78125);
             mgr.setEyeMode(SIGMODULATION.NRZ);
             mgr.setTXPattern(0, new PatternConfig { pattern = PATTERN.PRBS13, invert = true, repetition = 1 });
-            mgr.setRXPattern(1, new PatternConfig { pattern = PATTERN.PRBS9 });
+            mgr.setRXPattern(1, new PatternConfig { pattern = PATTERN.PRBS9, invert = true });
             mgr.setAmplitude(2, 450, true);
             mgr.setPreEmphasis(3, -120, false);
             mgr.setMainTap(3, 700, false);
@@ -175,6 +176,31 @@ namespace Tests
                 Pattern2 = new FixedPatternDefinition { Pattern = 0x00000000FFFFFFFF, Repetition = 2 }
             });
             mgr.RXEnable(5, false);
+            mgr.TXEnable(6, false);
+            mgr.setTapsMode(TAPSMODE.USE_3TAPS, true);
+            mgr.setFECMode(FECMODE.NONE, (FECPATTERN)3, true);
+            mgr.setClockSource(CLOCKSOURCE.EXTERNAL);
+            mgr.SetClockMode(CLOCKMODE.CDR);
+            mgr.SetAFETrim((AFETRIM_OPT)2, true);
+            mgr.SetControlPin(HWSIGNAL_CNTRL.LPMODE_PACER, true);
+            mgr.SetControlPin(HWSIGNAL_CNTRL.MOD_SELECT_L_PACER, true);
+            mgr.SetPhaseModulation(true, 0x3, true);
+            mgr.SetPhaseModulationAmplitude(1500, true);
+            mgr.SetPhaseModulationFrequency(250000, true);
+            mgr.SetPhaseModulationRJ(true, true);
+            mgr.SetPhaseModulationRJAmplitude(300, true);
+            mgr.SetPhaseModulationShift(90, true);
+            mgr.SetPhaseModulationPRBSAmplitude(700, true);
+            mgr.SetPhaseModulationDataSwing(2000, true);
+            mgr.SetPhaseModulationDataPattern(2, true);
+            mgr.SetPMAmplitudeUI(2, 100.0, 0.25, true);
+            mgr.SetFrequencyModulation(true, 0x4, true);
+            mgr.SetFrequencyModulationAmplitude(800, true);
+            // Frequency 0 is what the PM/FM popup sends when SJ is ticked: no tone yet.
+            mgr.SetFrequencyModulationFrequency(0, true);
+            mgr.SetFrequencyModulationRJ(true, true);
+            mgr.SetFrequencyModulationRJAmplitude(120, true);
+            mgr.SetFrequencyModulationShift(45, true);
             var taps = new int[21];
             taps[4] = 25;
             int swing = mgr.setAdvancedAmplitude(4, new AdvancedAmplitude
@@ -188,6 +214,7 @@ namespace Tests
             Assert.Equal(PATTERN.PRBS13, config.txPattern[0]);
             Assert.True(config.txInvert[0]);
             Assert.Equal(PATTERN.PRBS9, config.rxPattern[1]);
+            Assert.True(config.rxInvert[1]);
             Assert.Equal(450, config.amplitude[2]);
             Assert.Equal(new[] { 700, -120, -80, 90 },
                 new[] { config.advancedAmplitude[3].mainTap, config.advancedAmplitude[3].preEmphasis,
@@ -213,8 +240,30 @@ namespace Tests
             Assert.Equal(0xFF00FF00FF00FF00ul, config.UserDefinedPattern[1].Pattern1.Pattern);
             Assert.Equal(2, config.UserDefinedPattern[1].Pattern2.Repetition);
             Assert.True(mgr.GetGrayCoding());
+            Assert.True(config.grayCoding);
+            Assert.Equal(SIGMODULATION.NRZ, config.eyeMode);
+            Assert.Equal(161.1328125, config.inputFrequency);
+            Assert.Equal(TAPSMODE.USE_3TAPS, config.tapsMode);
+            Assert.Equal(3, config.FECPattern);
+            Assert.Equal(CLOCKSOURCE.EXTERNAL, config.clockSource);
+            Assert.Equal(CLOCKMODE.CDR, config.clockMode);
+            Assert.Equal(8, config.divider);
+            Assert.Equal(2, config.afeTrim);
+            Assert.Equal((1u << (int)HWSIGNAL_CNTRL.LPMODE_PACER) | (1u << (int)HWSIGNAL_CNTRL.MOD_SELECT_L_PACER),
+                config.controlPins);
             Assert.False(mgr.GetRxStatus(5));
             Assert.True(mgr.GetTxStatus(5));
+            Assert.Equal(new[] { true, false, true, true }, new[] { config.txEnable[5], config.rxEnable[5], config.rxEnable[6], config.txEnable[7] });
+            Assert.False(config.txEnable[6]);
+            Assert.True(config.PMEnabled && config.PMRJEnabled);
+            Assert.Equal(new ulong[] { 0x3, 1500, 250000, 300, 90, 700, 2000, 2 },
+                new ulong[] { config.PMSJChannels, config.PMAmplitude, config.PMFrequency, config.PMRJAmplitude,
+                              config.PMShift, config.PMPRBSAmplitude, config.PMDataSwing, config.PMDataPattern });
+            Assert.Equal(100.0, config.PMDDSFrequency[2]);
+            Assert.Equal(0.25, config.PMAmplitudeUI[2]);
+            Assert.True(config.FMEnabled && config.FMRJEnabled);
+            Assert.Equal(new ulong[] { 0x4, 800, 0, 120, 45 },
+                new ulong[] { config.FMSJChannels, config.FMAmplitude, config.FMFrequency, config.FMRJAmplitude, config.FMShift });
             // NRZ: one bit per symbol, 25781.25 MHz over the divider of 8.
             Assert.Equal(25781.25 / 8, mgr.GetClockOut());
         }
@@ -228,6 +277,22 @@ namespace Tests
             config.txPattern[2] = PATTERN.PRBS7;
             config.rxPattern[2] = PATTERN.PRBS7;
             config.amplitude[2] = 800;
+            config.eyeMode = SIGMODULATION.NRZ;
+            config.grayCoding = true;
+            config.tapsMode = TAPSMODE.FIXED;
+            config.clockSource = CLOCKSOURCE.INTERNAL_VCXO;
+            config.clockMode = CLOCKMODE.PLL;
+            config.divider = 16;
+            config.inputFrequency = 212.5;
+            config.afeTrim = 1;
+            config.controlPins = 1u << (int)HWSIGNAL_CNTRL.RESETL_NDMRC3;
+            config.txEnable[3] = false;
+            config.rxInvert[2] = true;
+            config.PMEnabled = true;
+            config.PMFrequency = 1000000;
+            config.PMAmplitudeUI[1] = 0.5;
+            config.FMSJChannels = 0x1;
+            config.FMShift = 180;
 
             mgr.SetActiveConfiguration(config);
             ConfigurationSettings replaced = mgr.GetActiveConfiguration();
@@ -237,9 +302,36 @@ namespace Tests
             Assert.Equal(106.25, replaced.linerate);
             Assert.Equal(PATTERN.PRBS7, replaced.txPattern[2]);
             Assert.Equal(800, replaced.amplitude[2]);
+            Assert.Equal(SIGMODULATION.NRZ, replaced.eyeMode);
+            Assert.True(replaced.grayCoding);
+            Assert.Equal(TAPSMODE.FIXED, replaced.tapsMode);
+            Assert.Equal(CLOCKSOURCE.INTERNAL_VCXO, replaced.clockSource);
+            Assert.Equal(CLOCKMODE.PLL, replaced.clockMode);
+            Assert.Equal(16, replaced.divider);
+            Assert.Equal(212.5, replaced.inputFrequency);
+            Assert.Equal(1, replaced.afeTrim);
+            Assert.Equal(1u << (int)HWSIGNAL_CNTRL.RESETL_NDMRC3, replaced.controlPins);
+            Assert.False(replaced.txEnable[3]);
+            Assert.True(replaced.rxInvert[2]);
+            Assert.True(replaced.PMEnabled);
+            Assert.Equal(1000000ul, replaced.PMFrequency);
+            Assert.Equal(0.5, replaced.PMAmplitudeUI[1]);
+            Assert.Equal(0x1, replaced.FMSJChannels);
+            Assert.Equal(180, replaced.FMShift);
             Assert.Equal(53.125, reset.linerate);
             Assert.Equal(PATTERN.PRBS31, reset.txPattern[2]);
             Assert.Equal(600, reset.amplitude[2]);
+            Assert.Equal(SIGMODULATION.PAM4, reset.eyeMode);
+            Assert.False(reset.grayCoding);
+            Assert.Equal(CLOCKSOURCE.INTERNAL, reset.clockSource);
+            Assert.Equal(1, reset.divider);
+            Assert.Equal(156.25, reset.inputFrequency);
+            Assert.Equal(0u, reset.controlPins);
+            Assert.True(reset.txEnable[3]);
+            Assert.False(reset.rxInvert[2]);
+            Assert.False(reset.PMEnabled);
+            Assert.Equal(0.0, reset.PMAmplitudeUI[1]);
+            Assert.Equal(0, reset.FMShift);
         }
 
         [Fact]

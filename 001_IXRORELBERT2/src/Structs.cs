@@ -147,6 +147,55 @@ namespace IXROREL.BERT2
         public DSPMODE[] DSPmode;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS)]
         public int[] CTLE;
+        public SIGMODULATION eyeMode;
+        [MarshalAs(UnmanagedType.I1)]
+        public bool grayCoding;
+        public TAPSMODE tapsMode;
+        /// <summary>
+        /// FECPATTERN value, and afeTrim the AFETRIM_OPT value, kept as int: those enums do not
+        /// name every value the board takes, which XmlSerializer cannot write.
+        /// </summary>
+        public int FECPattern;
+        public CLOCKSOURCE clockSource;
+        public CLOCKMODE clockMode;
+        public int divider;
+        public double inputFrequency;
+        public int afeTrim;
+        /// <summary>
+        /// Bit n is the state of control pin HWSIGNAL_CNTRL n.
+        /// </summary>
+        public uint controlPins;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
+        public bool[] txEnable;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
+        public bool[] rxEnable;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS, ArraySubType = UnmanagedType.Bool)]
+        public bool[] rxInvert;
+        [MarshalAs(UnmanagedType.I1)]
+        public bool PMEnabled;
+        public ushort PMSJChannels;
+        public ushort PMAmplitude;
+        public ulong PMFrequency;
+        [MarshalAs(UnmanagedType.I1)]
+        public bool PMRJEnabled;
+        public ushort PMRJAmplitude;
+        public ushort PMShift;
+        public ushort PMPRBSAmplitude;
+        public ushort PMDataSwing;
+        public ushort PMDataPattern;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS)]
+        public double[] PMDDSFrequency;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = BertAcquisitionManager.MAXCHANNELS)]
+        public double[] PMAmplitudeUI;
+        [MarshalAs(UnmanagedType.I1)]
+        public bool FMEnabled;
+        public ushort FMSJChannels;
+        public ushort FMAmplitude;
+        public ulong FMFrequency;
+        [MarshalAs(UnmanagedType.I1)]
+        public bool FMRJEnabled;
+        public ushort FMRJAmplitude;
+        public ushort FMShift;
     }
 
     [StructLayout(LayoutKind.Sequential)]

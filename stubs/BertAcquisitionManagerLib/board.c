@@ -201,8 +201,9 @@ static uint8_t bcd(unsigned v)
     return (uint8_t)(((v / 10) % 10) << 4 | (v % 10));
 }
 
-/* Adapter the board reports: its own for boards that work through one, a QSFP-DD cage once the
- * external adapter mode is on, none otherwise. */
+/* Adapter the board reports: its own for boards that work through one (of the kinds the
+ * program's view of that board reads), a QSFP-DD cage once the external adapter mode is on, none
+ * otherwise. */
 static int32_t adapter_type(const board_t *b)
 {
     if (b->adapter_board) {
@@ -211,8 +212,10 @@ static int32_t adapter_type(const board_t *b)
             return ADAPTER_ML4054B_SMALL;     /* 8 lanes, as the board has */
         case 4555:
             return ADAPTER_ALB;
+        case 4839:
+            return ADAPTER_ATV_QSFPDD;        /* a QSFP-DD module, with its Control tab */
         default:
-            return ADAPTER_QSFPDD;
+            return ADAPTER_QSFPDD;            /* 4454: its view counts lanes from this kind */
         }
     }
     return b->cfg.external_adapter ? ADAPTER_QDD : ADAPTER_UNDETECTED;

@@ -40,6 +40,9 @@ typedef int32_t b4_t;
 #define ALB_SPOTS 16
 #define MAX_AMPLITUDE_MV 1200    /* largest TX swing, mV */
 #define MAX_TAP 1000             /* tap weights in thousandths of the full swing */
+#define MAX_DAC 4095             /* 12-bit DAC words of the modulators */
+#define MAX_SHIFT 359            /* modulator phase shift, degrees */
+#define MAX_MOD_FREQUENCY 500000000ull  /* modulation frequency, Hz; 0 = no tone */
 
 typedef struct {
     int pattern;             /* PATTERN value */
@@ -163,6 +166,7 @@ board_t *board_of(void *handle);
 board_t *connected(void *handle);
 int valid_channel(const board_t *b, int channel);
 void config_defaults(board_t *b);
+int valid_divider(int divider);
 void txvr_defaults(board_t *b);
 double now_seconds(void);
 

@@ -255,10 +255,16 @@ API b1_t CALL mlbertmgr_setClockMode(void *instance, int32_t mode, b4_t applyCon
     return done(b, applyConfig);
 }
 
+/* Clock-out dividers: 1 and the powers of two from 4 to 128. */
+int valid_divider(int divider)
+{
+    return divider >= 1 && divider <= 128 && (divider & (divider - 1)) == 0 && divider != 2;
+}
+
 API b1_t CALL mlbertmgr_setDivider(void *instance, int32_t divider, b4_t applyConfig)
 {
     board_t *b = connected(instance);
-    if (b == NULL || divider < 1 || divider > 128 || (divider & (divider - 1)) != 0 || divider == 2)
+    if (b == NULL || !valid_divider(divider))
         return 0;
     b->cfg.divider = divider;
     return done(b, applyConfig);
@@ -752,20 +758,22 @@ API b1_t CALL mlbertmgr_EnableFM(void *inst, b4_t enable, uint16_t SJenabled, b4
     }
 
 /* 12-bit DAC words, except the shifters (phase, 0..359 degrees). */
-U16_SETTER(mlbertmgr_SetPMamplitude, pm_amplitude, 4095)
-U16_SETTER(mlbertmgr_SetPMRJamplitude, pm_rj_amplitude, 4095)
-U16_SETTER(mlbertmgr_SetPMPhaseShift, pm_shift, 359)
-U16_SETTER(mlbertmgr_SetPMPRBBSamplitude, pm_prbs_amplitude, 4095)
-U16_SETTER(mlbertmgr_SetPMdataSwing, pm_swing, 4095)
+U16_SETTER(mlbertmgr_SetPMamplitude, pm_amplitude, MAX_DAC)
+U16_SETTER(mlbertmgr_SetPMRJamplitude, pm_rj_amplitude, MAX_DAC)
+U16_SETTER(mlbertmgr_SetPMPhaseShift, pm_shift, MAX_SHIFT)
+U16_SETTER(mlbertmgr_SetPMPRBBSamplitude, pm_prbs_amplitude, MAX_DAC)
+U16_SETTER(mlbertmgr_SetPMdataSwing, pm_swing, MAX_DAC)
 U16_SETTER(mlbertmgr_SetPMdataPattern, pm_pattern, PATTERN_COUNT - 1)
-U16_SETTER(mlbertmgr_SetFMamplitude, fm_amplitude, 4095)
-U16_SETTER(mlbertmgr_SetFMRJamplitude, fm_rj_amplitude, 4095)
-U16_SETTER(mlbertmgr_SetFMPhaseShift, fm_shift, 359)
+U16_SETTER(mlbertmgr_SetFMamplitude, fm_amplitude, MAX_DAC)
+U16_SETTER(mlbertmgr_SetFMRJamplitude, fm_rj_amplitude, MAX_DAC)
+U16_SETTER(mlbertmgr_SetFMPhaseShift, fm_shift, MAX_SHIFT)
 
+/* Frequency 0 is no tone: the PM/FM popup sends it when SJ is ticked, before a frequency is
+ * chosen. */
 API b1_t CALL mlbertmgr_SetPMfrequency(void *inst, uint64_t frequency, b4_t applyConfig)
 {
     board_t *b = connected(inst);
-    if (b == NULL || frequency == 0 || frequency > 500000000ull)
+    if (b == NULL || frequency > MAX_MOD_FREQUENCY)
         return 0;
     b->cfg.pm_frequency = frequency;
     return done(b, applyConfig);
@@ -774,7 +782,7 @@ API b1_t CALL mlbertmgr_SetPMfrequency(void *inst, uint64_t frequency, b4_t appl
 API b1_t CALL mlbertmgr_SetFMfrequency(void *inst, uint64_t frequency, b4_t applyConfig)
 {
     board_t *b = connected(inst);
-    if (b == NULL || frequency == 0 || frequency > 500000000ull)
+    if (b == NULL || frequency > MAX_MOD_FREQUENCY)
         return 0;
     b->cfg.fm_frequency = frequency;
     return done(b, applyConfig);

@@ -25,6 +25,33 @@ API b1_t CALL mlbertmgr_GetActiveConfig(void *instance, configuration_settings_t
     out->NoiseSettings.NoiseLinerate = c->noise_linerate;
     out->NoiseSettings.NoiseStatus = (uint8_t)c->noise_status;
     out->ShallowLoopback = (uint8_t)c->shallow_loopback;
+    out->eyeMode = c->eye_mode;
+    out->grayCoding = (uint8_t)c->gray_coding;
+    out->tapsMode = c->taps_mode;
+    out->FECPattern = c->fec_pattern;
+    out->clockSource = c->clock_source;
+    out->clockMode = c->clock_mode;
+    out->divider = c->divider;
+    out->inputFrequency = c->input_frequency;
+    out->afeTrim = c->afe_trim;
+    out->controlPins = c->control_pins;
+    out->PMEnabled = (uint8_t)c->pm_enabled;
+    out->PMSJChannels = c->pm_sj_channels;
+    out->PMAmplitude = c->pm_amplitude;
+    out->PMFrequency = c->pm_frequency;
+    out->PMRJEnabled = (uint8_t)c->pm_rj_enabled;
+    out->PMRJAmplitude = c->pm_rj_amplitude;
+    out->PMShift = c->pm_shift;
+    out->PMPRBSAmplitude = c->pm_prbs_amplitude;
+    out->PMDataSwing = c->pm_swing;
+    out->PMDataPattern = c->pm_pattern;
+    out->FMEnabled = (uint8_t)c->fm_enabled;
+    out->FMSJChannels = c->fm_sj_channels;
+    out->FMAmplitude = c->fm_amplitude;
+    out->FMFrequency = c->fm_frequency;
+    out->FMRJEnabled = (uint8_t)c->fm_rj_enabled;
+    out->FMRJAmplitude = c->fm_rj_amplitude;
+    out->FMShift = c->fm_shift;
     for (ch = 0; ch < MC; ch++) {
         const adv_amp_t *a = &c->adv[ch];
         advanced_amplitude_t *o = &out->advancedAmplitude[ch];
@@ -55,12 +82,35 @@ API b1_t CALL mlbertmgr_GetActiveConfig(void *instance, configuration_settings_t
         out->errorState[ch] = c->error_state[ch];
         out->DSPmode[ch] = c->dsp_mode[ch];
         out->CTLE[ch] = c->ctle[ch];
+        out->txEnable[ch] = c->tx_enable[ch];
+        out->rxEnable[ch] = c->rx_enable[ch];
+        out->rxInvert[ch] = c->rx_pattern[ch].invert;
+        out->PMDDSFrequency[ch] = c->pm_dds[ch];
+        out->PMAmplitudeUI[ch] = c->pm_ui[ch];
     }
     return 1;
 }
 
+/* The checks of the single setters, for the values of a whole configuration. */
+static int valid_settings(const board_t *b, const configuration_settings_t *in)
+{
+    uint16_t lanes = (uint16_t)((1u << b->nch) - 1);
+    return (in->eyeMode == EYE_NRZ || in->eyeMode == EYE_PAM4) && in->tapsMode >= 0 &&
+           in->tapsMode < TAPSMODE_COUNT && in->FECPattern >= 0 && in->FECPattern < FECPATTERN_COUNT &&
+           in->clockSource >= 0 && in->clockSource < CLOCKSOURCE_COUNT && in->clockMode >= 0 &&
+           in->clockMode < CLOCKMODE_COUNT && (in->divider == 0 || valid_divider(in->divider)) &&
+           in->inputFrequency >= 0.0 && in->afeTrim >= 0 && in->afeTrim < AFETRIM_COUNT &&
+           (in->controlPins >> HWSIGNAL_COUNT) == 0 && (in->PMSJChannels & ~lanes) == 0 &&
+           in->PMAmplitude <= MAX_DAC && in->PMRJAmplitude <= MAX_DAC && in->PMPRBSAmplitude <= MAX_DAC &&
+           in->PMDataSwing <= MAX_DAC && in->PMShift <= MAX_SHIFT && in->PMDataPattern < PATTERN_COUNT &&
+           in->PMFrequency <= MAX_MOD_FREQUENCY && (in->FMSJChannels & ~lanes) == 0 &&
+           in->FMAmplitude <= MAX_DAC && in->FMRJAmplitude <= MAX_DAC && in->FMShift <= MAX_SHIFT &&
+           in->FMFrequency <= MAX_MOD_FREQUENCY;
+}
+
 /* Replaces the configuration with the one given, after checking it whole: nothing changes when a
- * value is out of range. Values the struct does not carry keep their setting. */
+ * value is out of range. Values the struct does not carry keep their setting, and so do a noise
+ * line rate, divider or input frequency of 0 (a configuration saved without them). */
 API b1_t CALL mlbertmgr_SetActiveConfig(void *instance, configuration_settings_t in, b4_t forceUpdate)
 {
     board_t *b = connected(instance);
@@ -72,7 +122,7 @@ API b1_t CALL mlbertmgr_SetActiveConfig(void *instance, configuration_settings_t
         !(in.NoiseSettings.NoiseLinerate == 0.0 ||
           (in.NoiseSettings.NoiseLinerate >= 1.0 && in.NoiseSettings.NoiseLinerate <= 116.0)) ||
         (in.FECLinks & ~(uint16_t)((1u << b->nch) - 1)) != 0 || (in.FECMode != FEC_NONE) ||
-        (in.FECLinks != 0 && in.FECMode == FEC_NONE))
+        (in.FECLinks != 0 && in.FECMode == FEC_NONE) || !valid_settings(b, &in))
         return 0;
     for (ch = 0; ch < b->nch; ch++) {
         if (in.txPattern[ch] < 0 || in.txPattern[ch] >= PATTERN_COUNT || in.txPattern[ch] == PATTERN_AUTODETECT ||
@@ -82,7 +132,8 @@ API b1_t CALL mlbertmgr_SetActiveConfig(void *instance, configuration_settings_t
             in.errorModes[ch] < 0 || in.errorModes[ch] >= ERRORPATTERN_COUNT ||
             in.DSPmode[ch] < 0 || in.DSPmode[ch] >= DSPMODE_COUNT || in.CTLE[ch] < 0 || in.CTLE[ch] > 31 ||
             in.NoiseSettings.NoiseLevel[ch] < 0 || in.NoiseSettings.NoiseLevel[ch] > 4095 ||
-            in.advancedAmplitude[ch].scalingLevel < 0 || in.advancedAmplitude[ch].scalingLevel > 100)
+            in.advancedAmplitude[ch].scalingLevel < 0 || in.advancedAmplitude[ch].scalingLevel > 100 ||
+            !(in.PMDDSFrequency[ch] >= 0.0) || !(in.PMAmplitudeUI[ch] >= 0.0))
             return 0;
     }
     c = b->cfg;
@@ -93,6 +144,35 @@ API b1_t CALL mlbertmgr_SetActiveConfig(void *instance, configuration_settings_t
         c.noise_linerate = in.NoiseSettings.NoiseLinerate;
     c.noise_status = in.NoiseSettings.NoiseStatus != 0;
     c.shallow_loopback = in.ShallowLoopback != 0;
+    c.eye_mode = in.eyeMode;
+    c.gray_coding = in.grayCoding != 0;
+    c.taps_mode = in.tapsMode;
+    c.fec_pattern = in.FECPattern;
+    c.clock_source = in.clockSource;
+    c.clock_mode = in.clockMode;
+    if (in.divider != 0)
+        c.divider = in.divider;
+    if (in.inputFrequency != 0.0)
+        c.input_frequency = in.inputFrequency;
+    c.afe_trim = in.afeTrim;
+    c.control_pins = in.controlPins;
+    c.pm_enabled = in.PMEnabled != 0;
+    c.pm_sj_channels = in.PMSJChannels;
+    c.pm_amplitude = in.PMAmplitude;
+    c.pm_frequency = in.PMFrequency;
+    c.pm_rj_enabled = in.PMRJEnabled != 0;
+    c.pm_rj_amplitude = in.PMRJAmplitude;
+    c.pm_shift = in.PMShift;
+    c.pm_prbs_amplitude = in.PMPRBSAmplitude;
+    c.pm_swing = in.PMDataSwing;
+    c.pm_pattern = in.PMDataPattern;
+    c.fm_enabled = in.FMEnabled != 0;
+    c.fm_sj_channels = in.FMSJChannels;
+    c.fm_amplitude = in.FMAmplitude;
+    c.fm_frequency = in.FMFrequency;
+    c.fm_rj_enabled = in.FMRJEnabled != 0;
+    c.fm_rj_amplitude = in.FMRJAmplitude;
+    c.fm_shift = in.FMShift;
     for (ch = 0; ch < b->nch; ch++) {
         const advanced_amplitude_t *a = &in.advancedAmplitude[ch];
         c.noise_enabled[ch] = in.NoiseSettings.NoiseChannelEnabled[ch] != 0;
@@ -123,6 +203,11 @@ API b1_t CALL mlbertmgr_SetActiveConfig(void *instance, configuration_settings_t
             c.error_rate[ch] = 0.0;
         c.dsp_mode[ch] = in.DSPmode[ch];
         c.ctle[ch] = in.CTLE[ch];
+        c.tx_enable[ch] = in.txEnable[ch] != 0;
+        c.rx_enable[ch] = in.rxEnable[ch] != 0;
+        c.rx_pattern[ch].invert = in.rxInvert[ch] != 0;
+        c.pm_dds[ch] = in.PMDDSFrequency[ch];
+        c.pm_ui[ch] = in.PMAmplitudeUI[ch];
     }
     b->cfg = c;
     b->committed = forceUpdate ? 1 : 0;

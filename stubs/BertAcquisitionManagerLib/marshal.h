@@ -99,6 +99,33 @@ typedef struct {
     int32_t errorState[MC];
     int32_t DSPmode[MC];
     int32_t CTLE[MC];
+    int32_t eyeMode;
+    uint8_t grayCoding;
+    int32_t tapsMode;
+    int32_t FECPattern;
+    int32_t clockSource;
+    int32_t clockMode;
+    int32_t divider;
+    double inputFrequency;
+    int32_t afeTrim;
+    uint32_t controlPins;
+    int32_t txEnable[MC];
+    int32_t rxEnable[MC];
+    int32_t rxInvert[MC];
+    uint8_t PMEnabled;
+    uint16_t PMSJChannels;
+    uint16_t PMAmplitude;
+    uint64_t PMFrequency;
+    uint8_t PMRJEnabled;
+    uint16_t PMRJAmplitude, PMShift, PMPRBSAmplitude, PMDataSwing, PMDataPattern;
+    double PMDDSFrequency[MC];
+    double PMAmplitudeUI[MC];
+    uint8_t FMEnabled;
+    uint16_t FMSJChannels;
+    uint16_t FMAmplitude;
+    uint64_t FMFrequency;
+    uint8_t FMRJEnabled;
+    uint16_t FMRJAmplitude, FMShift;
 } configuration_settings_t;
 
 typedef struct {
