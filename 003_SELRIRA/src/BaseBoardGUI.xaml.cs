@@ -1087,6 +1087,43 @@ namespace SELRIRA
 
                 //Fetch current configuration and restore Range selection methods
                 var prevConfig = await LoadActiveConfiguration();
+                // A file saved before the configuration carried the clocking, pins, enables and
+                // modulation settings has none of them (no txEnable): the board keeps its own.
+                if (loadedConf.txEnable == null)
+                {
+                    loadedConf.eyeMode = prevConfig.eyeMode;
+                    loadedConf.grayCoding = prevConfig.grayCoding;
+                    loadedConf.tapsMode = prevConfig.tapsMode;
+                    loadedConf.FECPattern = prevConfig.FECPattern;
+                    loadedConf.clockSource = prevConfig.clockSource;
+                    loadedConf.clockMode = prevConfig.clockMode;
+                    loadedConf.divider = prevConfig.divider;
+                    loadedConf.inputFrequency = prevConfig.inputFrequency;
+                    loadedConf.afeTrim = prevConfig.afeTrim;
+                    loadedConf.controlPins = prevConfig.controlPins;
+                    loadedConf.txEnable = prevConfig.txEnable;
+                    loadedConf.rxEnable = prevConfig.rxEnable;
+                    loadedConf.rxInvert = prevConfig.rxInvert;
+                    loadedConf.PMEnabled = prevConfig.PMEnabled;
+                    loadedConf.PMSJChannels = prevConfig.PMSJChannels;
+                    loadedConf.PMAmplitude = prevConfig.PMAmplitude;
+                    loadedConf.PMFrequency = prevConfig.PMFrequency;
+                    loadedConf.PMRJEnabled = prevConfig.PMRJEnabled;
+                    loadedConf.PMRJAmplitude = prevConfig.PMRJAmplitude;
+                    loadedConf.PMShift = prevConfig.PMShift;
+                    loadedConf.PMPRBSAmplitude = prevConfig.PMPRBSAmplitude;
+                    loadedConf.PMDataSwing = prevConfig.PMDataSwing;
+                    loadedConf.PMDataPattern = prevConfig.PMDataPattern;
+                    loadedConf.PMDDSFrequency = prevConfig.PMDDSFrequency;
+                    loadedConf.PMAmplitudeUI = prevConfig.PMAmplitudeUI;
+                    loadedConf.FMEnabled = prevConfig.FMEnabled;
+                    loadedConf.FMSJChannels = prevConfig.FMSJChannels;
+                    loadedConf.FMAmplitude = prevConfig.FMAmplitude;
+                    loadedConf.FMFrequency = prevConfig.FMFrequency;
+                    loadedConf.FMRJEnabled = prevConfig.FMRJEnabled;
+                    loadedConf.FMRJAmplitude = prevConfig.FMRJAmplitude;
+                    loadedConf.FMShift = prevConfig.FMShift;
+                }
                 // The amplitude range always comes from the active hardware configuration, never
                 // from the file; amplitudes are then clamped into it. Example: range 200–800 with
                 // a stored 900 gives 800.
