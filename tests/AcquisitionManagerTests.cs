@@ -66,7 +66,7 @@ namespace Tests
 
             string csv = Save(f => manager.SaveAllData(f, log));
 
-            Assert.Equal("Frame,Channel,Locked,TBPC,ELAPSEDTIME\n1,2,1,7,0.5\n2,2,1,9,1\n", csv);
+            Assert.Equal("Frame,Channel,Locked,AccumulatedErrorCount,ELAPSEDTIME\n1,2,1,7,0.5\n2,2,1,9,1\n", csv);
         }
 
         [Fact]
@@ -79,7 +79,7 @@ namespace Tests
 
             string csv = Save(f => manager.SaveLastData(f, log));
 
-            Assert.Equal("Frame,Channel,Locked,TBPC\n2,1,1,4\n", csv);
+            Assert.Equal("Frame,Channel,Locked,AccumulatedErrorCount\n2,1,1,4\n", csv);
         }
 
         [Fact]
@@ -95,7 +95,7 @@ namespace Tests
 
             string csv = Save(f => manager.SaveAllData(f, log));
 
-            Assert.Equal("Frame,Link,Locked,CW_COUNT,TBPC\n1,2,0,12,\n", csv);
+            Assert.Equal("Frame,Link,Locked,CW_COUNT,AccumulatedErrorCount\n1,2,0,12,\n", csv);
         }
 
         [Fact]
@@ -106,7 +106,7 @@ namespace Tests
 
             string csv = Save(f => manager.SaveAllData(f, new SessionLog()));
 
-            Assert.Equal("Frame,Channel,Locked,BPC\n1,1,0,2\n", csv);
+            Assert.Equal("Frame,Channel,Locked,InstantErrorCount\n1,1,0,2\n", csv);
         }
 
         [Fact]
@@ -130,7 +130,7 @@ namespace Tests
             SessionLog log = new SessionLog();
             log.SelectedMeasurement.Add(MEASUREMENTSCONTROL.TBPC);
 
-            Assert.Equal("Frame,Channel,Locked,TBPC\n1,1,1,1\n", Save(f => manager.SaveAllData(f, log)));
+            Assert.Equal("Frame,Channel,Locked,AccumulatedErrorCount\n1,1,1,1\n", Save(f => manager.SaveAllData(f, log)));
         }
 
         [Fact]
