@@ -10,6 +10,9 @@ namespace SELRIRA.GUI_Elements.BoardModel
     /// </summary>
     public enum MEASUREMENTSCONTROL
     {
+        // The default value: the SER table's percentage cells, whose key no row sets, format
+        // with it.
+        NOOFFSETAccumulatedCodewordErrorsExact = 0,
         AccumulatedErrorCount = 4,
         AccumulatedErrorCountLSB = 5,
         AccumulatedErrorCountMSB = 6,
@@ -183,7 +186,6 @@ namespace SELRIRA.GUI_Elements.BoardModel
         NBUNCORRECTEDFEC = 234,
         NONFRAMECNT = 235,
         NOOFFSETAccumulatedCodewordErrors = 236,
-        NOOFFSETAccumulatedCodewordErrorsExact = 237,
         NUMERATOR = 238,
         OPERATIONTIME = 239,
         POSTFECBERDetected = 241,
