@@ -777,13 +777,13 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                 Grid.SetRow(itol, 0);
                 Grid.SetRowSpan(itol, 3);
                 graphControl.MainGrid.Children.Add(itol);
-                string yAxisName = MeasurementDetails.MeasurementsControlMapping[MEASUREMENTSCONTROL.PPM].GetAxisName();
-                MEASUREMENTSAXIS axisKey = MeasurementDetails.MeasurementsControlMapping[BoardModel.MEASUREMENTSCONTROL.PPM].AxisKey;
+                string yAxisName;
+                MEASUREMENTSAXIS axisKey;
 
                 xAxis = MeasurementsControls[0];
 
                 graphControl.ShowWarningMessage = false;
-                graphManager.graphs[0].SetXAxisTitle("Frequency", MeasurementDetails.MeasurementAxisMapping[axisKey].format);
+                graphManager.graphs[0].SetXAxisTitle("Frequency", "g6");
 
                 yAxisName = MeasurementDetails.MeasurementsControlMapping[MEASUREMENTSCONTROL.SER].GetAxisName();
                 axisKey = MeasurementDetails.MeasurementsControlMapping[MEASUREMENTSCONTROL.SER].AxisKey;
@@ -836,13 +836,14 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                 graphManager.graphs[0].SetXAxisScale(0, 10000, 500);
                 yAxisName = MeasurementDetails.MeasurementsControlMapping[MEASUREMENTSCONTROL.JTOL].GetAxisName();
                 axisKey = MeasurementDetails.MeasurementsControlMapping[MEASUREMENTSCONTROL.JTOL].AxisKey;
+                MeasurementDetails.MeasurementAxisMapping.TryGetValue(axisKey, out MeasurementDetails.YAxisInfo jtolAxis);
                 BriroZo.AxisInfo yAxis = new BriroZo.AxisInfo()
                 {
                     name = yAxisName,
                     color = (Appearance.DarkTheme ? System.Windows.Media.Colors.White : System.Windows.Media.Colors.Black),
                     alignment = BriroZo.Alignment.Right,
-                    type = MeasurementDetails.MeasurementAxisMapping[axisKey].Type,
-                    format = MeasurementDetails.MeasurementAxisMapping[axisKey].format
+                    type = jtolAxis?.Type ?? BriroZo.AxisNumericType.Real,
+                    format = jtolAxis?.format ?? "g6"
                 };
 
                 graphManager.graphs[0].YUnit = yAxisName;
