@@ -497,7 +497,9 @@ namespace SELRIRA
                         if (MeasurementView.IsJTOLSelected && data.Count != 0)
                         {
                             allJTOLTable.TimeValue = w.channelFrame[berCaptureBW.EnabledBERChannels[i]][MEASUREMENTSCONTROL.E_Seconds];
-                            allJTOLTable.BERValue = w.channelFrame[berCaptureBW.EnabledBERChannels[i]][MEASUREMENTSCONTROL.Wbytes];
+                            // A frame whose window has counted no bits yet carries no window BER
+                            // (Wbytes); the BER then stays as it was.
+                            if (w.channelFrame[berCaptureBW.EnabledBERChannels[i]].TryGetValue(MEASUREMENTSCONTROL.Wbytes, out double ber)) allJTOLTable.BERValue = ber;
 
                             // Stamps the current jitter amplitude and frequency onto the frame so
                             // stored data records the jitter point it was taken at.
@@ -507,12 +509,12 @@ namespace SELRIRA
                         else if (MeasurementView.IsITOLSelected && data.Count != 0)
                         {
                            allITOLTable1.TimeValue = w.channelFrame[berCaptureBW.EnabledBERChannels[i]][MEASUREMENTSCONTROL.E_Seconds];
-                           allITOLTable1.BERValue = w.channelFrame[berCaptureBW.EnabledBERChannels[i]][MEASUREMENTSCONTROL.Wbytes];
+                           if (w.channelFrame[berCaptureBW.EnabledBERChannels[i]].TryGetValue(MEASUREMENTSCONTROL.Wbytes, out double ber1)) allITOLTable1.BERValue = ber1;
 
                            // ITOL reads enabled channels i and i+1 as a pair and stops after the
                            // first pair. At least two channels must be enabled.
                            allITOLTable2.TimeValue = w.channelFrame[berCaptureBW.EnabledBERChannels[i+1]][MEASUREMENTSCONTROL.E_Seconds];
-                           allITOLTable2.BERValue = w.channelFrame[berCaptureBW.EnabledBERChannels[i + 1]][MEASUREMENTSCONTROL.Wbytes];
+                           if (w.channelFrame[berCaptureBW.EnabledBERChannels[i + 1]].TryGetValue(MEASUREMENTSCONTROL.Wbytes, out double ber2)) allITOLTable2.BERValue = ber2;
 
                            break;
                         }

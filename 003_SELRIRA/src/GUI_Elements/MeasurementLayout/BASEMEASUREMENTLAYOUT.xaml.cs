@@ -256,9 +256,10 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
             if (timeline.KeepMaximized && frameContent.Count > 0)
             {
                 // BER views read the per-channel frames and all other views read the per-link
-                // frames. Null and empty frames are skipped before BIT_COUNT is read.
+                // frames. Null frames and frames without a bit count (emulator FEC links) are
+                // skipped before BIT_COUNT is read.
                 if (frameContent.SelectMany(s => measurementsView_.measurement == MEASUREMENTSVIEW.BER?s.channelFrame:s.linkFrame)
-                                .Where(c => c != null && c.Count != 0)
+                                .Where(c => c != null && c.ContainsKey(MEASUREMENTSCONTROL.BIT_COUNT))
                                 .Select(s => s[MEASUREMENTSCONTROL.BIT_COUNT])
                                 .Where(s => s>= timeline.CurrentWindowWidth)
                                 .Count() > 0)
@@ -269,7 +270,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                         count++;
                         if (measurementsView_.measurement == MEASUREMENTSVIEW.BER)
                         {
-                            if(item.channelFrame.Where(s => s.Count != 0 && s[MEASUREMENTSCONTROL.BIT_COUNT] > timeline.CurrentWindowWidth).Count() ==0)
+                            if(item.channelFrame.Where(s => s != null && s.ContainsKey(MEASUREMENTSCONTROL.BIT_COUNT) && s[MEASUREMENTSCONTROL.BIT_COUNT] > timeline.CurrentWindowWidth).Count() ==0)
                             {
                                 continue;
                             }
@@ -278,7 +279,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 break;
                             }
                         }
-                        else if(item.linkFrame.Where(s => s.Count != 0 && s[MEASUREMENTSCONTROL.BIT_COUNT] > timeline.CurrentWindowWidth).Count() !=0)
+                        else if(item.linkFrame.Where(s => s != null && s.ContainsKey(MEASUREMENTSCONTROL.BIT_COUNT) && s[MEASUREMENTSCONTROL.BIT_COUNT] > timeline.CurrentWindowWidth).Count() !=0)
                         {
                             break;
                         }
