@@ -127,7 +127,8 @@ namespace Tests
             var mgr = BoardDriverTests.Connected();
             mgr.SetExternalAdapterMode(true);
 
-            Assert.Throws<TransceiverException>(() => mgr.TransceiverWrite(0, 129, 2, new ushort[] { 0x41, 0x42 }, 0));
+            // The module handlers catch a refusal as ConfigurationException, as every other board refusal.
+            Assert.IsAssignableFrom<ConfigurationException>(Assert.Throws<TransceiverException>(() => mgr.TransceiverWrite(0, 129, 2, new ushort[] { 0x41, 0x42 }, 0)));
             var name = new ushort[2];
             mgr.TransceiverRead(0, 129, 2, name, 0);
             Assert.Equal(new ushort[] { 'S', 'T' }, name);

@@ -40,7 +40,7 @@ namespace IXROREL.BERT2
     {
     }
 
-    public class TransceiverException : Exception
+    public class TransceiverException : ConfigurationException
     {
     }
 }

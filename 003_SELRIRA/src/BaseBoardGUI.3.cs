@@ -50,6 +50,11 @@ namespace SELRIRA
                     ltext = "License Key Not Applied.";
                 UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
                 MessageBoxUserControl.Show(ltext, "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
+                if (l == false)
+                {
+                    LicenseTries++;
+                    return;
+                }
                 configUser.FEC_popup.Enabled = d[0] > 0;
                 for (int i = 0; i < measView.graph_control.Items.Count; i++)
                 {
@@ -69,11 +74,7 @@ namespace SELRIRA
                             ftabitem.IsEnabled = false;
                     }
                 }
-                if (l == false)
-                {
-                    LicenseTries++;
-                    return;
-                }
+                RefreshLicenseState();
                 return;
             }
             catch

@@ -1035,13 +1035,13 @@ namespace SELRIRA
             LicenseKeyWindow window = new LicenseKeyWindow();
             window.Owner = Window.GetWindow(this);
             window.OnLicenseKeyUpdate += License_OnLicenseKeyUpdate;
-            window.OnLicenseKeyUpdate += key => RefreshLicenseState();
             window.ShowDialog();
         }
 
         /// <summary>
-        /// Reads back what the last key unlocked: License_OnLicenseKeyUpdate enables the FEC
-        /// popup and the JTOL tab only for the features the board's answer grants.
+        /// Reads back what an applied key unlocked: License_OnLicenseKeyUpdate enables the FEC
+        /// popup and the JTOL tab only for the features the board's answer grants, and only
+        /// when the board applied the key.
         /// </summary>
         private void RefreshLicenseState()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 
 namespace SELRIRA
 {
@@ -16,17 +17,30 @@ namespace SELRIRA
         public event Action OnPopupHidden;
 
         /// <summary>
-        /// The content shown in the popup.
+        /// The presenter of the template that shows the popup's content.
+        /// </summary>
+        public ContentPresenter contentPresenter { get; private set; }
+
+        /// <summary>
+        /// The content shown in the popup. Content another popup showed before is taken from
+        /// that popup's presenter first.
         /// </summary>
         public object PopupContent
         {
             get { return contentPresenter.Content; }
-            set { contentPresenter.Content = value; }
+            set
+            {
+                if (value is Visual visual && VisualTreeHelper.GetParent(visual) is ContentPresenter previous && previous != contentPresenter)
+                    previous.Content = null;
+                contentPresenter.Content = value;
+            }
         }
 
         public FloatingPopup()
         {
             InitializeComponent();
+            ApplyTemplate();
+            contentPresenter = (ContentPresenter)Template.FindName("contentPresenter", this);
         }
 
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
