@@ -96,6 +96,9 @@ namespace SELRIRA
 
             this.activeTab = tab;
             this.activeTab.IsSelected = true;
+            // The channel popups and controls act on the board of the shown view.
+            MainElements.GetInstance().BaseBoard = tab.AssociatedTabView.view;
+            BaseBoardGUI.config = tab.AssociatedTabView.view.configUser;
         }
 
         private void OpenConnectionScreen( bool closeThis = false)
