@@ -38,6 +38,7 @@ namespace SELRIRA
             // The pattern editors read the channel when they load, and the chip picks their presets.
             optimal.UserDefinedPatterns.Channel = advanced.UserDefinedPatterns.Channel = channel;
             optimal.ChipType = advanced.ChipType = ChipType;
+            optimal.IsNoiseInjectionVisible = advanced.IsNoiseInjectionVisible = NoiseModulationAvailable;
 
             optimal.Scaling_slider.MinVal = channel.AmplitudeRange.min;
             optimal.Scaling_slider.MaxVal = channel.AmplitudeRange.max;
@@ -70,6 +71,7 @@ namespace SELRIRA
         {
             content.SupportedPatterns = new ObservableCollection<PATTERN>(myFWOptions?.SupportedRXPatterns ?? new List<PATTERN>());
             content.RxPattern = channel.PatternType;
+            content.PatternInvert = channel.PatternInvert;
             content.ShowAutoDetect = IsRxAutoDetect;
 
             DSPMODE[] modes = (myFWOptions?.DSPmodes ?? new List<DSPMODE>()).ToArray();

@@ -632,12 +632,18 @@ namespace SELRIRA
         {
             configUser.LineRate = config.linerate;
             configUser.FECmode = config.FECMode;
+            configUser.ChMode = config.eyeMode;
+            configUser.TapMode = config.tapsMode;
+            configUser.IsGrayCodingEnabled = config.grayCoding;
             if (myFWOptions != null)
             {
                 configUser.IsGrayCodingAvailable = myFWOptions.GrayCoding;
                 configUser.ShallowLoopbackAvailability = myFWOptions.shallowLoopbackAvailability;
                 if (myFWOptions.EyeMode != null)
                     configUser.SetEyeMode = myFWOptions.EyeMode;
+                // The clock-out popup offers the CDR channel sources the firmware lists.
+                parentClkCtrl.ClkOutSourceMapping = myFWOptions.CDRChannelSource;
+                parentClkCtrl.OutputClockChannelSourceAvailability = myFWOptions.CDRChannelSource.Count > 0;
                 try
                 {
                     configUser.AvailableFECModes = GetSupportedFECModes();
@@ -654,6 +660,7 @@ namespace SELRIRA
             configUser.FEC_popup.Enabled = !FECLicenseNeeded || IsLicenseApplied;
             configUser.ShallowLoopbackEnabled = config.ShallowLoopback;
             configUser.NoiseStatus = config.NoiseSettings.NoiseStatus;
+            configUser.IsNoiseInjectionEnabled = config.NoiseSettings.NoiseStatus;
             configUser.NoiselineRate = config.NoiseSettings.NoiseLinerate;
             configUser.NoiseModulationStatus = NoiseModulationAvailable;
 
@@ -667,6 +674,7 @@ namespace SELRIRA
                 tx.PatternType = ValueAt(config.txPattern, idx, tx.PatternType);
                 tx.PatternInvert = ValueAt(config.txInvert, idx, tx.PatternInvert);
                 rx.PatternType = ValueAt(config.rxPattern, idx, rx.PatternType);
+                rx.PatternInvert = ValueAt(config.rxInvert, idx, rx.PatternInvert);
                 tx.ChannelAmplitude = ValueAt(config.amplitude, idx, tx.ChannelAmplitude);
                 if (config.amplitudeRange != null && idx < config.amplitudeRange.Length)
                 {
@@ -854,6 +862,10 @@ namespace SELRIRA
         {
             noiseLevel.Channel = channel;
             noiseLevel.SignalMode = channel.ChannelMode;
+            // The burst rates ParseNoiseUserDefinedPattern can make: periods of 16384 down to 8
+            // symbols at the noise line rate.
+            noiseLevel.MinValideBRRange = configUser.NoiselineRate * 1000 / 16384;
+            noiseLevel.MaxValideBRRange = configUser.NoiselineRate * 1000 / 8;
             if (myFWOptions?.SupportedTXPatterns != null)
                 noiseLevel.NoiseSupportedPatterns = myFWOptions.SupportedTXPatterns;
             noiseLevel.OnNoiseLevelChanged += OnNoiseLevelChanged;

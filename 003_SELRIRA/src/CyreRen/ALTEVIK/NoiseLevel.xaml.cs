@@ -321,7 +321,9 @@ namespace SELRIRA.CyreRen.ALTEVIK
             if (BaseBoardGUI.isSpica)
             {
                 if ((MainElements.GetInstance().BaseBoard is ML4079EN.ML4079EN_GUI) ||
-                    (MainElements.GetInstance().BaseBoard is ML4039EN_GUI))
+                    (MainElements.GetInstance().BaseBoard is ML4039EN_GUI) ||
+                    (MainElements.GetInstance().BaseBoard is TM4039EN.TM4039EN_GUI) ||
+                    (MainElements.GetInstance().BaseBoard is ML4054E.ML4054E_GUI))
                 {
                     if (BaseBoardGUI._acquisitionManager.IsConnected())
                     {
