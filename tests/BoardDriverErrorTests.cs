@@ -99,7 +99,7 @@ namespace Tests
                 { "line rate 0", m => m.setLineRate(new[] { 0.0 }), typeof(ConfigurationException) },
                 { "amplitude above range", m => m.setAmplitude(0, 5000, true), typeof(ConfigurationException) },
                 { "divider 3", m => m.SetDivider(3), typeof(ConfigurationException) },
-                { "error rate above 1/2", m => m.SetErrorRate(0, 0.9, true), typeof(ErrorInsertionException) },
+                { "error rate above 1000 million err/s", m => m.SetErrorRate(0, 1001, true), typeof(ErrorInsertionException) },
                 { "negative loss", m => m.GetTXEmulationTaps(-1.0), typeof(TXEmulationException) },
                 { "missing S-parameter file", m => m.GetTXEmulationTaps("/nonexistent/channel.s2p"), typeof(TXEmulationException) },
                 { "BER on no channel", m => m.StartBERCaptureLoop(0), typeof(BERException) },

@@ -158,7 +158,8 @@ namespace Tests
             mgr.setMainTap(3, 700, false);
             mgr.setPostEmphasis(3, -80, false);
             mgr.setScalingLevel(3, 90, false);
-            double actual = mgr.SetErrorRate(4, 1e-6, true);
+            // Million errors per second: one error every 41250 bits at 25.78125 Gb/s.
+            double actual = mgr.SetErrorRate(4, 0.625, true);
             mgr.SetErrorPattern(5, new ErrorStruct { pattern = ERRORPATTERN.MSB, gap = 3, duration = 2 }, true);
             mgr.SetNoiseStatus(true);
             mgr.SetNoiseLinerate(new[] { 26.5625 });
@@ -224,7 +225,7 @@ namespace Tests
             Assert.Equal(720, config.amplitude[4]);
             Assert.Equal(25, config.advancedAmplitude[4].taps[4]);
             Assert.Equal(990, config.advancedAmplitude[4].outterLevel);
-            Assert.Equal(1e-6, actual);
+            Assert.Equal(0.625, actual, 9);
             Assert.True(config.errorState[4]);
             Assert.Equal(ERRORPATTERN.MSB, config.errorModes[5]);
             Assert.Equal(3, config.gap[5]);
@@ -351,7 +352,8 @@ namespace Tests
         {
             var mgr = Connected();
             mgr.setLineRate(new[] { 53.125 });
-            double rate = mgr.SetErrorRate(0, 1e-6, true);
+            // Million errors per second over million bits per second: the errors per bit.
+            double rate = mgr.SetErrorRate(0, 0.125, true) / 53125.0;
             Task loop = StartCapture(mgr, 0x3);
 
             var clock = Stopwatch.StartNew();

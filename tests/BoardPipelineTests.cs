@@ -43,11 +43,16 @@ namespace Tests
         {
             BertAcquisitionManager mgr = BoardDriverTests.Connected();
             IConfiguratorPipeline pipeline = new BertPipeline(mgr);
+            pipeline.setLineRate(new[] { 53.125 }, true);
 
+            // OptimalErrorInsertion sends million errors per second, 0 to 1000.
             pipeline.SetErrorRate(0, 0.3, out double actual, true);
+            pipeline.SetErrorRate(1, 1000, out double highest, true);
 
-            // The board inserts one error every whole number of bits: 1/0.3 rounds to 3.
-            Assert.Equal(1.0 / 3.0, actual, 9);
+            // The board inserts one error every whole number of bits: 53125 Mb/s over 0.3 rounds
+            // to 177083 bits, over 1000 to 53; the actual rate comes back in million errors per second.
+            Assert.Equal(53125.0 / 177083, actual, 9);
+            Assert.Equal(53125.0 / 53, highest, 9);
             Assert.True(mgr.GetActiveConfiguration().errorState[0]);
         }
     }

@@ -74,7 +74,8 @@ namespace Tests
         {
             var mgr = BoardDriverTests.Connected();
             mgr.setLineRate(new[] { 25.78125 }, true);
-            double rate = mgr.SetErrorRate(0, 1e-6, true);
+            // Million errors per second over million bits per second: the errors per bit.
+            double rate = mgr.SetErrorRate(0, 0.625, true) / 25781.25;
             var capture = new BackgroundBERCapture(mgr) { EnabledBERChannels = new List<int> { 0 } };
             var polling = new PollingWorker(mgr) { Interval = 500 };
             var records = new BlockingCollection<MeasurementsData>();

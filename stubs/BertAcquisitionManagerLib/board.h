@@ -84,7 +84,7 @@ typedef struct {
     double noise_burst[MAXCH];
     int shallow_loopback;
     /* error insertion */
-    double error_rate[MAXCH];            /* actual rate in force, 0 = none */
+    double error_rate[MAXCH];            /* errors per bit in force, 0 = none */
     int error_state[MAXCH];
     int error_mode[MAXCH];               /* ERRORPATTERN */
     uint8_t error_gap[MAXCH], error_duration[MAXCH];

@@ -18,6 +18,7 @@
 
 #define MIN_LINERATE 1.0        /* Gb/s */
 #define MAX_LINERATE 116.0
+#define MAX_ERROR_RATE 1000.0   /* million errors per second */
 
 void config_defaults(board_t *b)
 {
@@ -545,18 +546,21 @@ API b1_t CALL mlbertmgr_GetTxEmulationTapsFromSParams(void *inst, int32_t *taps,
 
 /* ---- error insertion -------------------------------------------------------------------- */
 
-/* The board inserts one error every N bits, so the rate in force is 1/N for the N nearest to the
- * rate asked; that is what comes back in actual. */
+/* The rate comes in million errors per second, as the error-insertion popup sends it (0 to 1000).
+ * The board inserts one error every N bits, N the nearest to the line rate over the rate asked
+ * (at least 2: at most every other bit); the lane then gets 1/N errors per bit, and the rate in
+ * force, the line rate over N in million errors per second, is what comes back in actual. */
 API b1_t CALL mlbertmgr_setErrorRate(void *inst, int32_t channel, double rate, double *actual, b4_t applyConfig)
 {
     board_t *b = board_ch(inst, channel);
-    double n;
-    if (b == NULL || actual == NULL || !(rate > 0.0 && rate <= 0.5))
+    double mbits, n;
+    if (b == NULL || actual == NULL || !(rate >= 0.0 && rate <= MAX_ERROR_RATE))
         return 0;
-    n = floor(1.0 / rate + 0.5);
-    b->cfg.error_rate[channel] = 1.0 / n;
+    mbits = b->cfg.linerate * 1000.0;    /* million bits per second */
+    n = rate > 0.0 ? fmax(floor(mbits / rate + 0.5), 2.0) : 0.0;
+    b->cfg.error_rate[channel] = n > 0.0 ? 1.0 / n : 0.0;
     b->cfg.error_state[channel] = 1;
-    *actual = b->cfg.error_rate[channel];
+    *actual = mbits * b->cfg.error_rate[channel];
     return done(b, applyConfig);
 }
 
