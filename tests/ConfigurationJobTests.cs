@@ -64,6 +64,12 @@ namespace Tests
             // ConfigureFECLinksAsync sends channels 0-3 as the mask 0x000F.
             Assert.Throws<ConfigurationException>(() => pipeline.ConfigureFECLinks(0x000F, false, true));
 
+            // FECSelectionPopup's die routing combos write the TX (1-4) and RX (5-8) channel registers.
+            mgr.WriteAddress(0x150E, new ushort[] { 1 }, 1);
+            mgr.WriteAddress(0x1510, new ushort[] { 4 }, 1);
+            mgr.WriteAddress(0x1516, new ushort[] { 5 }, 1);
+            mgr.WriteAddress(0x1518, new ushort[] { 8 }, 1);
+
             ConfigurationSettings active = mgr.GetActiveConfiguration();
             Assert.Equal(FECMODE.NONE, active.FECMode);
             Assert.Equal(0, active.FECLinks);

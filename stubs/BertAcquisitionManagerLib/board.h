@@ -155,7 +155,7 @@ typedef struct {
     int opt[MAXCH][CAL_MODES][CAL_VALUES];
     int opt_len[MAXCH][CAL_MODES];
     int alb_spot[ALB_SPOTS];
-    uint32_t fpga[4096];                 /* registers written by WriteAddress */
+    uint16_t fpga[0x10000];              /* registers written by WriteAddress: 16-bit words at 16-bit addresses */
 } board_t;
 
 #define BOARD_MAGIC 0x42455254u          /* "BERT" */
