@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Xml.Serialization;
 using IXROREL.BERT2;
@@ -166,24 +167,42 @@ namespace Tests
         [Fact]
         public void Job22_ConfigurationSavedAsXml_ResetToDefault_ThenLoadedBackIntoTheBoard()
         {
-            IConfiguratorPipeline pipeline = Pipeline(out BertAcquisitionManager mgr);
+            // A 4839 (16 channels): with FEC off, the program's load and reset fill an empty FEC-link
+            // mask from the channels of the FEC-off mode (GetEnabledChannels), all 16 of them.
+            Environment.SetEnvironmentVariable("BERT_STUB_BOARD_ID", "4839");
+            IConfiguratorPipeline pipeline;
+            BertAcquisitionManager mgr;
+            try
+            {
+                pipeline = Pipeline(out mgr);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("BERT_STUB_BOARD_ID", null);
+            }
             pipeline.setLineRate(new[] { 26.5625 }, true)
                     .setTXPattern(2, new PatternConfig { pattern = PATTERN.PRBS7, invert = true }, true)
                     .setAmplitude(2, 450, true)
                     .SetShallowLoopback(true, true);
-            string file = Path.Combine(Path.GetTempPath(), "Config_127.0.0.1_job22.xml");
+            string file = Path.Combine(Path.GetTempPath(), "Config_127.0.0.1_job22_" + Guid.NewGuid().ToString("N") + ".xml");
 
             // Save: ConfigUser_OnConfigurationSave.
             ConfigurationSettings saved = mgr.GetActiveConfiguration();
             using (var writer = new StreamWriter(file))
                 new XmlSerializer(typeof(ConfigurationSettings)).Serialize(writer, saved);
-            // Reset: AdditionalOptionsPopup.ResetConfigButton_Click.
+            // Reset: AdditionalOptionsPopup.ResetConfigButton_Click, then ConfigUser_OnConfigurationReset.
             mgr.ResetConfigToDefault(true);
-            double defaultRate = mgr.GetActiveConfiguration().linerate;
+            ConfigurationSettings reset = mgr.GetActiveConfiguration();
+            double defaultRate = reset.linerate;
+            if (reset.FECLinks == 0)
+                reset.FECLinks = 0xFFFF;
+            mgr.SetActiveConfiguration(reset, true);
             // Load: AdditionalOptionsPopup.loadConfigButton_Click, then ConfigUser_OnConfigurationLoad.
             ConfigurationSettings loaded;
             using (var reader = new StreamReader(file))
                 loaded = (ConfigurationSettings)new XmlSerializer(typeof(ConfigurationSettings)).Deserialize(reader);
+            if (loaded.FECLinks == 0)
+                loaded.FECLinks = 0xFFFF;
             mgr.SetActiveConfiguration(loaded, true);
             ConfigurationSettings active = mgr.GetActiveConfiguration();
             File.Delete(file);

@@ -110,7 +110,9 @@ static int valid_settings(const board_t *b, const configuration_settings_t *in)
 
 /* Replaces the configuration with the one given, after checking it whole: nothing changes when a
  * value is out of range. Values the struct does not carry keep their setting, and so do a noise
- * line rate, divider or input frequency of 0 (a configuration saved without them). */
+ * line rate, divider or input frequency of 0 (a configuration saved without them). A FEC mode other
+ * than "no FEC" is refused (no licence); the FEC-link mask the program's load and reset fill in
+ * from the enabled channels is taken, and with FEC off it configures no link. */
 API b1_t CALL mlbertmgr_SetActiveConfig(void *instance, configuration_settings_t in, b4_t forceUpdate)
 {
     board_t *b = connected(instance);
@@ -121,8 +123,7 @@ API b1_t CALL mlbertmgr_SetActiveConfig(void *instance, configuration_settings_t
     if (!(in.linerate >= 1.0 && in.linerate <= 116.0) || !IS_FEC_MODE(in.FECMode) ||
         !(in.NoiseSettings.NoiseLinerate == 0.0 ||
           (in.NoiseSettings.NoiseLinerate >= 1.0 && in.NoiseSettings.NoiseLinerate <= 116.0)) ||
-        (in.FECLinks & ~(uint16_t)((1u << b->nch) - 1)) != 0 || (in.FECMode != FEC_NONE) ||
-        (in.FECLinks != 0 && in.FECMode == FEC_NONE) || !valid_settings(b, &in))
+        (in.FECMode != FEC_NONE) || !valid_settings(b, &in))
         return 0;
     for (ch = 0; ch < b->nch; ch++) {
         if (in.txPattern[ch] < 0 || in.txPattern[ch] >= PATTERN_COUNT || in.txPattern[ch] == PATTERN_AUTODETECT ||
@@ -139,7 +140,7 @@ API b1_t CALL mlbertmgr_SetActiveConfig(void *instance, configuration_settings_t
     c = b->cfg;
     c.linerate = in.linerate;
     c.fec_mode = in.FECMode;
-    c.fec_links = in.FECLinks;
+    c.fec_links = 0;                     /* FEC is off: the mask configures no link */
     if (in.NoiseSettings.NoiseLinerate != 0.0)
         c.noise_linerate = in.NoiseSettings.NoiseLinerate;
     c.noise_status = in.NoiseSettings.NoiseStatus != 0;
