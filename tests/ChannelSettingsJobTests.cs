@@ -78,6 +78,11 @@ namespace Tests
             Assert.Equal(config.amplitude[3], approx);
             Assert.True(approx > 0);
             Assert.Equal(adv.taps, config.advancedAmplitude[3].taps.Take(21));
+            // Optimal amplitude: InitializeGUI lets it through for a calibrated range, then
+            // OptimalTXChSettings_OnAmpTextChange sends the slider's amplitude.
+            Assert.NotEqual(CALIBRATION_MODES.NONE, config.amplitudeRange[3].calMode);
+            pipeline.setAmplitude(3, 800, true);
+            Assert.Equal(800, mgr.GetActiveConfiguration().amplitude[3]);
             Assert.Throws<ConfigurationException>(() => pipeline.setAdvancedAmplitude(3,
                 new AdvancedAmplitude { mainTap = 900, preEmphasis = -200, postEmphasis = -200, scalingLevel = 100, taps = new int[21] }, out approx, true));
         }

@@ -215,6 +215,7 @@ namespace Tests
             Assert.True(active.ShallowLoopback);
             Assert.Equal(saved.advancedAmplitude[2].mainTap, active.advancedAmplitude[2].mainTap);
             Assert.Equal(saved.UserDefinedPattern[1].Pattern1.Repetition, active.UserDefinedPattern[1].Pattern1.Repetition);
+            Assert.Equal(CALIBRATION_MODES.CALIBRATED, loaded.amplitudeRange[2].calMode);
         }
     }
 }

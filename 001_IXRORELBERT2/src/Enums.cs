@@ -291,7 +291,8 @@ namespace IXROREL.BERT2
 
     public enum CALIBRATION_MODES
     {
-        NONE = 0
+        NONE = 0,
+        CALIBRATED = 1
     }
 
     public enum SNRFLAGS

@@ -72,7 +72,8 @@ API b1_t CALL mlbertmgr_GetActiveConfig(void *instance, configuration_settings_t
         out->amplitude[ch] = c->amplitude[ch];
         out->amplitudeRange[ch].min = 0;
         out->amplitudeRange[ch].max = ch < b->nch ? MAX_AMPLITUDE_MV : 0;
-        out->amplitudeRange[ch].calMode = CALIBRATION_NONE;
+        /* The board's channels are calibrated over their range, as a calibrated board reports. */
+        out->amplitudeRange[ch].calMode = ch < b->nch ? CALIBRATION_CALIBRATED : CALIBRATION_NONE;
         out->txPattern[ch] = c->tx_pattern[ch].pattern;
         out->rxPattern[ch] = c->rx_pattern[ch].pattern;
         out->txInvert[ch] = c->tx_pattern[ch].invert;
