@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Xml.Serialization;
 using IXROREL.BERT2;
@@ -63,6 +64,12 @@ namespace Tests
             pipeline.setFECMode(FECMODE.NONE, FECPATTERN.NONE, true);
             // ConfigureFECLinksAsync sends channels 0-3 as the mask 0x000F.
             Assert.Throws<ConfigurationException>(() => pipeline.ConfigureFECLinks(0x000F, false, true));
+
+            // FECSelectionPopup's die routing combos write the TX (1-4) and RX (5-8) channel registers.
+            mgr.WriteAddress(0x150E, new ushort[] { 1 }, 1);
+            mgr.WriteAddress(0x1510, new ushort[] { 4 }, 1);
+            mgr.WriteAddress(0x1516, new ushort[] { 5 }, 1);
+            mgr.WriteAddress(0x1518, new ushort[] { 8 }, 1);
 
             ConfigurationSettings active = mgr.GetActiveConfiguration();
             Assert.Equal(FECMODE.NONE, active.FECMode);
@@ -160,24 +167,42 @@ namespace Tests
         [Fact]
         public void Job22_ConfigurationSavedAsXml_ResetToDefault_ThenLoadedBackIntoTheBoard()
         {
-            IConfiguratorPipeline pipeline = Pipeline(out BertAcquisitionManager mgr);
+            // A 4839 (16 channels): with FEC off, the program's load and reset fill an empty FEC-link
+            // mask from the channels of the FEC-off mode (GetEnabledChannels), all 16 of them.
+            Environment.SetEnvironmentVariable("BERT_STUB_BOARD_ID", "4839");
+            IConfiguratorPipeline pipeline;
+            BertAcquisitionManager mgr;
+            try
+            {
+                pipeline = Pipeline(out mgr);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("BERT_STUB_BOARD_ID", null);
+            }
             pipeline.setLineRate(new[] { 26.5625 }, true)
                     .setTXPattern(2, new PatternConfig { pattern = PATTERN.PRBS7, invert = true }, true)
                     .setAmplitude(2, 450, true)
                     .SetShallowLoopback(true, true);
-            string file = Path.Combine(Path.GetTempPath(), "Config_127.0.0.1_job22.xml");
+            string file = Path.Combine(Path.GetTempPath(), "Config_127.0.0.1_job22_" + Guid.NewGuid().ToString("N") + ".xml");
 
             // Save: ConfigUser_OnConfigurationSave.
             ConfigurationSettings saved = mgr.GetActiveConfiguration();
             using (var writer = new StreamWriter(file))
                 new XmlSerializer(typeof(ConfigurationSettings)).Serialize(writer, saved);
-            // Reset: AdditionalOptionsPopup.ResetConfigButton_Click.
+            // Reset: AdditionalOptionsPopup.ResetConfigButton_Click, then ConfigUser_OnConfigurationReset.
             mgr.ResetConfigToDefault(true);
-            double defaultRate = mgr.GetActiveConfiguration().linerate;
+            ConfigurationSettings reset = mgr.GetActiveConfiguration();
+            double defaultRate = reset.linerate;
+            if (reset.FECLinks == 0)
+                reset.FECLinks = 0xFFFF;
+            mgr.SetActiveConfiguration(reset, true);
             // Load: AdditionalOptionsPopup.loadConfigButton_Click, then ConfigUser_OnConfigurationLoad.
             ConfigurationSettings loaded;
             using (var reader = new StreamReader(file))
                 loaded = (ConfigurationSettings)new XmlSerializer(typeof(ConfigurationSettings)).Deserialize(reader);
+            if (loaded.FECLinks == 0)
+                loaded.FECLinks = 0xFFFF;
             mgr.SetActiveConfiguration(loaded, true);
             ConfigurationSettings active = mgr.GetActiveConfiguration();
             File.Delete(file);
@@ -190,6 +215,7 @@ namespace Tests
             Assert.True(active.ShallowLoopback);
             Assert.Equal(saved.advancedAmplitude[2].mainTap, active.advancedAmplitude[2].mainTap);
             Assert.Equal(saved.UserDefinedPattern[1].Pattern1.Repetition, active.UserDefinedPattern[1].Pattern1.Repetition);
+            Assert.Equal(CALIBRATION_MODES.CALIBRATED, loaded.amplitudeRange[2].calMode);
         }
     }
 }

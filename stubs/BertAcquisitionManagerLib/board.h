@@ -84,7 +84,7 @@ typedef struct {
     double noise_burst[MAXCH];
     int shallow_loopback;
     /* error insertion */
-    double error_rate[MAXCH];            /* actual rate in force, 0 = none */
+    double error_rate[MAXCH];            /* errors per bit in force, 0 = none */
     int error_state[MAXCH];
     int error_mode[MAXCH];               /* ERRORPATTERN */
     uint8_t error_gap[MAXCH], error_duration[MAXCH];
@@ -155,7 +155,7 @@ typedef struct {
     int opt[MAXCH][CAL_MODES][CAL_VALUES];
     int opt_len[MAXCH][CAL_MODES];
     int alb_spot[ALB_SPOTS];
-    uint32_t fpga[4096];                 /* registers written by WriteAddress */
+    uint16_t fpga[0x10000];              /* registers written by WriteAddress: 16-bit words at 16-bit addresses */
 } board_t;
 
 #define BOARD_MAGIC 0x42455254u          /* "BERT" */
