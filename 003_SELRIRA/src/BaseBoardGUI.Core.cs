@@ -589,6 +589,8 @@ namespace SELRIRA
             configUser.OnPmIconChanged += ConfigUser_OnPmIconChanged;
             configUser.OnFmIconChanged += ConfigUser_OnFmIconChanged;
             configUser.PmFmConfig_popup.PhaseModulation.OnPMSetter += PhaseModulation_OnPMSetter;
+            // The PM data patterns are the board's TX patterns.
+            configUser.PmFmConfig_popup.PhaseModulation.SupportedPMPatterns = new List<PATTERN>(myFWOptions?.SupportedTXPatterns ?? new List<PATTERN>());
             configUser.PmFmConfig_popup.FrequencyModulation.OnFMSetter += FrequencyModulation_OnFMSetter;
 
             parentClkCtrl.OnFrequencyValueChanged += ParentClkCtrl_OnFrequencyValueEntered;

@@ -330,7 +330,7 @@ API b4_t CALL mlbertmgr_ReadFWOptions(void *inst, uint64_t *options, b4_t applyC
     }
     options[53] = 128;                                  /* module sequential read/write limits */
     options[54] = 8;
-    options[55] = ch;                                   /* CDR channel sources */
+    options[55] = ch & 0xFF;                            /* CDR channel sources: RX1..RX8 at most */
     options[57] = 0x1E;                                 /* CDR dividers 1..4 */
     options[58] = b->adapter_board ? 1 : 0;             /* VGA */
     return 1;

@@ -15,7 +15,7 @@ namespace SELRIRA.GUI_Elements.BoardView
         /// it.
         /// </summary>
         String unit_ = "mV";
-        String labelName_;
+        String labelName_ = String.Empty;
         int minVal_;
         int maxVal_;
         int step_;
@@ -199,8 +199,7 @@ namespace SELRIRA.GUI_Elements.BoardView
         private void slider_value_TextChanged(object sender, TextChangedEventArgs e)
         {
             // On a TM4039F board the amplitude control is forced to 0..760 with step 1 on every
-            // text change. LabelName must be set before any text change, because Equals is called
-            // on it.
+            // text change. A slider without a label name has an empty one.
             if (MainElements.GetInstance().BaseBoard is CyreRen.TM4039FN.TM4039F_GUI)
             {
                 if (LabelName.Equals("Amplitude"))
