@@ -51,11 +51,12 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                 PassedPoints[i] = null;
             }
 
-            // Removes the first child of the graph grid so the table takes the place of the graph.
+            // Removes the first child of the graph grid and the expander so the table takes the
+            // place of the graph: the control panel stays child 0 and the table's ScrollViewer is child 1.
             graphControlGrid.Children.RemoveAt(0);
             graphControl.ShowWarningMessage = false;
             graphControl.AxisSelectionMsgGrid.Visibility = Visibility.Collapsed;
-            expander.Visibility = Visibility.Collapsed;
+            graphControlGrid.Children.Remove(expander);
             measurementsView_ = measurementInfo;
             // Each change in the jitter-tolerance controls updates the matching setting here and
             // is passed on.
