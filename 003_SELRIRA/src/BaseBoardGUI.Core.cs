@@ -513,6 +513,8 @@ namespace SELRIRA
                 TxChannel tx = new TxChannel(idx);
                 RxChannel rx = new RxChannel(idx);
                 tx.CondensedChannel = rx.CondensedChannel = usesCondensedChannels_;
+                // A board working through a module adapter offers the module's lane settings.
+                tx.IsTransSupported = rx.IsTransSupported = myBoardInfo.isAdapterMode;
                 tx.OnChannelClick += TxChannel_OnChannelClick;
                 rx.OnChannelClick += RxChannel_OnChannelClick;
                 rx.OnLockBack += Channel_OnLockBack;

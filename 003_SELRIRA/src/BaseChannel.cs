@@ -415,7 +415,7 @@ namespace SELRIRA
         private bool isGrayCoding_;
 
         /// <summary>
-        ///  Is the data transparency requirement 1:240 enabled
+        ///  Whether the channel's Transceiver tab (the module's lane settings) is enabled
         /// </summary>
         public bool IsTransSupported
         {

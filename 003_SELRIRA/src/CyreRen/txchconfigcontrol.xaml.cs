@@ -97,10 +97,11 @@ namespace SELRIRA.CyreRen
         public TXChConfigControl(TxChannel channel)
         {
             this.InitializeComponent();
-            this.DataContext = this;
-            // This must be assigned before SelectedIndex is set. Changing the selection raises
-            // SelectionChanged, and that handler dereferences associatedChan_.
+            // This must be assigned before DataContext and SelectedIndex are set. The Transceiver
+            // tab's binding reads IsTransEnabled when the DataContext is set, and changing the
+            // selection raises SelectionChanged; both dereference associatedChan_.
             associatedChan_ = channel;
+            this.DataContext = this;
             lbl_lightMode.Content = (MainElements.GetInstance().BaseBoard.myBoardInfo.deviceID == 0x11CB) ? "RX" : "TX";
             // The tab index maps directly to the calibration mode. Tabs 0 and 1 share numbering
             // with TXCALMODE.
