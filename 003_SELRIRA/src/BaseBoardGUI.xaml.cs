@@ -315,7 +315,7 @@ namespace SELRIRA
             }
             catch
             {
-                // A failure here returns before the transceiver tab is selected.
+                // A failure here returns before the monitor tabs are made available.
                 MessageBoxUserControl.Show("Failed to Initiate Monitoring.", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
                 return;
             }
@@ -324,7 +324,6 @@ namespace SELRIRA
                 // Graph sections are set before the monitor section is rebuilt.
                 GraphManager.Instance.GraphSections = Transceiver.MAX_TRANSCEIVER_LINKS;
                 transceiverCtrl.UpdateTransceiverMonitorSection();
-                transceiverCtrl.transceiver.transceiverControl.SelectedItem = tabItem;
                 if (ReferenceEquals(tabItem, transceiverCtrl.transceiver.tiI_O))
                     await ReadMSATableAsync();
             }

@@ -178,8 +178,9 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
         {
             TabControl tabControl = sender as TabControl;
 
-            // Passes the selected TabItem itself, not its index or header.
-            if (tabControl != null)
+            // Passes the selected TabItem itself, not its index or header. A deselection (no tab
+            // selected) starts no monitor and is not passed on.
+            if (tabControl?.SelectedItem != null)
                 OnTransceiverMonitorEnabled?.Invoke(tabControl.SelectedItem);
         }
 
