@@ -241,7 +241,7 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
             transceiver.identification.CableLengthSingleModeFiber = info.singleModeFiber.ToString();
             transceiver.identification.CableLengthOM2_50 = info.lengthOM2_50um.ToString();
             transceiver.identification.CableLengthOM3_50 = info.lengthOM3_50um.ToString();
-            transceiver.identification.CableLengthOM4 = info.lengthOM5.ToString();
+            transceiver.identification.CableLengthOM4 = info.lengthOM4.ToString();
             transceiver.identification.CableLengthOM5 = info.lengthOM5.ToString();
             transceiver.identification.CableLengthCopper = info.lengthCopper.ToString();
         }
