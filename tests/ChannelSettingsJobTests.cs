@@ -8,7 +8,7 @@ namespace Tests
 {
     /// <summary>
     /// Jobs 15-21 (per-channel TX/RX settings): the channel popups and the handlers they reach are
-    /// WPF controls and BaseBoardGUI members (see /tmp/team/readme-jobs-11.md), so each test runs
+    /// WPF controls and BaseBoardGUI members (see the README, "Per-channel TX/RX settings"), so each test runs
     /// the board calls a handler makes, in its order and form, through the board view's pipeline
     /// (BertPipeline) and the driver against the board stand-in on 127.0.0.1.
     /// </summary>

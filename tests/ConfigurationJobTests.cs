@@ -10,7 +10,8 @@ namespace Tests
     /// Jobs 6-14 and 22 (board-wide configuration and configuration files): the part of each that
     /// runs without WPF, the board view's pipeline (BertPipeline, which every BaseBoardGUI setter
     /// and *Async wrapper forwards to), against the board stand-in on 127.0.0.1. The toolbar,
-    /// popups and handlers that start these jobs are WPF controls (see /tmp/team/readme-jobs-10.md).
+    /// popups and handlers that start these jobs are WPF controls (see the README, "Board-wide
+    /// configuration and configuration files").
     /// </summary>
     [Collection("board")]
     public class ConfigurationJobTests

@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 23, 24, 28/29 and 30 (issue 12), in the parts that run without WPF: the BER capture workers the
+    /// Jobs 23, 24, 28/29 and 30 (measurements), in the parts that run without WPF: the BER capture workers the
     /// board view starts with a run, the measurement classes the layouts compute with, and the monitor
     /// worker's diagnostics, against the board stand-in on 127.0.0.1.
     /// </summary>
