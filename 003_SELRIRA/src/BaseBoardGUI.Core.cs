@@ -675,6 +675,7 @@ namespace SELRIRA
 
                 tx.ChannelMode = rx.ChannelMode = configUser.ChMode;
                 tx.FECMode = rx.FECMode = config.FECMode;
+                tx.TapsMode = config.tapsMode;
                 tx.PatternType = ValueAt(config.txPattern, idx, tx.PatternType);
                 tx.PatternInvert = ValueAt(config.txInvert, idx, tx.PatternInvert);
                 rx.PatternType = ValueAt(config.rxPattern, idx, rx.PatternType);
