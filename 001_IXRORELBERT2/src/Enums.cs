@@ -147,8 +147,9 @@ namespace IXROREL.BERT2
         USE_3TAPS = 7,
         USE_7TAPS = 8,
         TX_0TAPS = 9,
-        ML4039_11TAPS = 10,
-        ML4039_21TAPS = 11
+        // On the TM4039F the 1- and 2-tap modes are its 11- and 21-tap modes.
+        ML4039_11TAPS = USE_1TAP,
+        ML4039_21TAPS = USE_2TAPS
     }
 
     /// <summary>
