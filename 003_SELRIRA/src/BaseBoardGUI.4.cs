@@ -113,51 +113,7 @@ namespace SELRIRA
                         popupContent.TransceiverTXSettings.IsPolarityFlipped = chan.PolarityFlip;
                         popupContent.TransceiverTXSettings.IsSquelchDisabled = chan.SquelchDisable;
                         popupContent.TransceiverTXSettings.IsForceSquelch = chan.ForceSquelch;
-                        switch (chan.CalMode)
-                        {
-                            case SELRIRA.TxChannel.TXCALMODE.OPTIMAL:
-                                // In OPTIMAL mode, error insertion stays enabled only when the
-                                // channel is in continuous mode. Otherwise the flag is cleared on
-                                // the channel itself before the checkbox is set.
-                                chan.ErroIns_IsEnabled = chan.ErroIns_IsEnabled && chan.IsContinuousMode;
-                                // The user-defined pattern group is shown only when the pattern is
-                                // AUTO.
-                                popupContent.OptimalTXChSettings.ShowUserDefinedGroupBox = chan.PatternType == IXROREL.BERT2.PATTERN.AUTO;
-                                popupContent.OptimalTXChSettings.optimalErrorInsertion.ErrorInsertionChecked = chan.ErroIns_IsEnabled;
-                                popupContent.OptimalTXChSettings.UserDefinedPatterns.UserDefinedPattern = chan.PredefinedPattern;
-                                popupContent.OptimalTXChSettings.UserDefinedPatterns.UserDefinedSelectedPresetIndex = chan.UserDefinedSelectedPreset;
-                                if (chan.ErroIns_IsEnabled)
-                                {
-                                    var errorRate = CalculateErrorInsertionRate(chan);
-                                    // The rate is rounded to three decimals, so 0.12345 is shown
-                                    // as "0.123". ToString uses the current culture's decimal
-                                    // separator.
-                                    popupContent.OptimalTXChSettings.optimalErrorInsertion.ErrorRateDisplay = Math.Round(errorRate, 3).ToString();
-                                    popupContent.OptimalTXChSettings.optimalErrorInsertion.ActualRange = Math.Round(errorRate, 3);
-                                }
-                                break;
-
-                            case SELRIRA.TxChannel.TXCALMODE.ADVANCED:
-                                popupContent.AdvancedTXChSettings.advancedErrorInsertion.NumericGap = chan.AdvancedErrorGap;
-                                // The ELN error-insertion controls receive the same gap and
-                                // duration as the standard controls, shown as selected bit and
-                                // count.
-                                popupContent.AdvancedTXChSettings.advancedErrorInsertionELN.SelectedBit = chan.AdvancedErrorGap;
-                                popupContent.AdvancedTXChSettings.advancedErrorInsertion.DurationValue = chan.AdvancedErrorDuration;
-                                popupContent.AdvancedTXChSettings.advancedErrorInsertionELN.CountValue = chan.AdvancedErrorDuration;
-                                popupContent.AdvancedTXChSettings.advancedErrorInsertion.ErrorPatternMode = chan.AdvancedErrorPattern;
-                                popupContent.AdvancedTXChSettings.advancedErrorInsertion.IsContinuous = chan.IsContinuousMode;
-                                popupContent.AdvancedTXChSettings.advancedErrorInsertion.IsOnDemand = chan.IsOnDemandMode;
-                                // In ADVANCED mode, on-demand mode forces error insertion on. Both
-                                // checkboxes below then show the forced value.
-                                chan.ErroIns_IsEnabled = chan.ErroIns_IsEnabled || chan.IsOnDemandMode;
-                                popupContent.AdvancedTXChSettings.ShowUserDefinedGroupBox = chan.PatternType == IXROREL.BERT2.PATTERN.AUTO;
-                                popupContent.AdvancedTXChSettings.advancedErrorInsertion.ErrorInsertionChecked = chan.ErroIns_IsEnabled;
-                                popupContent.AdvancedTXChSettings.advancedErrorInsertionELN.ErrorInsertionChecked = chan.ErroIns_IsEnabled;
-                                popupContent.AdvancedTXChSettings.UserDefinedPatterns.UserDefinedPattern = chan.PredefinedPattern;
-                                popupContent.AdvancedTXChSettings.UserDefinedPatterns.UserDefinedSelectedPresetIndex = chan.UserDefinedSelectedPreset;
-                                break;
-                        }
+                        ShowErrorInsertion(popupContent, chan);
 
                         // NaN is WPF's Auto size, so the popup re-measures to fit content that may
                         // have changed between modes.
@@ -179,6 +135,59 @@ namespace SELRIRA
                 UpdateGUIState.CurrentState = BOARDGUISTATE.IDLE;
             }
        }
+
+        /// <summary>
+        /// Shows the channel's error insertion on the popup's tab for the channel's calibration
+        /// mode, as a tab change and an opening popup do.
+        /// </summary>
+        private void ShowErrorInsertion(TXChConfigControl popupContent, TxChannel chan)
+        {
+            switch (chan.CalMode)
+            {
+                case SELRIRA.TxChannel.TXCALMODE.OPTIMAL:
+                    // In OPTIMAL mode, error insertion stays enabled only when the
+                    // channel is in continuous mode. Otherwise the flag is cleared on
+                    // the channel itself before the checkbox is set.
+                    chan.ErroIns_IsEnabled = chan.ErroIns_IsEnabled && chan.IsContinuousMode;
+                    // The user-defined pattern group is shown only when the pattern is
+                    // AUTO.
+                    popupContent.OptimalTXChSettings.ShowUserDefinedGroupBox = chan.PatternType == IXROREL.BERT2.PATTERN.AUTO;
+                    popupContent.OptimalTXChSettings.optimalErrorInsertion.ErrorInsertionChecked = chan.ErroIns_IsEnabled;
+                    popupContent.OptimalTXChSettings.UserDefinedPatterns.UserDefinedPattern = chan.PredefinedPattern;
+                    popupContent.OptimalTXChSettings.UserDefinedPatterns.UserDefinedSelectedPresetIndex = chan.UserDefinedSelectedPreset;
+                    if (chan.ErroIns_IsEnabled)
+                    {
+                        var errorRate = CalculateErrorInsertionRate(chan);
+                        // The rate is rounded to three decimals, so 0.12345 is shown
+                        // as "0.123". ToString uses the current culture's decimal
+                        // separator.
+                        popupContent.OptimalTXChSettings.optimalErrorInsertion.ErrorRateDisplay = Math.Round(errorRate, 3).ToString();
+                        popupContent.OptimalTXChSettings.optimalErrorInsertion.ActualRange = Math.Round(errorRate, 3);
+                    }
+                    break;
+
+                case SELRIRA.TxChannel.TXCALMODE.ADVANCED:
+                    popupContent.AdvancedTXChSettings.advancedErrorInsertion.NumericGap = chan.AdvancedErrorGap;
+                    // The ELN error-insertion controls receive the same gap and
+                    // duration as the standard controls, shown as selected bit and
+                    // count.
+                    popupContent.AdvancedTXChSettings.advancedErrorInsertionELN.SelectedBit = chan.AdvancedErrorGap;
+                    popupContent.AdvancedTXChSettings.advancedErrorInsertion.DurationValue = chan.AdvancedErrorDuration;
+                    popupContent.AdvancedTXChSettings.advancedErrorInsertionELN.CountValue = chan.AdvancedErrorDuration;
+                    popupContent.AdvancedTXChSettings.advancedErrorInsertion.ErrorPatternMode = chan.AdvancedErrorPattern;
+                    popupContent.AdvancedTXChSettings.advancedErrorInsertion.IsContinuous = chan.IsContinuousMode;
+                    popupContent.AdvancedTXChSettings.advancedErrorInsertion.IsOnDemand = chan.IsOnDemandMode;
+                    // In ADVANCED mode, on-demand mode forces error insertion on. Both
+                    // checkboxes below then show the forced value.
+                    chan.ErroIns_IsEnabled = chan.ErroIns_IsEnabled || chan.IsOnDemandMode;
+                    popupContent.AdvancedTXChSettings.ShowUserDefinedGroupBox = chan.PatternType == IXROREL.BERT2.PATTERN.AUTO;
+                    popupContent.AdvancedTXChSettings.advancedErrorInsertion.ErrorInsertionChecked = chan.ErroIns_IsEnabled;
+                    popupContent.AdvancedTXChSettings.advancedErrorInsertionELN.ErrorInsertionChecked = chan.ErroIns_IsEnabled;
+                    popupContent.AdvancedTXChSettings.UserDefinedPatterns.UserDefinedPattern = chan.PredefinedPattern;
+                    popupContent.AdvancedTXChSettings.UserDefinedPatterns.UserDefinedSelectedPresetIndex = chan.UserDefinedSelectedPreset;
+                    break;
+            }
+        }
 
         async void PopupContent_OnSetRxDSP(DSPMODE dspMode, RxChannel channel, bool applyConfig)
         {

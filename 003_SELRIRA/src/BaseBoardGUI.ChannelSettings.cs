@@ -23,7 +23,8 @@ namespace SELRIRA
         #region Popup contents
         /// <summary>
         /// The TX popup offers the firmware's TX patterns and starts from the channel's pattern,
-        /// amplitude (within its calibrated range) and taps.
+        /// amplitude (within its calibrated range), taps, noise, emulation, TX optimization and
+        /// error insertion.
         /// </summary>
         private void LoadTxPopup(TXChConfigControl content, TxChannel channel)
         {
@@ -34,11 +35,11 @@ namespace SELRIRA
             advanced.SupportedPatterns = optimal.SupportedPatterns;
             optimal.TxPattern = advanced.TxPattern = channel.PatternType;
             optimal.PatternInvert = advanced.PatternInvert = channel.PatternInvert;
-            optimal.ShowUserDefinedGroupBox = advanced.ShowUserDefinedGroupBox = channel.PatternType == PATTERN.USER_DEFINED;
             // The pattern editors read the channel when they load, and the chip picks their presets.
             optimal.UserDefinedPatterns.Channel = advanced.UserDefinedPatterns.Channel = channel;
             optimal.ChipType = advanced.ChipType = ChipType;
             optimal.IsNoiseInjectionVisible = advanced.IsNoiseInjectionVisible = NoiseModulationAvailable;
+            optimal.IsNoiseInjectionEnabled = advanced.IsNoiseInjectionEnabled = channel.NoiseInjectionEnabled;
 
             optimal.Scaling_slider.MinVal = channel.AmplitudeRange.min;
             optimal.Scaling_slider.MaxVal = channel.AmplitudeRange.max;
@@ -52,6 +53,9 @@ namespace SELRIRA
             advanced.AdvOuterEye = channel.OuterEye;
             if (channel.Taps != null && channel.Taps.Length >= 21)
                 advanced.AdvTaps = channel.Taps.ToArray();
+            advanced.EmulationModeEnabled = channel.EmulationEnabled;
+            advanced.IsOptimizationEnabled = channel.TxOptimizationEnabled;
+            advanced.IsOptimizationReset = channel.IsOptimizationReset;
 
             // The bit-count error insertion belongs to the ML4079ELN, the pattern insertion to the
             // other boards.
@@ -61,6 +65,10 @@ namespace SELRIRA
             ERRORPATTERN[] errorPatterns = (channel.ChannelMode == SIGMODULATION.NRZ ? myFWOptions?.SupportedNRZErrorInsertions : myFWOptions?.SupportedPAMErrorInsertions)?.ToArray();
             if (errorPatterns != null)
                 advanced.advancedErrorInsertion.AvailableErrorPattern = errorPatterns;
+            // The tab that opens shows the error insertion as a tab change does, and the
+            // user-defined editor follows a user-defined pattern.
+            ShowErrorInsertion(content, channel);
+            optimal.ShowUserDefinedGroupBox = advanced.ShowUserDefinedGroupBox = channel.PatternType == PATTERN.USER_DEFINED;
         }
 
         /// <summary>
