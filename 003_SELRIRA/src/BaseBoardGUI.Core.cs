@@ -750,12 +750,14 @@ namespace SELRIRA
         #region Monitor
         /// <summary>
         /// Spreads the monitor readings: temperature to the tab header, lock state to the RX tiles,
-        /// supplies to the adapter view and module readings to the transceiver tile.
+        /// supplies to the adapter view, module readings to the transceiver tile and the module's
+        /// DDM state to the toolbar's DDM button.
         /// </summary>
         private void MonitorBW_OnMonitorUpdate(MonitorValues values)
         {
             lastMonitorValues = values;
             OnTemperatureMonitorUpdate?.Invoke(values.temperature1);
+            configUser.DDMState = values.transMntrValues.ddmState;
 
             if (values.RXLock != null)
             {
