@@ -965,6 +965,8 @@ namespace SELRIRA
                 });
                 parentClkCtrl.OutputClockMode = mode;
                 parentClkCtrl.OutputClockDivider = divider;
+                // The popup selects its CDR source by position among the sources it lists.
+                parentClkCtrl.OutputClockChannelSource = parentClkCtrl.ClkOutSourceMapping.IndexOf(source);
                 UpdateClockOutFrequency();
             }
             catch (ConfigurationException)
