@@ -123,6 +123,13 @@ namespace SELRIRA
         {
             get { return myFWOptions != null && myFWOptions.ALBtype != 0; }
         }
+        /// <summary>
+        /// The DDM tab's AUX rows give way to the insertion counter row, which follows isALB2.
+        /// </summary>
+        public bool IsInsertionCounterNotVisible
+        {
+            get { return !isALB2; }
+        }
         public ulong isALB2ratesfixed
         {
             get { return myFWOptions != null ? myFWOptions.ALBratesfixed : 0; }

@@ -66,8 +66,8 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
                 }
              );
 
-            // The insertion counter row follows isALB2, a separate flag from the one for the AUX
-            // rows. Only the board's two values decide whether they ever flip opposite ways.
+            // The insertion counter row follows isALB2, whose opposite the AUX rows follow, so
+            // the two never show together.
             this.grdInsertionCounter.SetBinding(
                 UserControl.VisibilityProperty,
                 new Binding
