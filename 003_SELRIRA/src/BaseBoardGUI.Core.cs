@@ -123,6 +123,13 @@ namespace SELRIRA
         {
             get { return myFWOptions != null && myFWOptions.ALBtype != 0; }
         }
+        /// <summary>
+        /// The DDM tab's AUX rows give way to the insertion counter row, which follows isALB2.
+        /// </summary>
+        public bool IsInsertionCounterNotVisible
+        {
+            get { return !isALB2; }
+        }
         public ulong isALB2ratesfixed
         {
             get { return myFWOptions != null ? myFWOptions.ALBratesfixed : 0; }
@@ -675,6 +682,7 @@ namespace SELRIRA
 
                 tx.ChannelMode = rx.ChannelMode = configUser.ChMode;
                 tx.FECMode = rx.FECMode = config.FECMode;
+                tx.TapsMode = config.tapsMode;
                 tx.PatternType = ValueAt(config.txPattern, idx, tx.PatternType);
                 tx.PatternInvert = ValueAt(config.txInvert, idx, tx.PatternInvert);
                 rx.PatternType = ValueAt(config.rxPattern, idx, rx.PatternType);
@@ -749,12 +757,14 @@ namespace SELRIRA
         #region Monitor
         /// <summary>
         /// Spreads the monitor readings: temperature to the tab header, lock state to the RX tiles,
-        /// supplies to the adapter view and module readings to the transceiver tile.
+        /// supplies to the adapter view, module readings to the transceiver tile and the module's
+        /// DDM state to the toolbar's DDM button.
         /// </summary>
         private void MonitorBW_OnMonitorUpdate(MonitorValues values)
         {
             lastMonitorValues = values;
             OnTemperatureMonitorUpdate?.Invoke(values.temperature1);
+            configUser.DDMState = values.transMntrValues.ddmState;
 
             if (values.RXLock != null)
             {
@@ -962,6 +972,8 @@ namespace SELRIRA
                 });
                 parentClkCtrl.OutputClockMode = mode;
                 parentClkCtrl.OutputClockDivider = divider;
+                // The popup selects its CDR source by position among the sources it lists.
+                parentClkCtrl.OutputClockChannelSource = parentClkCtrl.ClkOutSourceMapping.IndexOf(source);
                 UpdateClockOutFrequency();
             }
             catch (ConfigurationException)
