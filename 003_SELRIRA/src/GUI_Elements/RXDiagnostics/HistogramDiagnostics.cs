@@ -16,23 +16,22 @@ namespace SELRIRA.GUI_Elements.RXDiagnostics
     internal class HistogramDiagnostics : UC_RXDiagnosticGraph
     {
         #region Properties
+        /// <summary>
+        /// The channel numbers listed here index both the HistogramData arrays and
+        /// ChannelGrid.Children, so they must be valid indices into both.
+        /// </summary>
         public List<int> AvailableHistogramChannels
         {
-            get { return availableHistogramChannels_;  }
-            set { availableHistogramChannels_ = value; }
+            get { return AvailableChannels;  }
+            set { AvailableChannels = value; }
         }
 
         private double[] xValues;
         /// <summary>
         /// One entry per acquisition; each array is indexed by channel number, not by position in
-        /// AvailableHistogramChannels.
+        /// AvailableChannels.
         /// </summary>
         private List<HistogramData[]> history {  get; set; }
-        /// <summary>
-        /// The channel numbers listed here index both the HistogramData arrays and
-        /// ChannelGrid.Children, so they must be valid indices into both.
-        /// </summary>
-        private List<int> availableHistogramChannels_ = new List<int>();
         #endregion
 
         /// <summary>
@@ -95,7 +94,7 @@ namespace SELRIRA.GUI_Elements.RXDiagnostics
                         HistogramData[] acquistion = history[acq];
                         // Uses the channel list as it is now, not as it was when each acquisition
                         // was stored.
-                        foreach (int ch in AvailableHistogramChannels)
+                        foreach (int ch in AvailableChannels)
                         {
                             HistogramData values = acquistion[ch];
                             // Labels are 1-based, so channel 2 is written as "Channel 3". Each bin
@@ -132,7 +131,7 @@ namespace SELRIRA.GUI_Elements.RXDiagnostics
 
         public override void SetAvailableChannels(List<int> availableChannels)
         {
-            AvailableHistogramChannels = availableChannels;
+            AvailableChannels = availableChannels;
         }
         #endregion
 
@@ -156,7 +155,7 @@ namespace SELRIRA.GUI_Elements.RXDiagnostics
 
             // iterating through checkBoxes is preferred
             // since Channel selection is controll checkboxes
-            foreach (int channel in AvailableHistogramChannels)
+            foreach (int channel in AvailableChannels)
             {
                 // Assumes the grid's children are in channel order. A child that is not a CheckBox
                 // is skipped.
