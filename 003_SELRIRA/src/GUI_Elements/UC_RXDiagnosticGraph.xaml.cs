@@ -73,14 +73,18 @@ namespace SELRIRA.GUI_Elements
             get;set;
         }
 
+        private bool supportedActionButton_;
         public bool SupportedActionButton
         {
-            get; protected set;
+            get { return supportedActionButton_; }
+            protected set { supportedActionButton_ = value; OnPropertyChanged("SupportedActionButton"); }
         }
 
+        private string actionButtonLabel_;
         public string ActionButtonLabel
         {
-            get; protected set;
+            get { return actionButtonLabel_; }
+            protected set { actionButtonLabel_ = value; OnPropertyChanged("ActionButtonLabel"); }
         }
 
         public event System.Action OnActionButtonClick;
