@@ -927,6 +927,9 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             // to fixed channels.
                             if (temp_[EnabledChannels[j]].ContainsKey(AvailableMeasurements[(int)AMControl.Tag]))
                             {
+                                // Divided by the measurement's division factor, as on the graph and
+                                // in the details panel, so the time row is in seconds.
+                                double value = temp_[EnabledChannels[j]][AvailableMeasurements[(int)AMControl.Tag]] / MeasurementDetails.MeasurementsControlMapping[AvailableMeasurements[(int)AMControl.Tag]].GetDivisionFactor();
                                 string v = temp_[EnabledChannels[j]][AvailableMeasurements[(int)AMControl.Tag]].ToString();
                                 // Rows are told apart by exact title text. Renaming a title
                                 // changes how that row's values are formatted.
@@ -953,9 +956,9 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 }
                                 else
                                 {
-                                    // The time row uses one decimal, so 12.34 shows as 12.3, with
+                                    // The time row uses one decimal, so 12.34 s shows as 12.3, with
                                     // the current culture's decimal separator.
-                                    v = temp_[EnabledChannels[j]][AvailableMeasurements[(int)AMControl.Tag]].ToString("0.0");
+                                    v = value.ToString("0.0");
                                 }
 
                                 switch (EnabledChannels[j])
