@@ -928,7 +928,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             if (temp_[EnabledChannels[j]].ContainsKey(AvailableMeasurements[(int)AMControl.Tag]))
                             {
                                 // Divided by the measurement's division factor, as on the graph and
-                                // in the details panel, so the time row is in seconds.
+                                // in the details panel, so the time row is in seconds. ValueChanN
+                                // keeps it for the right-click copy.
                                 double value = temp_[EnabledChannels[j]][AvailableMeasurements[(int)AMControl.Tag]] / MeasurementDetails.MeasurementsControlMapping[AvailableMeasurements[(int)AMControl.Tag]].GetDivisionFactor();
                                 string v = temp_[EnabledChannels[j]][AvailableMeasurements[(int)AMControl.Tag]].ToString();
                                 // Rows are told apart by exact title text. Renaming a title
@@ -963,22 +964,22 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
 
                                 switch (EnabledChannels[j])
                                 {
-                                    case 0: AMControl.labelChan1.Content = v; break;
-                                    case 1: AMControl.labelChan2.Content = v; break;
-                                    case 2: AMControl.labelChan3.Content = v; break;
-                                    case 3: AMControl.labelChan4.Content = v; break;
-                                    case 4: AMControl.labelChan5.Content = v; break;
-                                    case 5: AMControl.labelChan6.Content = v; break;
-                                    case 6: AMControl.labelChan7.Content = v; break;
-                                    case 7: AMControl.labelChan8.Content = v; break;
-                                    case 8: AMControl.labelChan9.Content = v; break;
-                                    case 9: AMControl.labelChan10.Content = v; break;
-                                    case 10: AMControl.labelChan11.Content = v; break;
-                                    case 11: AMControl.labelChan12.Content = v; break;
-                                    case 12: AMControl.labelChan13.Content = v; break;
-                                    case 13: AMControl.labelChan14.Content = v; break;
-                                    case 14: AMControl.labelChan15.Content = v; break;
-                                    case 15: AMControl.labelChan16.Content = v; break;
+                                    case 0: AMControl.labelChan1.Content = v; AMControl.ValueChan1 = value; break;
+                                    case 1: AMControl.labelChan2.Content = v; AMControl.ValueChan2 = value; break;
+                                    case 2: AMControl.labelChan3.Content = v; AMControl.ValueChan3 = value; break;
+                                    case 3: AMControl.labelChan4.Content = v; AMControl.ValueChan4 = value; break;
+                                    case 4: AMControl.labelChan5.Content = v; AMControl.ValueChan5 = value; break;
+                                    case 5: AMControl.labelChan6.Content = v; AMControl.ValueChan6 = value; break;
+                                    case 6: AMControl.labelChan7.Content = v; AMControl.ValueChan7 = value; break;
+                                    case 7: AMControl.labelChan8.Content = v; AMControl.ValueChan8 = value; break;
+                                    case 8: AMControl.labelChan9.Content = v; AMControl.ValueChan9 = value; break;
+                                    case 9: AMControl.labelChan10.Content = v; AMControl.ValueChan10 = value; break;
+                                    case 10: AMControl.labelChan11.Content = v; AMControl.ValueChan11 = value; break;
+                                    case 11: AMControl.labelChan12.Content = v; AMControl.ValueChan12 = value; break;
+                                    case 12: AMControl.labelChan13.Content = v; AMControl.ValueChan13 = value; break;
+                                    case 13: AMControl.labelChan14.Content = v; AMControl.ValueChan14 = value; break;
+                                    case 14: AMControl.labelChan15.Content = v; AMControl.ValueChan15 = value; break;
+                                    case 15: AMControl.labelChan16.Content = v; AMControl.ValueChan16 = value; break;
                                 }
                                 // The log gets the raw value, not the formatted text. The
                                 // Pass/Fail and margin rows therefore log numbers.
