@@ -167,11 +167,25 @@ namespace Tests
             AcquisitionManager manager = Started();
             manager.SetWindowSize(1);
             manager.AddFrames(new List<FrameContent> { Frame(1000, 1000, 10), Frame(2000, 2000, 10) });
+            var sent = new System.Threading.ManualResetEventSlim();
+            MeasurementPoints[] received = null;
+            bool append = true;
+            manager.OnAcquisitionDataReceived += (data, points, ct, a, r, e) => { received = points; append = a; sent.Set(); };
+
+            // A moving window of 1 s draws the curve's last second, not only the newest batch.
+            manager.AddFrames(new List<FrameContent> { Frame(3000, 4000, 30) });
+            Assert.Equal(new[] { 2.0, 3.0 }, received.Single(p => p.measurement == MEASUREMENTSCONTROL.TBPC).X);
+
+            // Cumulative again draws the whole run anew.
+            sent.Reset();
             manager.SetWindowSize(0);
+            Assert.True(sent.Wait(5000));
+            Assert.False(append);
+            Assert.Equal(new[] { 1.0, 2.0, 3.0 }, received.Single(p => p.measurement == MEASUREMENTSCONTROL.TBPC).X);
 
             SessionLog log = new SessionLog();
             log.SelectedMeasurement.Add(MEASUREMENTSCONTROL.Wbytes);
-            Assert.EndsWith("2,1,1,0.005\n", Save(f => manager.SaveAllData(f, log)));
+            Assert.EndsWith("2,1,1,0.005\n3,1,1,0.0075\n", Save(f => manager.SaveAllData(f, log)));
         }
 
         [Fact]

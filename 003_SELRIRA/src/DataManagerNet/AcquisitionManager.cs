@@ -111,9 +111,10 @@ namespace SELRIRA.DataManagerNet
 
         /// <summary>
         /// Takes a batch of frames from the capture pipeline into the session and raises
-        /// OnAcquisitionDataReceived with them and their graph points. Frames that arrive while
-        /// no acquisition runs are dropped. While the timeline shows an older stretch, the frames
-        /// are kept but no points are sent.
+        /// OnAcquisitionDataReceived with them and their graph points (with a moving window, the
+        /// points of the window's last seconds, whose lowest X the chart trims the curve to).
+        /// Frames that arrive while no acquisition runs are dropped. While the timeline shows an
+        /// older stretch, the frames are kept but no points are sent.
         /// </summary>
         public void AddFrames(List<FrameContent> newFrames)
         {
@@ -137,17 +138,21 @@ namespace SELRIRA.DataManagerNet
                 }
                 count = frames.Count;
                 window = windowSize;
-                points = sliderAnchored ? GetPoints(newFrames) : new MeasurementPoints[0];
+                points = sliderAnchored ? GetPoints(window > 0 ? LastSeconds() : newFrames) : new MeasurementPoints[0];
             }
             OnAcquisitionDataReceived?.Invoke(newFrames, points, count, true, window > 0, window == 0);
         }
 
         /// <summary>
-        /// Sets the moving window, in seconds (0: cumulative from the start of the session), and
-        /// works the window BER of the stored frames out again.
+        /// Sets the moving window, in seconds (0: cumulative from the start of the session), works
+        /// the window BER of the stored frames out again and draws the newest frames again: the
+        /// window's last seconds, or the whole session.
         /// </summary>
         public void SetWindowSize(int windowSize)
         {
+            MeasurementPoints[] points;
+            int count;
+            int window;
             lock (sync)
             {
                 this.windowSize = Math.Max(0, windowSize);
@@ -155,7 +160,17 @@ namespace SELRIRA.DataManagerNet
                 {
                     AddDerivedValues(i);
                 }
+                if (frames.Count == 0)
+                {
+                    return;
+                }
+                sliderAnchored = true;
+                window = this.windowSize;
+                points = GetPoints(window > 0 ? LastSeconds() : frames);
+                count = frames.Count;
             }
+            // Raised off the caller's thread, as in SetSliderData.
+            Task.Run(() => OnAcquisitionDataReceived?.Invoke(new List<FrameContent>(), points, count, false, false, window == 0));
         }
 
         /// <summary>
@@ -497,6 +512,15 @@ namespace SELRIRA.DataManagerNet
             }
             double span = bits - baseBits;
             return span > 0 ? (errors - baseErrors) / span : double.NaN;
+        }
+
+        /// <summary>
+        /// The frames no more than the moving window older than the newest one.
+        /// </summary>
+        private List<FrameContent> LastSeconds()
+        {
+            double from = FrameTime(frames[frames.Count - 1]) - windowSize;
+            return frames.Where(f => FrameTime(f) >= from).ToList();
         }
 
         private static double FrameTime(FrameContent frame)

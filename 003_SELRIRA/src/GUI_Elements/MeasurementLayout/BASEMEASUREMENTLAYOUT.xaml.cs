@@ -1919,7 +1919,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
         private void BerZoomOptionsDisplay_OnGraphModeSelection(int windowSize)
         {
             timeline.CurrentWindowWidth = windowSize;
-            BaseBoardGUI._acquisitionManager.SetWindowSize(windowSize);
+            BaseBoardGUI._acquisitionManager.SetWindowSize(ShowAllGraph ? 0 : windowSize);
 
             // WindowSize changes only in moving-window mode. While running, the refresh on the
             // next data update applies the new window, so an explicit refresh is made only when
