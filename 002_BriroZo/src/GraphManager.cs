@@ -20,15 +20,15 @@ namespace BriroZo
         public GraphManager()
         {
             Content = panel;
-            instance = this;
         }
 
         /// <summary>
-        /// The graph manager created last, or a new one when none exists yet.
+        /// A graph manager of its own, made on first use and shown in no view: the module's monitor
+        /// section sets its GraphSections (one per transceiver link), which re-splits no shown chart.
         /// </summary>
         public static GraphManager Instance
         {
-            get { return instance ?? new GraphManager(); }
+            get { return instance ?? (instance = new GraphManager()); }
         }
 
         /// <summary>
