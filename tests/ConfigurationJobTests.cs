@@ -95,9 +95,21 @@ namespace Tests
         public void Job10_TapsMode_KnownModeIsTaken_UnknownRefused()
         {
             IConfiguratorPipeline pipeline = Pipeline(out BertAcquisitionManager mgr);
+            // The board starts in a mode its taps popup offers: 3 taps, 11 taps on a TM4039F.
+            TAPSMODE initial = mgr.GetActiveConfiguration().tapsMode;
+            Environment.SetEnvironmentVariable("BERT_STUB_BOARD_ID", "5749");
+            try
+            {
+                Assert.Equal(TAPSMODE.USE_1TAP, BoardDriverTests.Connected().GetActiveConfiguration().tapsMode);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("BERT_STUB_BOARD_ID", null);
+            }
 
             pipeline.SetTapMode(TAPSMODE.USE_7TAPS, true).SetTapMode(TAPSMODE.USE_3TAPS, true);
 
+            Assert.Equal(TAPSMODE.USE_3TAPS, initial);
             Assert.Throws<ConfigurationException>(() => pipeline.SetTapMode((TAPSMODE)99, true));
         }
 

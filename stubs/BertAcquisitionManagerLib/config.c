@@ -32,6 +32,8 @@ void config_defaults(board_t *b)
     c->input_frequency = 156.25;
     c->noise_linerate = 29.0;
     c->cdr_divider = 32;
+    c->taps_mode = (b->board_id == 1749 || b->board_id == 4749 || b->board_id == 5749 || b->board_id == 6749)
+                       ? TAPSMODE_USE_1TAP : TAPSMODE_USE_3TAPS;
     for (ch = 0; ch < MAXCH; ch++) {
         c->tx_pattern[ch].pattern = PATTERN_DEFAULT;
         c->rx_pattern[ch].pattern = PATTERN_DEFAULT;

@@ -37,6 +37,11 @@
 #define RX_AMPLITUDE_COUNT 4
 #define DAUGHTERCARD_COUNT 8
 
+/* TAPSMODE members the board starts in: those the toolbar's taps popup offers (11 taps on a
+ * TM4039F, 3 taps elsewhere). */
+#define TAPSMODE_USE_1TAP 5
+#define TAPSMODE_USE_3TAPS 7
+
 /* HWSIGNAL_CNTRL: LPMODE, RESETL and module select pins of three adapter families. */
 #define HWSIGNAL_COUNT 10
 #define HWSIGNAL_LPMODE_MASK ((1u << 0) | (1u << 3) | (1u << 6))
