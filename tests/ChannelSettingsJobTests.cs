@@ -179,14 +179,15 @@ namespace Tests
             pipeline.SetPhaseModulation(true, 1, true)
                     .SetPhaseModulationAmplitude(1000).SetPhaseModulationFrequency(1000000)
                     .SetPhaseModulationRJ(true).SetPhaseModulationRJAmplitude(200)
-                    .SetPhaseModulationShift(90).SetPhaseModulationPRBSAmplitude(300)
+                    .SetPhaseModulationShift(4095).SetPhaseModulationPRBSAmplitude(300)
                     .SetPhaseModulationDataSwing(400).SetPhaseModulationDataPattern((ushort)PATTERN.PRBS7, true);
             mgr.LoadSJCalibrationValues(0, minMax, true, true);
             mgr.LoadFrequenciesofCalibration(0, frequencies, true);
 
             Assert.Contains(minMax, v => v > 0);
             Assert.Contains(frequencies, f => f > 0);
-            Assert.Throws<ConfigurationException>(() => pipeline.SetPhaseModulationShift(400));
+            // The shift box and slider take 0..4095.
+            Assert.Throws<ConfigurationException>(() => pipeline.SetPhaseModulationShift(4096));
         }
     }
 }

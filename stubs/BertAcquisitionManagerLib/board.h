@@ -41,7 +41,7 @@ typedef int32_t b4_t;
 #define MAX_AMPLITUDE_MV 1200    /* largest TX swing, mV */
 #define MAX_TAP 1000             /* tap weights in thousandths of the full swing */
 #define MAX_DAC 4095             /* 12-bit DAC words of the modulators */
-#define MAX_SHIFT 359            /* modulator phase shift, degrees */
+#define MAX_SHIFT 359            /* FM modulator phase shift, degrees */
 #define MAX_MOD_FREQUENCY 500000000ull  /* modulation frequency, Hz; 0 = no tone */
 
 typedef struct {

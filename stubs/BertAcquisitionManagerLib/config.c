@@ -763,10 +763,11 @@ API b1_t CALL mlbertmgr_EnableFM(void *inst, b4_t enable, uint16_t SJenabled, b4
         return done(b, applyConfig);                                                              \
     }
 
-/* 12-bit DAC words, except the shifters (phase, 0..359 degrees). */
+/* 12-bit DAC words (the PM shift too: the PM popup's shift box and slider take 0..4095), except
+ * the FM shifter (phase, 0..359 degrees). */
 U16_SETTER(mlbertmgr_SetPMamplitude, pm_amplitude, MAX_DAC)
 U16_SETTER(mlbertmgr_SetPMRJamplitude, pm_rj_amplitude, MAX_DAC)
-U16_SETTER(mlbertmgr_SetPMPhaseShift, pm_shift, MAX_SHIFT)
+U16_SETTER(mlbertmgr_SetPMPhaseShift, pm_shift, MAX_DAC)
 U16_SETTER(mlbertmgr_SetPMPRBBSamplitude, pm_prbs_amplitude, MAX_DAC)
 U16_SETTER(mlbertmgr_SetPMdataSwing, pm_swing, MAX_DAC)
 U16_SETTER(mlbertmgr_SetPMdataPattern, pm_pattern, PATTERN_COUNT - 1)

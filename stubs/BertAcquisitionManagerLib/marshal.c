@@ -103,7 +103,7 @@ static int valid_settings(const board_t *b, const configuration_settings_t *in)
            in->inputFrequency >= 0.0 && in->afeTrim >= 0 && in->afeTrim < AFETRIM_COUNT &&
            (in->controlPins >> HWSIGNAL_COUNT) == 0 && (in->PMSJChannels & ~lanes) == 0 &&
            in->PMAmplitude <= MAX_DAC && in->PMRJAmplitude <= MAX_DAC && in->PMPRBSAmplitude <= MAX_DAC &&
-           in->PMDataSwing <= MAX_DAC && in->PMShift <= MAX_SHIFT && in->PMDataPattern < PATTERN_COUNT &&
+           in->PMDataSwing <= MAX_DAC && in->PMShift <= MAX_DAC && in->PMDataPattern < PATTERN_COUNT &&
            in->PMFrequency <= MAX_MOD_FREQUENCY && (in->FMSJChannels & ~lanes) == 0 &&
            in->FMAmplitude <= MAX_DAC && in->FMRJAmplitude <= MAX_DAC && in->FMShift <= MAX_SHIFT &&
            in->FMFrequency <= MAX_MOD_FREQUENCY;
