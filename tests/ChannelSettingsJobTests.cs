@@ -184,7 +184,15 @@ namespace Tests
             mgr.LoadSJCalibrationValues(0, minMax, true, true);
             mgr.LoadFrequenciesofCalibration(0, frequencies, true);
 
-            Assert.Contains(minMax, v => v > 0);
+            // At the default 53.125 Gb/s GetCalibratedValues reads entries 60-119: per calibrated
+            // frequency a, b, c, d of the DAC word's curve over the amplitude in ps, then its range.
+            Assert.All(Enumerable.Range(0, 10), i =>
+            {
+                double[] e = minMax.Skip(60 + 6 * i).Take(6).ToArray();
+                double x = (int)e[5];
+                Assert.True((int)e[4] < (int)e[5]);
+                Assert.InRange(e[0] * x * x * x + e[1] * x * x + e[2] * x + e[3], 1, 4095);
+            });
             Assert.Contains(frequencies, f => f > 0);
             // The shift box and slider take 0..4095.
             Assert.Throws<ConfigurationException>(() => pipeline.SetPhaseModulationShift(4096));

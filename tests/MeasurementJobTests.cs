@@ -118,7 +118,8 @@ namespace Tests
         /// <summary>
         /// Jobs 28 and 29 run only behind their licence, which the stand-in never grants, and in
         /// WPF; what their sweeps ask of the board: the PM bit rate (the line rate in Mb/s) the
-        /// tables and the ITOL sweep take, the jitter switched on, and each point's amplitude at its
+        /// tables and the ITOL sweep take, the FM calibration the JTOL sweep steps its amplitudes
+        /// up to, the jitter switched on, and each point's amplitude at its
         /// frequency, which the board refuses without a frequency.
         /// </summary>
         [Fact]
@@ -128,6 +129,11 @@ namespace Tests
             mgr.setLineRate(new[] { 26.5625 }, true);
 
             Assert.Equal(26562.5, mgr.GetPMBitRate());
+            // checkJitterToleranceBERAutomatic steps each frequency up to the FM table's largest
+            // amplitude (entries 5 + 6n, in ps).
+            var table = new double[120];
+            mgr.LoadSJCalibrationValues(0, table, false, true);
+            Assert.All(Enumerable.Range(0, 10), n => Assert.True(table[5 + 6 * n] > 0));
             mgr.SetPhaseModulation(true, 1, true);
             mgr.SetPMAmplitudeUI(0, 4000, 0.05, true);
             Assert.Throws<ConfigurationException>(() => mgr.SetPMAmplitudeUI(0, 0, 0.05, true));

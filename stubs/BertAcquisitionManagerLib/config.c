@@ -702,24 +702,31 @@ API b1_t CALL mlbertmgr_LoadFrequenciesofCalibration(void *inst, uint16_t channe
     return 1;
 }
 
-/* {min, max} jitter amplitude in UI for each calibrated frequency: the reachable amplitude falls
- * as 1/f above the first decade. PM and FM differ by their modulator's range. */
+/* The jitter calibration table the PM/FM popups and the JTOL sweep read: for each calibrated
+ * frequency, a, b, c, d of Y = aX^3 + bX^2 + cX + d, the modulator's DAC word (0..4095) for an
+ * amplitude of X ps, then the amplitude's min and max in ps; entries 0-59 for line rates up to
+ * 30 Gb/s, 60-119 above. The phase modulator reaches 2 UI at any tone, the frequency modulator
+ * 20 UI, falling as 1/f above the first decade; a UI in ps is that of the line rate, taken within
+ * each half's band. The DAC word is linear in the amplitude (a = b = d = 0). */
 API b1_t CALL mlbertmgr_LoadSJCalibrationValues(void *inst, uint16_t channel, double *data, int32_t *length,
                                                 b4_t isPM, b4_t forceUpdate)
 {
     board_t *b = board_ch(inst, channel);
-    int i;
-    double top = isPM ? 2.0 : 20.0;
+    int half, i;
     (void)forceUpdate;
     if (b == NULL || data == NULL || length == NULL)
         return 0;
-    for (i = 0; i < SJ_POINTS; i++) {
-        double f = sj_frequency(b, i);
-        double max = top * sj_frequency(b, 0) / f * 10.0;
-        data[2 * i] = 0.0;
-        data[2 * i + 1] = max > top ? top : max;
+    for (half = 0; half < 2; half++) {
+        double ui_ps = 1000.0 / (half == 0 ? fmin(b->cfg.linerate, 30.0) : fmax(b->cfg.linerate, 30.0));
+        for (i = 0; i < SJ_POINTS; i++) {
+            double *e = data + 6 * (half * SJ_POINTS + i);
+            double reach = isPM ? 2.0 : fmin(20.0, 200.0 / pow(10.0, i * 3.0 / (SJ_POINTS - 1)));
+            e[0] = e[1] = e[3] = e[4] = 0.0;
+            e[5] = reach * ui_ps;
+            e[2] = MAX_DAC / e[5];
+        }
     }
-    *length = 2 * SJ_POINTS;
+    *length = 12 * SJ_POINTS;
     return 1;
 }
 
