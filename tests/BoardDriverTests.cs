@@ -112,19 +112,29 @@ namespace Tests
             try
             {
                 var mgr = Connected();
+                // The default board made an ALB adapter board of type 2.
+                Environment.SetEnvironmentVariable("BERT_STUB_BOARD_ID", null);
+                Environment.SetEnvironmentVariable("BERT_STUB_ALB_TYPE", "2");
+                var alb = Connected();
 
                 BoardInfo info = mgr.GetBoardInformation();
                 FWOptionsDetails options = mgr.ReadFWoption(true);
+                FWOptionsDetails albOptions = alb.ReadFWoption(true);
 
                 Assert.Equal(4839, mgr.ReadBoardID());
                 Assert.Equal(4839, info.deviceID);
                 Assert.True(info.isAdapterMode);
                 Assert.Equal(ADAPTERTYPEVALUES.ATV_QSFPDD, info.adapterType);
                 Assert.Equal(16, options.BERChannels.Count);
+                Assert.Equal(0ul, options.ALBtype);
+                // isALB2, and the RX popup's VGA gain, available and set per channel on this type.
+                Assert.Equal(ADAPTERTYPEVALUES.ALB_ADAPTER, alb.GetBoardInformation().adapterType);
+                Assert.Equal(new ulong[] { 2, 1, 0xFF }, new[] { albOptions.ALBtype, albOptions.VGAavailibility, albOptions.ALBVgaSetAvailability });
             }
             finally
             {
                 Environment.SetEnvironmentVariable("BERT_STUB_BOARD_ID", null);
+                Environment.SetEnvironmentVariable("BERT_STUB_ALB_TYPE", null);
             }
         }
 

@@ -6,7 +6,8 @@
  * licence entry points (which always refuse).
  *
  * The board answering is chosen by the environment variable BERT_STUB_BOARD_ID (a device ID the
- * program knows, e.g. 4279); unset or unknown, it is 4279.
+ * program knows, e.g. 4279); unset or unknown, it is 4279. BERT_STUB_ALB_TYPE (1-4, the ALB types
+ * the program tells apart) makes it an ALB adapter board of that type; unset or other, it is none.
  */
 #include "board.h"
 #include "marshal.h"
@@ -72,7 +73,11 @@ static void select_board(board_t *b)
     }
     b->board_id = known_boards[pick].id;
     b->nch = known_boards[pick].nch;
-    b->adapter_board = known_boards[pick].adapter;
+    env = getenv("BERT_STUB_ALB_TYPE");
+    b->alb_type = env != NULL ? (int)strtol(env, NULL, 10) : 0;
+    if (b->alb_type < 1 || b->alb_type > 4)
+        b->alb_type = 0;
+    b->adapter_board = known_boards[pick].adapter || b->alb_type != 0;
 }
 
 API void *CALL mlbertmgr_createInstance(void)
@@ -202,20 +207,20 @@ static uint8_t bcd(unsigned v)
 }
 
 /* Adapter the board reports: its own for boards that work through one (of the kinds the
- * program's view of that board reads), a QSFP-DD cage once the external adapter mode is on, none
- * otherwise. */
+ * program's view of that board reads; an ALB adapter for the 4555 and for a board made an ALB
+ * adapter board), a QSFP-DD cage once the external adapter mode is on, none otherwise. */
 static int32_t adapter_type(const board_t *b)
 {
     if (b->adapter_board) {
         switch (b->board_id) {
         case 4044:
             return ADAPTER_ML4054B_SMALL;     /* 8 lanes, as the board has */
-        case 4555:
-            return ADAPTER_ALB;
         case 4839:
             return ADAPTER_ATV_QSFPDD;        /* a QSFP-DD module, with its Control tab */
+        case 4454:
+            return ADAPTER_QSFPDD;            /* its view counts lanes from this kind */
         default:
-            return ADAPTER_QSFPDD;            /* 4454: its view counts lanes from this kind */
+            return ADAPTER_ALB;
         }
     }
     return b->cfg.external_adapter ? ADAPTER_QDD : ADAPTER_UNDETECTED;
@@ -332,7 +337,13 @@ API b4_t CALL mlbertmgr_ReadFWOptions(void *inst, uint64_t *options, b4_t applyC
     options[54] = 8;
     options[55] = ch & 0xFF;                            /* CDR channel sources: RX1..RX8 at most */
     options[57] = 0x1E;                                 /* CDR dividers 1..4 */
-    options[58] = b->adapter_board ? 1 : 0;             /* VGA */
+    /* VGA (read as available when 1), none on ALB type 4, which the program reads no VGA gain of;
+     * word 59 is the ALB type, whose own line rates the ALB view offers (word 60, rates fixed, is
+     * 0); the gain is set per channel (word 61) on ALB types 2 and 3, the program's ALB2 family,
+     * and only monitored on the ALB1 family (1, 4). */
+    options[58] = b->adapter_board && b->alb_type != 4 ? 1 : 0;
+    options[59] = (uint64_t)b->alb_type;
+    options[61] = b->alb_type == 2 || b->alb_type == 3 ? ch : 0;
     return 1;
 }
 

@@ -130,6 +130,7 @@ typedef struct {
     int nch;                             /* channels of that board */
     int pam_board;                       /* board that offers PAM4 */
     int adapter_board;                   /* board that works through an adapter */
+    int alb_type;                        /* ALB adapter type (1-4) of an ALB adapter board, else 0 */
     int committed;                       /* configuration pushed to the hardware */
     config_t cfg;
     txvr_config_t txvr;
