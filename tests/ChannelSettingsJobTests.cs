@@ -25,18 +25,40 @@ namespace Tests
         [Fact]
         public void Job15_ChannelSwitchedOff_ThenOneChannelsSettingsAppliedToAll()
         {
-            // PopupContent_TXChannelEnabledChanged, then PopupContent_OnAllTxChannelsApplied.
+            // PopupContent_RXChannelEnabledChanged, then "Apply To All Channels" in channel 3's TX
+            // and RX popups: PopupContent_OnAllTxChannelsApplied / OnAllRxChannelApplied send the
+            // settings of the popup's channel, as InitializeGUI filled it from the board.
             BertPipeline pipeline = Pipeline(out BertAcquisitionManager mgr);
-            pipeline.TXEnable(2, false).RXEnable(2, false);
-            pipeline.setTXPattern(0, new PatternConfig { pattern = PATTERN.PRBS31 }, true).setAmplitude(0, 640, true);
+            pipeline.RXEnable(2, false).setCTLE(2, 9, true);
+            pipeline.setTXPattern(2, new PatternConfig { pattern = PATTERN.PRBS7, invert = true }, true).setAmplitude(2, 640, true);
+            ConfigurationSettings before = mgr.GetActiveConfiguration();
 
-            mgr.ApplyToAllTxChannels(new ConfigurationSettingForAllTX(), true);
+            mgr.ApplyToAllTxChannels(new ConfigurationSettingForAllTX
+            {
+                txPattern = new PatternConfig { pattern = before.txPattern[2], invert = before.txInvert[2] },
+                amplitude = before.amplitude[2],
+                advancedAmplitude = before.advancedAmplitude[2],
+                txEnable = before.txEnable[2]
+            }, true);
+            mgr.ApplyToAllRxChannels(new ConfigurationSettingForAllRX
+            {
+                rxPattern = new PatternConfig { pattern = before.rxPattern[2], invert = before.rxInvert[2] },
+                DSPmode = before.DSPmode[2],
+                CTLE = before.CTLE[2],
+                rxEnable = before.rxEnable[2]
+            }, true);
 
             ConfigurationSettings config = mgr.GetActiveConfiguration();
             int channels = mgr.ReadFWoption(true).BERChannels.Count;
-            Assert.All(Enumerable.Range(0, channels), ch => Assert.Equal(PATTERN.PRBS31, config.txPattern[ch]));
-            Assert.All(Enumerable.Range(0, channels), ch => Assert.Equal(640, config.amplitude[ch]));
-            Assert.False(mgr.GetRxStatus(2));
+            Assert.All(Enumerable.Range(0, channels), ch =>
+            {
+                Assert.Equal(PATTERN.PRBS7, config.txPattern[ch]);
+                Assert.True(config.txInvert[ch]);
+                Assert.Equal(640, config.amplitude[ch]);
+                Assert.True(config.txEnable[ch]);
+                Assert.Equal(9, config.CTLE[ch]);
+                Assert.False(config.rxEnable[ch]);
+            });
         }
 
         [Fact]

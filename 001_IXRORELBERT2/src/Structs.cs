@@ -16,7 +16,7 @@ namespace IXROREL.BERT2
     //   array must have exactly that many elements when passed in. Per-channel arrays have
     //   MAXCHANNELS (16) entries; the per-link and per-symbol arrays also have 16.
     // - Nested structs are embedded by value.
-    // - Structs without fields (InstanceParams, ConfigurationSettingForAllTX/RX) are 1 byte.
+    // - A struct without fields (InstanceParams) is 1 byte.
 
     [StructLayout(LayoutKind.Sequential)]
     public struct PatternConfig
@@ -220,14 +220,30 @@ namespace IXROREL.BERT2
     {
     }
 
+    /// <summary>
+    /// The TX settings applied to every channel (the channel whose popup applies them).
+    /// </summary>
     [StructLayout(LayoutKind.Sequential)]
     public struct ConfigurationSettingForAllTX
     {
+        public PatternConfig txPattern;
+        public int amplitude;
+        public AdvancedAmplitude advancedAmplitude;
+        [MarshalAs(UnmanagedType.I1)]
+        public bool txEnable;
     }
 
+    /// <summary>
+    /// The RX settings applied to every channel (the channel whose popup applies them).
+    /// </summary>
     [StructLayout(LayoutKind.Sequential)]
     public struct ConfigurationSettingForAllRX
     {
+        public PatternConfig rxPattern;
+        public DSPMODE DSPmode;
+        public int CTLE;
+        [MarshalAs(UnmanagedType.I1)]
+        public bool rxEnable;
     }
 
     /// <summary>

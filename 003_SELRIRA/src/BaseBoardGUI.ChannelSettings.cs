@@ -91,15 +91,28 @@ namespace SELRIRA
 
         #region Apply to all channels
         /// <summary>
-        /// Applies one TX channel's settings to every TX channel, then shows what the board holds.
+        /// Applies the settings of the popup's TX channel (the popup is the sender) to every TX
+        /// channel, then shows what the board holds.
         /// </summary>
         private async void PopupContent_OnAllTxChannelsApplied(object sender)
         {
             UpdateGUIState.CurrentState = BOARDGUISTATE.BUSY;
             try
             {
-                await ApplyToAllTxChannelsAsync(new ConfigurationSettingForAllTX());
+                TxChannel channel = ((TXChConfigControl)sender).AssociatedChannel;
+                await ApplyToAllTxChannelsAsync(new ConfigurationSettingForAllTX
+                {
+                    txPattern = new PatternConfig { pattern = channel.PatternType, invert = channel.PatternInvert },
+                    amplitude = channel.ChannelAmplitude,
+                    advancedAmplitude = new AdvancedAmplitude
+                    {
+                        mainTap = channel.MainTap, preEmphasis = channel.PreEmphasis, postEmphasis = channel.PostEmphasis,
+                        innerLevel = channel.InnerEye, outterLevel = channel.OuterEye, scalingLevel = channel.Scaling, taps = channel.Taps
+                    },
+                    txEnable = channel.IsChannelEnabled
+                });
                 InitializeGUI(await LoadActiveConfiguration(), true);
+                txList.ForEach(tx => tx.IsChannelEnabled = channel.IsChannelEnabled);
             }
             catch (ConfigurationException)
             {
@@ -113,15 +126,24 @@ namespace SELRIRA
         }
 
         /// <summary>
-        /// Applies one RX channel's settings to every RX channel, then shows what the board holds.
+        /// Applies the settings of the popup's RX channel (the popup is the sender) to every RX
+        /// channel, then shows what the board holds.
         /// </summary>
         private async void PopupContent_OnAllRxChannelApplied(object sender)
         {
             UpdateGUIState.CurrentState = BOARDGUISTATE.BUSY;
             try
             {
-                await ApplyToAllRxChannelsAsync(new ConfigurationSettingForAllRX(), true);
+                RxChannel channel = ((RXChConfigControl)sender).Channel;
+                await ApplyToAllRxChannelsAsync(new ConfigurationSettingForAllRX
+                {
+                    rxPattern = new PatternConfig { pattern = channel.PatternType, invert = channel.PatternInvert },
+                    DSPmode = channel.DSPModeValue,
+                    CTLE = channel.CTLEValue,
+                    rxEnable = channel.IsChannelEnabled
+                }, true);
                 InitializeGUI(await LoadActiveConfiguration(), true);
+                rxList.ForEach(rx => rx.IsChannelEnabled = channel.IsChannelEnabled);
             }
             catch (ConfigurationException)
             {

@@ -8,6 +8,7 @@
 #include "board.h"
 #include "marshal.h"
 
+#include <stdlib.h>
 #include <string.h>
 
 API b1_t CALL mlbertmgr_GetActiveConfig(void *instance, configuration_settings_t *out)
@@ -234,19 +235,37 @@ API b1_t CALL mltxvr_GetActiveConfig(void *inst, transceiver_configuration_t *ou
     return 1;
 }
 
-/* The apply-to-all structs carry no fields on the managed side: the call re-applies the settings
- * of channel 0 to every channel of the board, and hands the struct back as it came. */
+/* The apply-to-all calls give every channel of the board the settings passed (checked as the
+ * single setters check them; nothing changes when one is out of range), and hand the struct back
+ * as it came. */
 API b1_t CALL mlbertmgr_ApplyToAllTxChannels(void *inst, config_all_tx_t *params, b4_t applyConfig)
 {
     board_t *b = connected(inst);
+    const pattern_config_t *p;
+    const advanced_amplitude_t *a;
     int ch;
     if (b == NULL || params == NULL)
         return 0;
-    for (ch = 1; ch < b->nch; ch++) {
-        b->cfg.tx_pattern[ch] = b->cfg.tx_pattern[0];
-        b->cfg.amplitude[ch] = b->cfg.amplitude[0];
-        b->cfg.adv[ch] = b->cfg.adv[0];
-        b->cfg.tx_enable[ch] = b->cfg.tx_enable[0];
+    p = &params->txPattern;
+    a = &params->advancedAmplitude;
+    if (p->pattern < 0 || p->pattern >= PATTERN_COUNT || p->pattern == PATTERN_AUTODETECT || p->repetition < 0 ||
+        params->amplitude < 0 || params->amplitude > MAX_AMPLITUDE_MV ||
+        abs(a->preEmphasis) + abs(a->mainTap) + abs(a->postEmphasis) > MAX_TAP || a->scalingLevel < 0 ||
+        a->scalingLevel > 100)
+        return 0;
+    for (ch = 0; ch < b->nch; ch++) {
+        b->cfg.tx_pattern[ch].pattern = p->pattern;
+        b->cfg.tx_pattern[ch].invert = p->invert != 0;
+        b->cfg.tx_pattern[ch].repetition = p->repetition;
+        b->cfg.amplitude[ch] = params->amplitude;
+        b->cfg.adv[ch].main_tap = a->mainTap;
+        b->cfg.adv[ch].pre = a->preEmphasis;
+        b->cfg.adv[ch].post = a->postEmphasis;
+        b->cfg.adv[ch].inner = a->innerLevel;
+        b->cfg.adv[ch].outer = a->outterLevel;
+        b->cfg.adv[ch].scaling = a->scalingLevel;
+        memcpy(b->cfg.adv[ch].taps, a->taps, sizeof b->cfg.adv[ch].taps);
+        b->cfg.tx_enable[ch] = params->txEnable != 0;
     }
     b->committed = applyConfig ? 1 : 0;
     return 1;
@@ -255,14 +274,21 @@ API b1_t CALL mlbertmgr_ApplyToAllTxChannels(void *inst, config_all_tx_t *params
 API b1_t CALL mlbertmgr_ApplyToAllRxChannels(void *inst, config_all_rx_t *params, b4_t applyConfig)
 {
     board_t *b = connected(inst);
+    const pattern_config_t *p;
     int ch;
     if (b == NULL || params == NULL)
         return 0;
-    for (ch = 1; ch < b->nch; ch++) {
-        b->cfg.rx_pattern[ch] = b->cfg.rx_pattern[0];
-        b->cfg.dsp_mode[ch] = b->cfg.dsp_mode[0];
-        b->cfg.ctle[ch] = b->cfg.ctle[0];
-        b->cfg.rx_enable[ch] = b->cfg.rx_enable[0];
+    p = &params->rxPattern;
+    if (p->pattern < 0 || p->pattern >= PATTERN_COUNT || p->repetition < 0 || params->DSPmode < 0 ||
+        params->DSPmode >= DSPMODE_COUNT || params->CTLE < 0 || params->CTLE > 31)
+        return 0;
+    for (ch = 0; ch < b->nch; ch++) {
+        b->cfg.rx_pattern[ch].pattern = p->pattern;
+        b->cfg.rx_pattern[ch].invert = p->invert != 0;
+        b->cfg.rx_pattern[ch].repetition = p->repetition;
+        b->cfg.dsp_mode[ch] = params->DSPmode;
+        b->cfg.ctle[ch] = params->CTLE;
+        b->cfg.rx_enable[ch] = params->rxEnable != 0;
     }
     b->committed = applyConfig ? 1 : 0;
     return 1;

@@ -137,10 +137,23 @@ typedef struct {
     int32_t TXPolarityFlip[MC];
 } transceiver_configuration_t;
 
-/* Field-less structs are one byte on the managed side. */
+/* A field-less struct is one byte on the managed side. */
 typedef struct { uint8_t unused; } instance_params_t;
-typedef struct { uint8_t unused; } config_all_tx_t;
-typedef struct { uint8_t unused; } config_all_rx_t;
+
+/* The settings the apply-to-all calls give every channel. */
+typedef struct {
+    pattern_config_t txPattern;
+    int32_t amplitude;
+    advanced_amplitude_t advancedAmplitude;
+    uint8_t txEnable;
+} config_all_tx_t;
+
+typedef struct {
+    pattern_config_t rxPattern;
+    int32_t DSPmode;
+    int32_t CTLE;
+    uint8_t rxEnable;
+} config_all_rx_t;
 
 typedef struct {
     int32_t nSymbols;
