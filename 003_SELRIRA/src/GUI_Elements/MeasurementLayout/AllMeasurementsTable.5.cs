@@ -981,9 +981,10 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                     case 14: AMControl.labelChan15.Content = v; AMControl.ValueChan15 = value; break;
                                     case 15: AMControl.labelChan16.Content = v; AMControl.ValueChan16 = value; break;
                                 }
-                                // The log gets the raw value, not the formatted text. The
-                                // Pass/Fail and margin rows therefore log numbers.
-                                BERDictionary[AMControl.TitleLabel].Add(temp_[EnabledChannels[j]][AvailableMeasurements[(int)AMControl.Tag]]);
+                                // The log gets the value shown, divided by its factor (the time
+                                // in seconds), not the formatted text. The Pass/Fail and margin
+                                // rows therefore log numbers.
+                                BERDictionary[AMControl.TitleLabel].Add(value);
                             }
 
                         }
