@@ -476,6 +476,27 @@ namespace Tests
             Assert.Equal(256, pam4.values.Length);
             Assert.Equal(4, Peaks(pam4.values));
             Assert.Equal(2, Peaks(nrz.values));
+
+            // A board whose view plots the first 128 bins (HistogramValueNumber 128): every level
+            // falls within them.
+            Environment.SetEnvironmentVariable("BERT_STUB_BOARD_ID", "4124");
+            try
+            {
+                var small = Connected();
+                small.setEyeMode(SIGMODULATION.PAM4);
+                small.CaptureHistogramData(0x1);
+                uint[] pam4Shown = small.ReadHistogramData(0).values.Take(128).ToArray();
+                small.setEyeMode(SIGMODULATION.NRZ);
+                small.CaptureHistogramData(0x1);
+                uint[] nrzShown = small.ReadHistogramData(0).values.Take(128).ToArray();
+
+                Assert.Equal(4, Peaks(pam4Shown));
+                Assert.Equal(2, Peaks(nrzShown));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("BERT_STUB_BOARD_ID", null);
+            }
         }
 
         [Fact]

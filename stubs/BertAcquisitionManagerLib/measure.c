@@ -301,22 +301,36 @@ API b1_t CALL mlbertmgr_readLOS(void *instance, uint16_t *value)
 
 /* ---- histograms ------------------------------------------------------------------------- */
 
-/* Histogram of the sampled receiver levels over 256 bins: one Gaussian per signal level (2 in NRZ,
- * 4 in PAM4), spaced over the swing the transmitter sends, widened by noise and by being out of
- * lock. 2^20 samples in all. */
+/* Bins the board samples into: 128 on the boards whose view plots 128 values, 256 on the others. */
+static int hist_bins(const board_t *b)
+{
+    switch (b->board_id) {
+    case 4124: case 4244: case 4179: case 4079: case 4145: case 4644: case 4044:
+        return 128;
+    default:
+        return HIST_BINS;
+    }
+}
+
+/* Histogram of the sampled receiver levels over the board's bins (the rest of the 256 stay empty):
+ * one Gaussian per signal level (2 in NRZ, 4 in PAM4), spaced over the swing the transmitter sends,
+ * widened by noise and by being out of lock. 2^20 samples in all. */
 static void histogram(const board_t *b, int ch, uint32_t *bins)
 {
     int levels = b->cfg.eye_mode == EYE_PAM4 ? 4 : 2;
-    double swing = 200.0 * b->cfg.amplitude[ch] / MAX_AMPLITUDE_MV;    /* bins covered */
-    double sigma = 2.0 + b->cfg.noise_level[ch] / 256.0 + (rx_locked(b, ch) ? 0.0 : 20.0);
-    double weights[HIST_BINS], total = 0.0;
+    int n = hist_bins(b);
+    double scale = (double)n / HIST_BINS;
+    double swing = 200.0 * b->cfg.amplitude[ch] / MAX_AMPLITUDE_MV;    /* bins covered, of 256 */
+    double sigma = (2.0 + b->cfg.noise_level[ch] / 256.0 + (rx_locked(b, ch) ? 0.0 : 20.0)) * scale;
+    double weights[HIST_BINS] = {0}, total = 0.0;
     int i, l;
     if (swing < 8.0)
         swing = 8.0;
-    for (i = 0; i < HIST_BINS; i++) {
+    swing *= scale;
+    for (i = 0; i < n; i++) {
         double w = 0.0;
         for (l = 0; l < levels; l++) {
-            double centre = 128.0 - swing / 2.0 + swing * l / (levels - 1);
+            double centre = n / 2.0 - swing / 2.0 + swing * l / (levels - 1);
             double z = (i - centre) / sigma;
             w += exp(-0.5 * z * z);
         }
