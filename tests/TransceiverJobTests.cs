@@ -88,6 +88,8 @@ namespace Tests
             var mgr = ConnectedWithModule();
             mgr.TXEnable(0, true);
             mgr.RXEnable(0, true);
+            // Lane 2's transmitter switched off: no light comes back on that lane.
+            mgr.TXEnable(1, false);
 
             // FetchOpticalAmplitude switches the module monitor on when the monitor tab is chosen.
             MonitorValues values = FirstReport(mgr, bw => bw.EnableTransceiverMonitor());
@@ -97,6 +99,12 @@ namespace Tests
             Assert.True(values.transMntrValues.txPower[0] > 0);
             Assert.True(values.transMntrValues.rxPower[0] > 0);
             Assert.Equal(1, values.transMntrValues.insertionCounter);
+            // The dark lane's RX power low alarm, the DDM icon's state and AUX 3, the module's supply.
+            Assert.False(values.transMntrValues.rxPowerLA[0]);
+            Assert.True(values.transMntrValues.rxPowerLA[1]);
+            Assert.Equal(DDM_STATE.DDMSTATE_ALARM, values.transMntrValues.ddmState);
+            Assert.True(values.transMntrValues.AUX3_isVCC);
+            Assert.InRange(values.transMntrValues.aux3 / 10000.0, 3.0, 3.3);
         }
 
         [Fact]

@@ -131,6 +131,7 @@ namespace SELRIRA
                     {
                         values.transInfo = values.adaptValues.modPrs ? board.ReadTransceiverBasicInfo() : new TransBasicInfo();
                         values.transInfo.isPresent = previousTransState = values.adaptValues.modPrs;
+                        moduleInfo = values.transInfo;
                         values.transceiverInfoEnabled = true;
                     }
                     catch (ConfigurationException)
@@ -157,6 +158,10 @@ namespace SELRIRA
             {
                 values.transceiverMonitorEnabled = TransceiverMonitorEnabled;
                 values.transMntrValues = DecodeTransceiver(words);
+                // The AUX kinds come from the module's basic info, read when it was put in.
+                values.transMntrValues.AUX1_isTEC = moduleInfo.AUX1_isTEC;
+                values.transMntrValues.AUX2_isTEC = moduleInfo.AUX2_isTEC;
+                values.transMntrValues.AUX3_isVCC = moduleInfo.AUX3_isVCC;
                 board.GetInsertionCounter(ref values.transMntrValues.insertionCounter, false);
                 if (!values.AdapterEnabled)
                     values.temperature1 = values.transMntrValues.temperature;
@@ -210,7 +215,10 @@ namespace SELRIRA
 
         /// <summary>
         /// Module block: temperature (0.1 °C), supply (0.1 mV), then for 8 lanes the TX bias
-        /// (2 µA), the TX power and the RX power (0.1 µW, as the channel monitors read them).
+        /// (2 µA), the TX power and the RX power (0.1 µW, as the channel monitors read them);
+        /// then AUX1-3 (raw, as the views read them) and a flag word per reading: temperature,
+        /// supply, AUX1-3, then for 8 lanes the TX bias, TX power and RX power. The DDM state is
+        /// the worst flag raised: an alarm over a warning over normal.
         /// </summary>
         private static TransceiverMonitorValues DecodeTransceiver(ushort[] w)
         {
@@ -224,7 +232,8 @@ namespace SELRIRA
             t.rxPowerHA = new bool[n]; t.rxPowerLA = new bool[n]; t.rxPowerHW = new bool[n]; t.rxPowerLW = new bool[n];
             t.txFault = new bool[n]; t.txLos = new bool[n]; t.txLol = new bool[n]; t.stateChange = new bool[n];
             t.rxLos = new bool[n]; t.rxLol = new bool[n];
-            if (w.Length < 2 + 3 * n)
+            int flags = 2 + 3 * n + 3;
+            if (w.Length < flags + 5 + 3 * n)
                 return t;
             t.temperature = unchecked((short)w[0]) / 10.0;
             t.supply = w[1] / 10000.0;
@@ -234,8 +243,33 @@ namespace SELRIRA
                 t.txPower[lane] = w[2 + n + lane];
                 t.rxPower[lane] = w[2 + 2 * n + lane];
                 t.rxLos[lane] = t.rxPower[lane] == 0;
+                Flags(w[flags + 5 + lane], out t.txBiasHA[lane], out t.txBiasLA[lane], out t.txBiasHW[lane], out t.txBiasLW[lane]);
+                Flags(w[flags + 5 + n + lane], out t.txPowerHA[lane], out t.txPowerLA[lane], out t.txPowerHW[lane], out t.txPowerLW[lane]);
+                Flags(w[flags + 5 + 2 * n + lane], out t.rxPowerHA[lane], out t.rxPowerLA[lane], out t.rxPowerHW[lane], out t.rxPowerLW[lane]);
             }
+            t.aux1 = w[2 + 3 * n];
+            t.aux2 = w[3 + 3 * n];
+            t.aux3 = w[4 + 3 * n];
+            Flags(w[flags], out t.tempHA, out t.tempLA, out t.tempHW, out t.tempLW);
+            Flags(w[flags + 1], out t.supplyHA, out t.supplyLA, out t.supplyHW, out t.supplyLW);
+            Flags(w[flags + 2], out t.aux1HA, out t.aux1LA, out t.aux1HW, out t.aux1LW);
+            Flags(w[flags + 3], out t.aux2HA, out t.aux2LA, out t.aux2HW, out t.aux2LW);
+            Flags(w[flags + 4], out t.aux3HA, out t.aux3LA, out t.aux3HW, out t.aux3LW);
+            ushort[] raised = w.Skip(flags).Take(5 + 3 * n).ToArray();
+            t.ddmState = raised.Any(x => (x & 3) != 0) ? DDM_STATE.DDMSTATE_ALARM
+                : raised.Any(x => (x & 12) != 0) ? DDM_STATE.DDMSTATE_WARNING : DDM_STATE.DDMSTATE_NORMAL;
             return t;
+        }
+
+        /// <summary>
+        /// A reading's flag word: bit 0 high alarm, 1 low alarm, 2 high warning, 3 low warning.
+        /// </summary>
+        private static void Flags(ushort word, out bool ha, out bool la, out bool hw, out bool lw)
+        {
+            ha = (word & 1) != 0;
+            la = (word & 2) != 0;
+            hw = (word & 4) != 0;
+            lw = (word & 8) != 0;
         }
     }
 }

@@ -47,6 +47,9 @@ namespace SELRIRA
         // Previous transceiver state
         protected bool previousTransState;
 
+        // Basic info of the module last put in
+        protected TransBasicInfo moduleInfo;
+
         // Adapter Type
         protected ADAPTERTYPEVALUES adapterType;
 

@@ -248,6 +248,8 @@ typedef struct {
 void fill_measurement(measurements_data_t *out, const board_t *b, const ber_sample_t *s);
 int rx_locked(const board_t *b, int ch);
 void txvr_identify(board_t *b);
+double module_temperature(const board_t *b);
+double module_supply(const board_t *b);
 int page_number(int32_t page_enum);
 
 /* ---- enum values (src/Enums.cs) ---------------------------------------------------------- */

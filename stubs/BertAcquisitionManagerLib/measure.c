@@ -132,6 +132,28 @@ static int module_present(const board_t *b)
     return b->adapter_board || b->cfg.external_adapter;
 }
 
+/* The module's own readings: temperature in degrees C, supply in 100 uV. */
+double module_temperature(const board_t *b)
+{
+    return board_temperature(b, 2);
+}
+
+double module_supply(const board_t *b)
+{
+    return 33000.0 - tx_current(b);
+}
+
+/* Low alarm, low warning, high warning and high alarm thresholds of a module reading. */
+typedef struct {
+    double la, lw, hw, ha;
+} limits_t;
+
+/* The flag word of a module reading: bit 0 high alarm, 1 low alarm, 2 high warning, 3 low warning. */
+static uint16_t ddm_flags(double v, const limits_t *t)
+{
+    return (uint16_t)((v > t->ha) | (v < t->la) << 1 | (v > t->hw) << 2 | (v < t->lw) << 3);
+}
+
 /* Words per channel of the FFE taps block: 15 in a single read; in a multi read MAXCHANNELS, or
  * 27 on the four boards with the long equalizer. */
 static int ffe_words(const board_t *b, int multi)
@@ -225,15 +247,32 @@ static int monitor_block(const board_t *b, int flag, int multi, uint16_t *out)
     case MONITOR_TRANSCEIVER:
         if (module_present(b)) {
             /* module temperature (0.1 degC), supply (0.1 mV), then per lane: TX bias (2 uA),
-             * TX power and RX power (0.1 uW) */
-            out[0] = (uint16_t)lround(board_temperature(b, 2) * 10.0);
-            out[1] = (uint16_t)lround(33000.0 - tx_current(b));
+             * TX power and RX power (0.1 uW); then AUX1-3 as page 01h byte 145 gives them (custom:
+             * the TX current in mA; laser temperature in 1/256 degC; VCC in 0.1 mV), and the flag
+             * word of each reading against its thresholds: temperature, supply, AUX1-3 (AUX1, a
+             * custom monitor, has none), then per lane TX bias, TX power and RX power. A lane with
+             * no light raises its low alarms. */
+            static const limits_t temp = {-50, 0, 700, 750}, vcc = {29700, 31350, 34650, 36300},
+                                  laser = {-1280, 0, 17920, 19200}, bias = {500, 1000, 6000, 7500},
+                                  power = {1000, 2000, 20000, 30000};
+            out[0] = (uint16_t)lround(module_temperature(b) * 10.0);
+            out[1] = (uint16_t)lround(module_supply(b));
             for (ch = 0; ch < b->nch && ch < 8; ch++) {
                 int on = b->cfg.tx_enable[ch] && !b->txvr.tx_output_disable[ch];
                 out[2 + ch] = (uint16_t)(on ? 3000 + b->cfg.amplitude[ch] : 0);
                 out[10 + ch] = (uint16_t)(on ? 5000 + 5 * b->cfg.amplitude[ch] : 0);
                 out[18 + ch] = (uint16_t)(on && b->cfg.rx_enable[ch] ? 4000 + 4 * b->cfg.amplitude[ch] : 0);
+                out[34 + ch] = ddm_flags(out[2 + ch], &bias);
+                out[42 + ch] = ddm_flags(out[10 + ch], &power);
+                out[50 + ch] = ddm_flags(out[18 + ch], &power);
             }
+            out[26] = (uint16_t)lround(tx_current(b));
+            out[27] = (uint16_t)lround(board_temperature(b, 3) * 256.0);
+            out[28] = out[1];
+            out[29] = ddm_flags((int16_t)out[0], &temp);
+            out[30] = ddm_flags(out[1], &vcc);
+            out[32] = ddm_flags((int16_t)out[27], &laser);
+            out[33] = ddm_flags(out[28], &vcc);
         }
         break;
     default:

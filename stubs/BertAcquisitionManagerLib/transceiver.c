@@ -5,12 +5,14 @@
  * This file: the pluggable module (transceiver) behind the board's adapter. Its memory follows the
  * usual module map: addresses 0..127 are the lower memory, 128..255 the upper page chosen by page
  * (and bank). Upper page 0 is the identification page, filled from the board at connection and
- * read-only; every other byte reads back what was written. The module is there only on boards
+ * read-only; lower bytes 16-17 and 24-25 carry the module's supply and temperature; every other
+ * byte reads back what was written. The module is there only on boards
  * that work through an adapter, or once the external adapter mode is on.
  */
 #include "board.h"
 #include "marshal.h"
 
+#include <math.h>
 #include <stdio.h>
 #include <string.h>
 
@@ -74,6 +76,17 @@ void txvr_defaults(board_t *b)
     memset(&b->txvr, 0, sizeof b->txvr);
 }
 
+/* Lower memory bytes 16-17 (supply, 100 uV) and 24-25 (temperature, 1/256 degC), big-endian, carry
+ * the module's live readings. */
+static void live_readings(board_t *b)
+{
+    long supply = lround(module_supply(b)), temp = lround(module_temperature(b) * 256.0);
+    b->txvr_lower[16] = (uint8_t)(supply >> 8);
+    b->txvr_lower[17] = (uint8_t)supply;
+    b->txvr_lower[24] = (uint8_t)(temp >> 8);
+    b->txvr_lower[25] = (uint8_t)temp;
+}
+
 static uint8_t *cell(board_t *b, unsigned bank, unsigned page, unsigned addr)
 {
     return addr < 128 ? &b->txvr_lower[addr] : &b->txvr_mem[bank][page][addr];
@@ -91,6 +104,7 @@ API b1_t CALL mltxvr_SequentialRead(void *inst, uint16_t page, uint16_t reg, uin
     unsigned i;
     if (b == NULL || data == NULL || !range_ok(page, reg, len, bank))
         return 0;
+    live_readings(b);
     for (i = 0; i < len; i++)
         data[i] = *cell(b, bank, page, reg + i);
     return 1;
@@ -131,6 +145,7 @@ API b1_t CALL mltxvr_GetMSAValues(void *inst, const int32_t *pages, uint16_t *va
     int i, k;
     if (b == NULL || pages == NULL || values == NULL || numberOfPages == 0)
         return 0;
+    live_readings(b);
     for (i = 0; i < numberOfPages; i++) {
         int page = page_number(pages[i]);
         if (page == -2)
