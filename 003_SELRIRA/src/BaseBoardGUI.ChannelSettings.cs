@@ -120,7 +120,6 @@ namespace SELRIRA
                     txEnable = channel.IsChannelEnabled
                 });
                 InitializeGUI(await LoadActiveConfiguration(), true);
-                txList.ForEach(tx => tx.IsChannelEnabled = channel.IsChannelEnabled);
             }
             catch (ConfigurationException)
             {
@@ -151,7 +150,6 @@ namespace SELRIRA
                     rxEnable = channel.IsChannelEnabled
                 }, true);
                 InitializeGUI(await LoadActiveConfiguration(), true);
-                rxList.ForEach(rx => rx.IsChannelEnabled = channel.IsChannelEnabled);
             }
             catch (ConfigurationException)
             {

@@ -522,6 +522,8 @@ namespace SELRIRA
                 tx.CondensedChannel = rx.CondensedChannel = usesCondensedChannels_;
                 // A board working through a module adapter offers the module's lane settings.
                 tx.IsTransSupported = rx.IsTransSupported = myBoardInfo.isAdapterMode;
+                // The tile's noise icon is offered on boards with a noise modulator.
+                tx.IsEN = NoiseModulationAvailable;
                 tx.OnChannelClick += TxChannel_OnChannelClick;
                 rx.OnChannelClick += RxChannel_OnChannelClick;
                 rx.OnLockBack += Channel_OnLockBack;
@@ -673,7 +675,27 @@ namespace SELRIRA
             configUser.NoiseStatus = config.NoiseSettings.NoiseStatus;
             configUser.IsNoiseInjectionEnabled = config.NoiseSettings.NoiseStatus;
             configUser.NoiselineRate = config.NoiseSettings.NoiseLinerate;
+            // The jitter the board runs: the guards read the flags, the PM/FM popup opens on the
+            // parameters and the icon (refreshed by NoiseModulationStatus) follows them.
+            isPMenabled = config.PMEnabled;
+            isFMenabled = config.FMEnabled;
+            configUser.PhaseModulationParam = new PhaseModulationParams
+            {
+                PMEnabled = config.PMEnabled, PMRJEnabled = config.PMRJEnabled, PMAmplitude = config.PMAmplitude,
+                PMFrequency = config.PMFrequency, PMRJAmplitude = config.PMRJAmplitude, PMShifter = config.PMShift,
+                PRBSAmplitude = config.PMPRBSAmplitude, PMSwing = config.PMDataSwing, PMPattern = config.PMDataPattern
+            };
+            configUser.FrequencyModulationParam = new FrequencyModulationParams
+            {
+                FMEnabled = config.FMEnabled, FMRJEnabled = config.FMRJEnabled, FMAmplitude = config.FMAmplitude,
+                FMFrequency = config.FMFrequency, FMRJAmplitude = config.FMRJAmplitude, FMShifter = config.FMShift
+            };
             configUser.NoiseModulationStatus = NoiseModulationAvailable;
+            // The toolbar's RX amplitude range: its buttons are built on Loaded from
+            // SelectedRangeIndex, and once built they are repainted.
+            configUser.RXAmpControl.SelectedRangeIndex = config.afeTrim;
+            if (configUser.RXAmpControl.IsLoaded)
+                configUser.RXAmpControl.SelectAmplitudeRange(config.afeTrim);
 
             for (int idx = 0; idx < nChannels; idx++)
             {
@@ -683,6 +705,10 @@ namespace SELRIRA
                 tx.ChannelMode = rx.ChannelMode = configUser.ChMode;
                 tx.FECMode = rx.FECMode = config.FECMode;
                 tx.TapsMode = config.tapsMode;
+                // 7-tap mode means ADVANCED calibration, as ConfigUser_OnTapsModeApplied sets it.
+                tx.CalMode = config.tapsMode == TAPSMODE.USE_7TAPS ? TxChannel.TXCALMODE.ADVANCED : tx.CalMode;
+                tx.IsChannelEnabled = ValueAt(config.txEnable, idx, tx.IsChannelEnabled);
+                rx.IsChannelEnabled = ValueAt(config.rxEnable, idx, rx.IsChannelEnabled);
                 tx.PatternType = ValueAt(config.txPattern, idx, tx.PatternType);
                 tx.PatternInvert = ValueAt(config.txInvert, idx, tx.PatternInvert);
                 rx.PatternType = ValueAt(config.rxPattern, idx, rx.PatternType);
@@ -716,8 +742,16 @@ namespace SELRIRA
                 if (config.UserDefinedPattern != null && idx < config.UserDefinedPattern.Length)
                     tx.PredefinedPattern = config.UserDefinedPattern[idx];
                 tx.NoiseInjectionEnabled = ValueAt(config.NoiseSettings.NoiseChannelEnabled, idx, false);
+                tx.NoiseStatus = config.NoiseSettings.NoiseStatus;
             }
             RefreshNoiseChannels(config);
+
+            // Clock-in source: shown without ParentClkCtrl_OnClockInChanged sending it back; the
+            // input clock is on with the internal source, as that handler leaves it.
+            parentClkCtrl.OnClockInChanged -= ParentClkCtrl_OnClockInChanged;
+            parentClkCtrl.clkInPopup.IsExternalSource = config.clockSource == CLOCKSOURCE.EXTERNAL;
+            parentClkCtrl.OnClockInChanged += ParentClkCtrl_OnClockInChanged;
+            parentClkCtrl.InputClockEnabled = config.clockSource == CLOCKSOURCE.INTERNAL;
 
             // Reference clock: the dividers follow the line rate unless the external source is
             // kept as the user set it.
@@ -729,6 +763,9 @@ namespace SELRIRA
             }
             parentClkCtrl.clkCtrl_In.IsEnabled = myFWOptions != null && myFWOptions.ExternalClockAvailability;
             parentClkCtrl.clkCtrl_Out.IsEnabled = !isClockDisabled;
+            // Clock out: the tile's name, its frequency and the popup's choice.
+            parentClkCtrl.OutputClockMode = config.clockMode;
+            parentClkCtrl.OutputClockDivider = config.divider;
             UpdateClockOutFrequency();
 
             // Measurement tabs for this modulation and FEC mode.
