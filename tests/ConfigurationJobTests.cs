@@ -197,6 +197,11 @@ namespace Tests
                     .setTXPattern(2, new PatternConfig { pattern = PATTERN.PRBS7, invert = true }, true)
                     .setAmplitude(2, 450, true)
                     .SetShallowLoopback(true, true);
+            // A TX channel switched off (PopupContent_TXChannelEnabledChanged) and phase jitter on
+            // (PhaseModulation_OnPMSetter, then the PM/FM popup's toggle).
+            pipeline.TXEnable(1, false)
+                    .SetPhaseModulationAmplitude(1000).SetPhaseModulationShift(300)
+                    .SetPhaseModulation(true, 1, true);
             string file = Path.Combine(Path.GetTempPath(), "Config_127.0.0.1_job22_" + Guid.NewGuid().ToString("N") + ".xml");
 
             // Save: ConfigUser_OnConfigurationSave.
@@ -207,6 +212,9 @@ namespace Tests
             mgr.ResetConfigToDefault(true);
             ConfigurationSettings reset = mgr.GetActiveConfiguration();
             double defaultRate = reset.linerate;
+            // What InitializeGUI shows after the reset: every channel on, jitter off.
+            Assert.True(reset.txEnable[1]);
+            Assert.False(reset.PMEnabled);
             if (reset.FECLinks == 0)
                 reset.FECLinks = 0xFFFF;
             mgr.SetActiveConfiguration(reset, true);
@@ -229,6 +237,13 @@ namespace Tests
             Assert.Equal(saved.advancedAmplitude[2].mainTap, active.advancedAmplitude[2].mainTap);
             Assert.Equal(saved.UserDefinedPattern[1].Pattern1.Repetition, active.UserDefinedPattern[1].Pattern1.Repetition);
             Assert.Equal(CALIBRATION_MODES.CALIBRATED, loaded.amplitudeRange[2].calMode);
+            // What InitializeGUI shows after the load (and the connect read, GetTxStatus): the
+            // channel off, phase jitter on with its settings.
+            Assert.False(active.txEnable[1]);
+            Assert.False(mgr.GetTxStatus(1));
+            Assert.True(active.PMEnabled);
+            Assert.Equal(1000, active.PMAmplitude);
+            Assert.Equal(300, active.PMShift);
         }
     }
 }
