@@ -168,7 +168,7 @@ namespace Tests
             mgr.setMainTap(3, 700, false);
             mgr.setPostEmphasis(3, -80, false);
             mgr.setScalingLevel(3, 90, false);
-            // Million errors per second: one error every 41250 bits at 25.78125 Gb/s.
+            // Million errors per second, below the lowest continuous rate: one error every 64 x 256 bits.
             double actual = mgr.SetErrorRate(4, 0.625, true);
             mgr.SetErrorPattern(5, new ErrorStruct { pattern = ERRORPATTERN.MSB, gap = 3, duration = 2 }, true);
             mgr.SetNoiseStatus(true);
@@ -232,10 +232,10 @@ namespace Tests
                         config.advancedAmplitude[3].postEmphasis, config.advancedAmplitude[3].scalingLevel });
             // Swing: (100 + 600 + 50) thousandths of 1200 mV, at 80 %.
             Assert.Equal(720, swing);
-            Assert.Equal(720, config.amplitude[4]);
+            Assert.Equal(600, config.amplitude[4]);
             Assert.Equal(25, config.advancedAmplitude[4].taps[4]);
             Assert.Equal(990, config.advancedAmplitude[4].outterLevel);
-            Assert.Equal(0.625, actual, 9);
+            Assert.Equal(25781.25 / (64 * 256), actual, 9);
             Assert.True(config.errorState[4]);
             Assert.Equal(ERRORPATTERN.MSB, config.errorModes[5]);
             Assert.Equal(3, config.gap[5]);

@@ -46,14 +46,18 @@ namespace Tests
             pipeline.setLineRate(new[] { 53.125 }, true);
 
             // OptimalErrorInsertion sends million errors per second, 0 to 1000.
-            pipeline.SetErrorRate(0, 0.3, out double actual, true);
+            pipeline.SetErrorRate(0, 10, out double actual, true);
             pipeline.SetErrorRate(1, 1000, out double highest, true);
 
-            // The board inserts one error every whole number of bits: 53125 Mb/s over 0.3 rounds
-            // to 177083 bits, over 1000 to 53; the actual rate comes back in million errors per second.
-            Assert.Equal(53125.0 / 177083, actual, 9);
-            Assert.Equal(53125.0 / 53, highest, 9);
-            Assert.True(mgr.GetActiveConfiguration().errorState[0]);
+            // OptimalTXChSettings_OnErrorInjection reads the insertion back: continuous (duration
+            // the 0xFF mask) with the gap whose rate by CalculateErrorInsertionRate (LSB pattern:
+            // 53125 Mb/s over 64 x (gap + 1) bits) is nearest the one asked, which comes back.
+            ConfigurationSettings active = mgr.GetActiveConfiguration();
+            Assert.True(active.errorState[0]);
+            Assert.Equal(0xFF, active.duration[0]);
+            Assert.Equal(82, active.gap[0]);
+            Assert.Equal(53125.0 / (64 * (active.gap[0] + 1)), actual, 9);
+            Assert.Equal(53125.0 / 64, highest, 9);
         }
     }
 }

@@ -80,13 +80,18 @@ namespace Tests
             Assert.Equal(0xF0F0F0F0F0F0F0F0ul, config.UserDefinedPattern[1].Pattern1.Pattern);
             Assert.Equal(3, config.UserDefinedPattern[1].Pattern1.Repetition);
             Assert.True(mgr.RXautodetect(1, true, true));
+            // The RX pattern (PRBS31) is not the TX's: auto-detect locks on what arrives.
+            int locked = 0;
+            mgr.GetCDRLock(1, ref locked);
+            Assert.Equal(1, locked);
         }
 
         [Fact]
         public void Job17_AdvancedTaps_GiveTheApproximateAmplitudeTheChannelShows()
         {
             // AdvancedTXChSettings_OnAdvancedSettingChanged: setAdvancedAmplitude returns the
-            // approximate amplitude, which becomes the channel's amplitude.
+            // approximate amplitude, which the program gives the channel in VOLT mode; the board
+            // keeps the amplitude the program set.
             BertPipeline pipeline = Pipeline(out BertAcquisitionManager mgr);
             var adv = new AdvancedAmplitude
             {
@@ -96,9 +101,13 @@ namespace Tests
 
             pipeline.setAdvancedAmplitude(3, adv, out int approx, true);
 
+            // A TM4039F sends the taps alone, pre, main and post 0: the same swing.
+            pipeline.setAdvancedAmplitude(3, new AdvancedAmplitude { scalingLevel = 100, taps = adv.taps }, out int tapsOnly, true);
+
             ConfigurationSettings config = mgr.GetActiveConfiguration();
-            Assert.Equal(config.amplitude[3], approx);
-            Assert.True(approx > 0);
+            Assert.Equal(600, config.amplitude[3]);
+            Assert.Equal(900, approx);
+            Assert.Equal(900, tapsOnly);
             Assert.Equal(adv.taps, config.advancedAmplitude[3].taps.Take(21));
             // Optimal amplitude: InitializeGUI lets it through for a calibrated range, then
             // OptimalTXChSettings_OnAmpTextChange sends the slider's amplitude.
@@ -162,8 +171,11 @@ namespace Tests
             Assert.Equal(5, inserting.gap[2]);
             Assert.Equal(40, inserting.duration[2]);
             Assert.False(mgr.GetActiveConfiguration().errorState[2]);
+            // The on-demand duration box starts at the channel's 0 and takes it.
+            pipeline.SetErrorPattern(2, new ErrorStruct { pattern = ERRORPATTERN.LSB, gap = 5, duration = 0 }, true);
+            Assert.True(mgr.GetActiveConfiguration().errorState[2]);
             Assert.Throws<ErrorInsertionException>(() =>
-                pipeline.SetErrorPattern(2, new ErrorStruct { pattern = ERRORPATTERN.LSB, gap = 5, duration = 0 }, true));
+                pipeline.SetErrorPattern(2, new ErrorStruct { pattern = (ERRORPATTERN)12, gap = 5, duration = 1 }, true));
         }
 
         [Fact]

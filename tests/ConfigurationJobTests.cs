@@ -37,6 +37,19 @@ namespace Tests
             Assert.Equal(25.78125, mgr.GetActiveConfiguration().linerate);
             Assert.Equal(25781.25 / 8, mgr.GetClockOut());
             Assert.Throws<ConfigurationException>(() => pipeline.setInputFrequency(0.0, 25.78125, true));
+
+            // A TM4039F's view accepts 100 to 120 Gb/s.
+            Environment.SetEnvironmentVariable("BERT_STUB_BOARD_ID", "5749");
+            try
+            {
+                mgr = BoardDriverTests.Connected();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("BERT_STUB_BOARD_ID", null);
+            }
+            new BertPipeline(mgr).setLineRate(new[] { 118.0 }, true);
+            Assert.Equal(118.0, mgr.GetActiveConfiguration().linerate);
         }
 
         [Fact]

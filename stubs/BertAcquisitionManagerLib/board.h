@@ -168,6 +168,7 @@ board_t *connected(void *handle);
 int valid_channel(const board_t *b, int channel);
 void config_defaults(board_t *b);
 int valid_divider(int divider);
+double lane_error_rate(const config_t *c, int ch);
 void txvr_defaults(board_t *b);
 double now_seconds(void);
 

@@ -17,7 +17,7 @@
 #include <strings.h>
 
 #define MIN_LINERATE 1.0        /* Gb/s */
-#define MAX_LINERATE 116.0
+#define MAX_LINERATE 120.0
 #define MAX_ERROR_RATE 1000.0   /* million errors per second */
 
 void config_defaults(board_t *b)
@@ -25,7 +25,9 @@ void config_defaults(board_t *b)
     config_t *c = &b->cfg;
     int ch, i;
     memset(c, 0, sizeof *c);
-    c->linerate = 53.125;
+    /* A rate the board's view accepts: the 4644, 4044, 4079 and 4145 views go up to about 29 Gb/s. */
+    c->linerate = (b->board_id == 4644 || b->board_id == 4044 || b->board_id == 4079 || b->board_id == 4145)
+                      ? 25.78125 : 53.125;
     c->eye_mode = EYE_PAM4;
     c->fec_mode = FEC_NONE;
     c->divider = 1;
@@ -384,10 +386,15 @@ API b1_t CALL mlbertmgr_setAmplitude(void *instance, int32_t channel, int32_t am
 }
 
 /* The amplitude reached with these taps, in mV: the sum of the tap magnitudes (in thousandths of
- * the full swing), scaled by scalingLevel percent. */
+ * the full swing; the FFE taps when pre, main and post are 0, as the TM4039F sends them), scaled
+ * by scalingLevel percent. */
 static int advanced_swing(const adv_amp_t *a)
 {
     long sum = labs((long)a->pre) + labs((long)a->main_tap) + labs((long)a->post);
+    int i;
+    if (sum == 0)
+        for (i = 0; i < NTAPS; i++)
+            sum += labs((long)a->taps[i]);
     return (int)(sum * MAX_AMPLITUDE_MV / MAX_TAP * a->scaling / 100);
 }
 
@@ -411,7 +418,6 @@ API b1_t CALL mlbertmgr_setAdvancedAmplitude(void *instance, int32_t channel, ad
     for (i = 0; i < NTAPS; i++)
         d->taps[i] = a.taps[i];
     *amp = advanced_swing(d);
-    b->cfg.amplitude[channel] = *amp;
     return done(b, applyConfig);
 }
 
@@ -548,37 +554,75 @@ API b1_t CALL mlbertmgr_GetTxEmulationTapsFromSParams(void *inst, int32_t *taps,
 
 /* ---- error insertion -------------------------------------------------------------------- */
 
+#define ERROR_CONTINUOUS 0xFF   /* duration of a continuous insertion: the channel's ErrorInsertionMask */
+#define MAX_VALUE_ERROR 127     /* the board views' MaxValueError */
+
+/* Bits between two errors of a continuous insertion with this gap, as the program's
+ * CalculateErrorInsertionRate counts them (integer arithmetic; 0 for no whole bit). */
+static int continuous_bits(const config_t *c, int pattern, int gap)
+{
+    int per = 1;
+    if (c->eye_mode == EYE_NRZ)
+        per = pattern == ERRORPATTERN_TWOCONSECUTIVEBITS ? 2
+            : (pattern == ERRORPATTERN_WORD00_1N || pattern == ERRORPATTERN_WORD11_A1) ? 64
+            : pattern == ERRORPATTERN_WORD11_1N ? 128 : 1;
+    else if (c->eye_mode == EYE_PAM4)
+        per = pattern == ERRORPATTERN_ONEEVERYBIT ? 2 : pattern == ERRORPATTERN_WORD00_1N ? 128 : 1;
+    return (MAX_VALUE_ERROR + 1) / 2 * (gap + 1) / per;
+}
+
+/* Errors per bit the lane's gap, duration and pattern make (at most every other bit): continuous,
+ * one error every continuous_bits; otherwise bursts of duration errors every (gap + 1) * 64 bits. */
+double lane_error_rate(const config_t *c, int ch)
+{
+    double rate;
+    int n;
+    if (c->error_duration[ch] == ERROR_CONTINUOUS) {
+        n = continuous_bits(c, c->error_mode[ch], c->error_gap[ch]);
+        rate = n > 0 ? 1.0 / n : 1.0;
+    } else {
+        rate = (double)c->error_duration[ch] / ((double)(c->error_gap[ch] + 1) * 64.0);
+    }
+    return rate > 0.5 ? 0.5 : rate;
+}
+
 /* The rate comes in million errors per second, as the error-insertion popup sends it (0 to 1000).
- * The board inserts one error every N bits, N the nearest to the line rate over the rate asked
- * (at least 2: at most every other bit); the lane then gets 1/N errors per bit, and the rate in
- * force, the line rate over N in million errors per second, is what comes back in actual. */
+ * The board holds it as a continuous insertion of the lane's pattern, with the gap whose rate (line
+ * rate over continuous_bits, at least 2 bits) is nearest the one asked; that rate comes back in
+ * actual. */
 API b1_t CALL mlbertmgr_setErrorRate(void *inst, int32_t channel, double rate, double *actual, b4_t applyConfig)
 {
     board_t *b = board_ch(inst, channel);
-    double mbits, n;
+    double mbits, best = -1.0;
+    int gap, n, pick = 0;
     if (b == NULL || actual == NULL || !(rate >= 0.0 && rate <= MAX_ERROR_RATE))
         return 0;
     mbits = b->cfg.linerate * 1000.0;    /* million bits per second */
-    n = rate > 0.0 ? fmax(floor(mbits / rate + 0.5), 2.0) : 0.0;
-    b->cfg.error_rate[channel] = n > 0.0 ? 1.0 / n : 0.0;
+    for (gap = 0; gap <= 0xFF; gap++) {
+        n = continuous_bits(&b->cfg, b->cfg.error_mode[channel], gap);
+        if (n >= 2 && (best < 0.0 || fabs(mbits / n - rate) < fabs(best - rate))) {
+            best = mbits / n;
+            pick = gap;
+        }
+    }
+    b->cfg.error_gap[channel] = (uint8_t)pick;
+    b->cfg.error_duration[channel] = ERROR_CONTINUOUS;
     b->cfg.error_state[channel] = 1;
-    *actual = mbits * b->cfg.error_rate[channel];
+    b->cfg.error_rate[channel] = lane_error_rate(&b->cfg, channel);
+    *actual = best;
     return done(b, applyConfig);
 }
 
 API b1_t CALL mlbertmgr_setErrorPattern(void *inst, int32_t channel, error_struct_t e, b4_t applyConfig)
 {
     board_t *b = board_ch(inst, channel);
-    if (b == NULL || e.pattern < 0 || e.pattern >= ERRORPATTERN_COUNT || e.duration == 0)
+    if (b == NULL || e.pattern < 0 || e.pattern >= ERRORPATTERN_COUNT)
         return 0;
     b->cfg.error_mode[channel] = e.pattern;
     b->cfg.error_gap[channel] = e.gap;
     b->cfg.error_duration[channel] = e.duration;
     b->cfg.error_state[channel] = 1;
-    /* Bursts of duration errors every (gap + 1) * 64 bits. */
-    b->cfg.error_rate[channel] = (double)e.duration / ((double)(e.gap + 1) * 64.0);
-    if (b->cfg.error_rate[channel] > 0.5)
-        b->cfg.error_rate[channel] = 0.5;
+    b->cfg.error_rate[channel] = lane_error_rate(&b->cfg, channel);
     return done(b, applyConfig);
 }
 
@@ -1068,14 +1112,15 @@ API b1_t CALL mlbertmgr_GetVGAgain(void *inst, int32_t channel, int32_t *gain, b
 }
 
 /* The CDR locks when the receiver is on and its pattern matches what the transmitter of the same
- * lane sends (the stand-in loops each lane back), or is detected automatically. */
+ * lane sends (the stand-in loops each lane back), or is detected automatically (the AUTO pattern,
+ * or auto-detect switched on by RXautodetect). */
 int rx_locked(const board_t *b, int ch)
 {
     const pattern_t *rx = &b->cfg.rx_pattern[ch];
     const pattern_t *tx = &b->cfg.tx_pattern[ch];
     if (!b->cfg.rx_enable[ch] || !b->cfg.tx_enable[ch])
         return 0;
-    if (rx->pattern == PATTERN_AUTODETECT)
+    if (rx->pattern == PATTERN_AUTODETECT || b->cfg.rx_autodetect[ch])
         return 1;
     return rx->pattern == tx->pattern && rx->invert == tx->invert;
 }

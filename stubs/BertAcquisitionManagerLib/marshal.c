@@ -122,9 +122,9 @@ API b1_t CALL mlbertmgr_SetActiveConfig(void *instance, configuration_settings_t
     int ch;
     if (b == NULL)
         return 0;
-    if (!(in.linerate >= 1.0 && in.linerate <= 116.0) || !IS_FEC_MODE(in.FECMode) ||
+    if (!(in.linerate >= 1.0 && in.linerate <= 120.0) || !IS_FEC_MODE(in.FECMode) ||
         !(in.NoiseSettings.NoiseLinerate == 0.0 ||
-          (in.NoiseSettings.NoiseLinerate >= 1.0 && in.NoiseSettings.NoiseLinerate <= 116.0)) ||
+          (in.NoiseSettings.NoiseLinerate >= 1.0 && in.NoiseSettings.NoiseLinerate <= 120.0)) ||
         (in.FECMode != FEC_NONE) || !valid_settings(b, &in))
         return 0;
     for (ch = 0; ch < b->nch; ch++) {
@@ -202,8 +202,7 @@ API b1_t CALL mlbertmgr_SetActiveConfig(void *instance, configuration_settings_t
         c.error_gap[ch] = in.gap[ch];
         c.error_duration[ch] = in.duration[ch];
         c.error_state[ch] = in.errorState[ch] != 0;
-        if (!c.error_state[ch])
-            c.error_rate[ch] = 0.0;
+        c.error_rate[ch] = c.error_state[ch] ? lane_error_rate(&c, ch) : 0.0;
         c.dsp_mode[ch] = in.DSPmode[ch];
         c.ctle[ch] = in.CTLE[ch];
         c.tx_enable[ch] = in.txEnable[ch] != 0;
