@@ -869,13 +869,23 @@ namespace SELRIRA
         }
 
         /// <summary>
-        /// The noise control of a TX popup reports for its channel and offers the board's TX
-        /// patterns as noise patterns.
+        /// The noise control of a TX popup reports for its channel, offers the board's TX
+        /// patterns as noise patterns and starts from the channel's noise level, pattern and
+        /// burst rate.
         /// </summary>
         private void WireNoiseLevel(CyreRen.ALTEVIK.NoiseLevel noiseLevel, TxChannel channel)
         {
             noiseLevel.Channel = channel;
             noiseLevel.SignalMode = channel.ChannelMode;
+            noiseLevel.SliderNoiseLevel = channel.NoiseLevel;
+            noiseLevel.NoiseTxPattern = channel.NoiseTxPattern;
+            noiseLevel.ShowBurstNoise = channel.NoiseTxPattern == PATTERN.USER_DEFINED;
+            // The burst pattern is kept once the board took a burst rate.
+            if (!channel.NoiseUserDefinedPattern.Equals(default(UserDefinedPatternDefinition)))
+            {
+                noiseLevel.BurstRateDisplay = channel.BurstRate.ToString();
+                noiseLevel.NoiseUserDefinedPattern = channel.NoiseUserDefinedPattern;
+            }
             // The burst rates ParseNoiseUserDefinedPattern can make: periods of 16384 down to 8
             // symbols at the noise line rate.
             noiseLevel.MinValideBRRange = configUser.NoiselineRate * 1000 / 16384;
