@@ -54,6 +54,12 @@ namespace SELRIRA
             if (channel.Taps != null && channel.Taps.Length >= 21)
                 advanced.AdvTaps = channel.Taps.ToArray();
             advanced.EmulationModeEnabled = channel.EmulationEnabled;
+            // Only a loss other than 0 dB is ever sent, so 0 means none was applied. The choice
+            // comes after it, so S-parameters shows the "0" its radio button writes.
+            if (channel.AdvancedEmulationNyQuistTextValue != 0)
+                advanced.advancedEmulations.NyquistTextDisplay = channel.AdvancedEmulationNyQuistTextValue.ToString();
+            advanced.advancedEmulations.NyquistRdbChecked = channel.AdvancedEmulationNyQuistRdbChecked;
+            advanced.advancedEmulations.SParamRdbChecked = channel.AdvancedEmulationSParamRdbChecked;
             advanced.IsOptimizationEnabled = channel.TxOptimizationEnabled;
             advanced.IsOptimizationReset = channel.IsOptimizationReset;
 
