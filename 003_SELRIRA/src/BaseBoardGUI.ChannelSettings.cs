@@ -3,6 +3,7 @@ using SELRIRA.CyreRen;
 using SELRIRA.CyreRen.ML4079ELN;
 using SELRIRA.GUI_Elements;
 using SELRIRA.GUI_Elements.Interfaces;
+using SELRIRA.GUI_Elements.TransceiverControls;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -100,6 +101,15 @@ namespace SELRIRA
             content.DSPModeValue = channel.DSPModeValue;
             content.RxCTLEOptionVisibilty = myFWOptions != null && myFWOptions.CTLEAvailability ? Visibility.Visible : Visibility.Collapsed;
             content.CTLEValue = channel.CTLEValue;
+
+            // The Transceiver tab starts from the lane settings the board accepted.
+            RX_TransceiverChannelControl transceiver = content.TransceiverRXSettings;
+            transceiver.IsPolarityFlipped = channel.IsPolarityFlipped;
+            transceiver.IsOutputDisabled = channel.IsOutputDisabled;
+            transceiver.IsSquelchDisabled = channel.IsSquelchDisabled;
+            transceiver.Amplitude = channel.Amplitude;
+            transceiver.PreCursor = channel.PreCursor;
+            transceiver.PostCursor = channel.PostCursor;
         }
         #endregion
 

@@ -918,10 +918,10 @@ namespace SELRIRA
             content.OnChannelEnableChanged += PopupContent_RXChannelEnabledChanged;
             content.TransceiverRXSettings.OnPolarityFlipped += TransceiverRXSettings_OnPolarityFlipped;
             content.TransceiverRXSettings.OnOutputDisabled += TransceiverRXSettings_OnOutputDisabled;
-            content.TransceiverRXSettings.OnSquelchDisabled += (ch, disabled) => ApplyTransceiverSetting(() => SetRX_SquelchDisable(ch.IndexChannel, disabled), "Failed to set RX Squelch Disable!");
-            content.TransceiverRXSettings.OnPreCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PreCursor(ch.IndexChannel, value), "Failed to set RX pre-cursor!");
-            content.TransceiverRXSettings.OnPostCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PostCursor(ch.IndexChannel, value), "Failed to set RX post-cursor!");
-            content.TransceiverRXSettings.OnAmplitudeChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_Amplitude(ch.IndexChannel, (RX_AMPLITUDE)value), "Failed to set RX amplitude!");
+            content.TransceiverRXSettings.OnSquelchDisabled += (ch, disabled) => ApplyTransceiverSetting(() => SetRX_SquelchDisable(ch.IndexChannel, disabled), () => ch.IsSquelchDisabled = disabled, "Failed to set RX Squelch Disable!");
+            content.TransceiverRXSettings.OnPreCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PreCursor(ch.IndexChannel, value), () => ch.PreCursor = value, "Failed to set RX pre-cursor!");
+            content.TransceiverRXSettings.OnPostCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PostCursor(ch.IndexChannel, value), () => ch.PostCursor = value, "Failed to set RX post-cursor!");
+            content.TransceiverRXSettings.OnAmplitudeChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_Amplitude(ch.IndexChannel, (RX_AMPLITUDE)value), () => ch.Amplitude = value, "Failed to set RX amplitude!");
             content.OnMonitorPressed += PopupContent_OnMonitorPressed;
 
             rxPopupContent = content;

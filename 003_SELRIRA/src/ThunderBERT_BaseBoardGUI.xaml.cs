@@ -47,6 +47,7 @@ namespace SELRIRA
 				{
 					await SetRX_PolarityFlip(channel.IndexChannel, isEnabled);
 				}
+				channel.IsPolarityFlipped = isEnabled;
 
 			}
 			catch (ConfigurationException)
@@ -76,6 +77,7 @@ namespace SELRIRA
 				{
 					await SetRX_OutputDisable(channel.IndexChannel, isDisabled);
 				}
+				channel.IsOutputDisabled = isDisabled;
 
 			}
 			catch (ConfigurationException)
@@ -225,15 +227,17 @@ namespace SELRIRA
 		}
 
 		/// <summary>
-		/// Sends one module lane setting (RX squelch, cursors, amplitude) with the view busy; a
-		/// refusal is reported with the failure text.
+		/// Sends one module lane setting (RX squelch, cursors, amplitude) with the view busy and
+		/// keeps it on the channel (accepted) once the board took it; a refusal is reported with
+		/// the failure text.
 		/// </summary>
-		private async void ApplyTransceiverSetting(Func<Task<bool>> setting, string failure)
+		private async void ApplyTransceiverSetting(Func<Task<bool>> setting, Action accepted, string failure)
 		{
 			UpdateGUIState.CurrentState = BOARDGUISTATE.BUSY;
 			try
 			{
 				await setting();
+				accepted();
 			}
 			catch (ConfigurationException)
 			{
