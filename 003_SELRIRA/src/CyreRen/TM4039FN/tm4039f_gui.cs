@@ -117,6 +117,10 @@ namespace SELRIRA.CyreRen.TM4039FN
 				(rate >= 100 && rate <= 120);
 			});
 
+			// The taps popup's two modes are 11 and 21 taps here.
+			configUser.TapMode_popup.Rad1Taps = "11 Taps";
+			configUser.TapMode_popup.Rad2Taps = "21 Taps";
+
 			configUser.NoiseConfig_popup.Message = "Supported values:\n[9-14.2] and [22-29.6]";
 
 			configUser.NoiseConfig_popup.SetRateValidator((double rate) =>

@@ -32,7 +32,7 @@ namespace SELRIRA.GUI_Elements.BoardView.Popups
 
 
         /// <summary>
-        /// These labels default to the 3 and 7 tap text and are not changed for TM4039F_GUI here.
+        /// These labels default to the 3 and 7 tap text; TM4039F_GUI sets its 11 and 21 tap text.
         /// </summary>
         private string _rad1Taps = "3 Taps";
         public string Rad1Taps
