@@ -3,6 +3,7 @@ using SELRIRA.CyreRen;
 using SELRIRA.CyreRen.ML4079ELN;
 using SELRIRA.GUI_Elements;
 using SELRIRA.GUI_Elements.Interfaces;
+using SELRIRA.GUI_Elements.TransceiverControls;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -54,6 +55,12 @@ namespace SELRIRA
             if (channel.Taps != null && channel.Taps.Length >= 21)
                 advanced.AdvTaps = channel.Taps.ToArray();
             advanced.EmulationModeEnabled = channel.EmulationEnabled;
+            // Only a loss other than 0 dB is ever sent, so 0 means none was applied. The choice
+            // comes after it, so S-parameters shows the "0" its radio button writes.
+            if (channel.AdvancedEmulationNyQuistTextValue != 0)
+                advanced.advancedEmulations.NyquistTextDisplay = channel.AdvancedEmulationNyQuistTextValue.ToString();
+            advanced.advancedEmulations.NyquistRdbChecked = channel.AdvancedEmulationNyQuistRdbChecked;
+            advanced.advancedEmulations.SParamRdbChecked = channel.AdvancedEmulationSParamRdbChecked;
             advanced.IsOptimizationEnabled = channel.TxOptimizationEnabled;
             advanced.IsOptimizationReset = channel.IsOptimizationReset;
 
@@ -94,6 +101,15 @@ namespace SELRIRA
             content.DSPModeValue = channel.DSPModeValue;
             content.RxCTLEOptionVisibilty = myFWOptions != null && myFWOptions.CTLEAvailability ? Visibility.Visible : Visibility.Collapsed;
             content.CTLEValue = channel.CTLEValue;
+
+            // The Transceiver tab starts from the lane settings the board accepted.
+            RX_TransceiverChannelControl transceiver = content.TransceiverRXSettings;
+            transceiver.IsPolarityFlipped = channel.IsPolarityFlipped;
+            transceiver.IsOutputDisabled = channel.IsOutputDisabled;
+            transceiver.IsSquelchDisabled = channel.IsSquelchDisabled;
+            transceiver.Amplitude = channel.Amplitude;
+            transceiver.PreCursor = channel.PreCursor;
+            transceiver.PostCursor = channel.PostCursor;
         }
         #endregion
 

@@ -906,13 +906,23 @@ namespace SELRIRA
         }
 
         /// <summary>
-        /// The noise control of a TX popup reports for its channel and offers the board's TX
-        /// patterns as noise patterns.
+        /// The noise control of a TX popup reports for its channel, offers the board's TX
+        /// patterns as noise patterns and starts from the channel's noise level, pattern and
+        /// burst rate.
         /// </summary>
         private void WireNoiseLevel(CyreRen.ALTEVIK.NoiseLevel noiseLevel, TxChannel channel)
         {
             noiseLevel.Channel = channel;
             noiseLevel.SignalMode = channel.ChannelMode;
+            noiseLevel.SliderNoiseLevel = channel.NoiseLevel;
+            noiseLevel.NoiseTxPattern = channel.NoiseTxPattern;
+            noiseLevel.ShowBurstNoise = channel.NoiseTxPattern == PATTERN.USER_DEFINED;
+            // The burst pattern is kept once the board took a burst rate.
+            if (!channel.NoiseUserDefinedPattern.Equals(default(UserDefinedPatternDefinition)))
+            {
+                noiseLevel.BurstRateDisplay = channel.BurstRate.ToString();
+                noiseLevel.NoiseUserDefinedPattern = channel.NoiseUserDefinedPattern;
+            }
             // The burst rates ParseNoiseUserDefinedPattern can make: periods of 16384 down to 8
             // symbols at the noise line rate.
             noiseLevel.MinValideBRRange = configUser.NoiselineRate * 1000 / 16384;
@@ -945,10 +955,10 @@ namespace SELRIRA
             content.OnChannelEnableChanged += PopupContent_RXChannelEnabledChanged;
             content.TransceiverRXSettings.OnPolarityFlipped += TransceiverRXSettings_OnPolarityFlipped;
             content.TransceiverRXSettings.OnOutputDisabled += TransceiverRXSettings_OnOutputDisabled;
-            content.TransceiverRXSettings.OnSquelchDisabled += (ch, disabled) => ApplyTransceiverSetting(() => SetRX_SquelchDisable(ch.IndexChannel, disabled), "Failed to set RX Squelch Disable!");
-            content.TransceiverRXSettings.OnPreCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PreCursor(ch.IndexChannel, value), "Failed to set RX pre-cursor!");
-            content.TransceiverRXSettings.OnPostCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PostCursor(ch.IndexChannel, value), "Failed to set RX post-cursor!");
-            content.TransceiverRXSettings.OnAmplitudeChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_Amplitude(ch.IndexChannel, (RX_AMPLITUDE)value), "Failed to set RX amplitude!");
+            content.TransceiverRXSettings.OnSquelchDisabled += (ch, disabled) => ApplyTransceiverSetting(() => SetRX_SquelchDisable(ch.IndexChannel, disabled), () => ch.IsSquelchDisabled = disabled, "Failed to set RX Squelch Disable!");
+            content.TransceiverRXSettings.OnPreCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PreCursor(ch.IndexChannel, value), () => ch.PreCursor = value, "Failed to set RX pre-cursor!");
+            content.TransceiverRXSettings.OnPostCursorChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_PostCursor(ch.IndexChannel, value), () => ch.PostCursor = value, "Failed to set RX post-cursor!");
+            content.TransceiverRXSettings.OnAmplitudeChanged += (ch, value) => ApplyTransceiverSetting(() => SetRX_Amplitude(ch.IndexChannel, (RX_AMPLITUDE)value), () => ch.Amplitude = value, "Failed to set RX amplitude!");
             content.OnMonitorPressed += PopupContent_OnMonitorPressed;
 
             rxPopupContent = content;
