@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Serialization;
 using IXROREL.BERT2;
 using SELRIRA;
@@ -215,6 +217,8 @@ namespace Tests
             pipeline.TXEnable(1, false)
                     .SetPhaseModulationAmplitude(1000).SetPhaseModulationShift(300)
                     .SetPhaseModulation(true, 1, true);
+            // Errors inserted on channel 4 (OptimalTXChSettings_OnErrorInjection).
+            pipeline.SetErrorRate(3, 10, out double _, true);
             string file = Path.Combine(Path.GetTempPath(), "Config_127.0.0.1_job22_" + Guid.NewGuid().ToString("N") + ".xml");
 
             // Save: ConfigUser_OnConfigurationSave.
@@ -257,6 +261,14 @@ namespace Tests
             Assert.True(active.PMEnabled);
             Assert.Equal(1000, active.PMAmplitude);
             Assert.Equal(300, active.PMShift);
+            // The loaded insertion counts errors on its lane.
+            Task loop = BoardDriverTests.StartCapture(mgr, 0x8);
+            Thread.Sleep(20);
+            BERData ber = BoardDriverTests.ReadBER(mgr)[0].berData;
+            mgr.StopBER();
+            loop.Wait(5000);
+            Assert.True(active.errorState[3]);
+            Assert.True(ber.ErrorCount[3] > 0);
         }
     }
 }
