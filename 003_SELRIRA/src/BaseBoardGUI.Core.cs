@@ -654,7 +654,8 @@ namespace SELRIRA
                 configUser.ShallowLoopbackAvailability = myFWOptions.shallowLoopbackAvailability;
                 if (myFWOptions.EyeMode != null)
                     configUser.SetEyeMode = myFWOptions.EyeMode;
-                // The clock-out popup offers the CDR channel sources the firmware lists.
+                // The clock-out popup offers the modes and CDR channel sources the firmware lists.
+                parentClkCtrl.ClkOutModesMappings = ClockModesDict;
                 parentClkCtrl.ClkOutSourceMapping = myFWOptions.CDRChannelSource;
                 parentClkCtrl.OutputClockChannelSourceAvailability = myFWOptions.CDRChannelSource.Count > 0;
                 try
@@ -847,11 +848,13 @@ namespace SELRIRA
         }
 
         /// <summary>
-        /// Opens the TX settings of the clicked channel and wires its tabs to the board.
+        /// Opens the TX settings of the clicked channel and wires its tabs to the board, once
+        /// the view has loaded the configuration and the monitor has read.
         /// </summary>
         private void TxChannel_OnChannelClick(int index, object chObject)
         {
-            if (UpdateGUIState.CurrentState == BOARDGUISTATE.BUSY || index < 0 || index >= txList.Count)
+            if (UpdateGUIState.CurrentState == BOARDGUISTATE.BUSY || index < 0 || index >= txList.Count
+                || monitorBW.multiVal == null)
                 return;
             TxChannel channel = txList[index];
             TXChConfigControl content = new TXChConfigControl(channel);
@@ -935,11 +938,13 @@ namespace SELRIRA
         }
 
         /// <summary>
-        /// Opens the RX settings of the clicked channel and wires them to the board.
+        /// Opens the RX settings of the clicked channel and wires them to the board, once the
+        /// view has loaded and the monitor has read: the popup reads the monitor's last blocks.
         /// </summary>
         private void RxChannel_OnChannelClick(int index, object chObject)
         {
-            if (UpdateGUIState.CurrentState == BOARDGUISTATE.BUSY || index < 0 || index >= rxList.Count)
+            if (UpdateGUIState.CurrentState == BOARDGUISTATE.BUSY || index < 0 || index >= rxList.Count
+                || monitorBW.multiVal == null)
                 return;
             RxChannel channel = rxList[index];
             RXChConfigControl content = new RXChConfigControl(channel);

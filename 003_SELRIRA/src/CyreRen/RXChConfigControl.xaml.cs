@@ -315,6 +315,9 @@ namespace SELRIRA.CyreRen {
         public RXChConfigControl(RxChannel channel)
         {
             InitializeComponent();
+            // Must be set before DataContext, whose Transceiver tab binding reads IsTransEnabled,
+            // and before the NRZ check below; both read associatedChannel_.
+            Channel = channel;
             // Bindings in the XAML resolve against this control's own properties.
             DataContext = this;
             // ML4555B boards label this toggle "TX Invert"; all other boards use "RX Invert".
@@ -324,8 +327,6 @@ namespace SELRIRA.CyreRen {
             // ends up as the index of the most recently constructed control.
             this.mo.SelectedChannel = channel.IndexChannel;
 
-            // Must be set before the NRZ check below, which reads associatedChannel_.
-            Channel = channel;
             this.TXChannelSettings.SelectedIndex = 0;
 
             this.TransceiverRXSettings.Channel = channel;
@@ -836,14 +837,17 @@ namespace SELRIRA.CyreRen {
             TabControl tab = sender as TabControl;
 
             // SelectionChanged raised by the combo box inside the tabs also bubbles up to here.
-            // The check therefore reads the tab control's index rather than the event source. Only
-            // the Transceiver tab sets isTransceiverMode, and switching back does not clear it.
+            // The check therefore reads the tab control's index rather than the event source. The
+            // Transceiver tab sets isTransceiverMode and the RX tab, also selected on opening,
+            // clears it, as the TX popup does.
             if (tab?.SelectedIndex == 1)
             {
                 associatedChannel_.isTransceiverMode = true;
 
                 OnTabChange?.Invoke(sender, associatedChannel_);
             }
+            else if (tab?.SelectedIndex == 0)
+                associatedChannel_.isTransceiverMode = false;
 
         }
         private void CTLE_slider_PreviewMouseUp(object sender, MouseButtonEventArgs e, int Value)
