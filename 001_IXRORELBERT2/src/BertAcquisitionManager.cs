@@ -1374,8 +1374,11 @@ namespace IXROREL.BERT2
         {
             var retVal = new BoardInfo();
 
-            if (!apiGetInfo(mlbertmgr, ref retVal))
-                throw new BertAcquisitionManagerException();
+            lock (syncLock)
+            {
+                if (!apiGetInfo(mlbertmgr, ref retVal))
+                    throw new BertAcquisitionManagerException();
+            }
             return retVal;
         }
 
@@ -2291,8 +2294,11 @@ namespace IXROREL.BERT2
         {
             // skipReset and applyConfig are both passed straight through. The documented
             // reload-skipping is up to the native side.
-            if (!apiConfigureFECLinks(mlbertmgr, channels, skipReset, applyConfig))
-                throw new ConfigurationException();
+            lock (syncLock)
+            {
+                if (!apiConfigureFECLinks(mlbertmgr, channels, skipReset, applyConfig))
+                    throw new ConfigurationException();
+            }
         }
 
         public bool SetUserDefinedPattern(int channel, UserDefinedPatternDefinition userDefinedPattern,
