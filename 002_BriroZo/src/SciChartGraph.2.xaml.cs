@@ -193,9 +193,7 @@ namespace BriroZo
                 VerticalMarker1.XAxisId = sciChart.XAxes[xAxisID].Id;
                 VerticalMarker2.XAxisId = sciChart.XAxes[xAxisID].Id;
                 
-                // Names are added in the same order as the annotations below. This keeps positions
-                // in this list equal to positions in sciChart.Annotations, which RemoveMarkers
-                // relies on.
+                // Names are added in the same order as the annotations below.
                 annotation.Add(HorizontalMarker1.Name);
                 annotation.Add(HorizontalMarker2.Name);
                 annotation.Add(VerticalMarker1.Name);
@@ -238,16 +236,15 @@ namespace BriroZo
         {
             if (annotation.Contains("HorizontalMarker1"))
             {
-                // RemoveAt indexes sciChart.Annotations by a position in the name list, so both
-                // lists must hold the markers at matching positions. Each RemoveAt must run before
-                // its Remove, because the lookup needs the name still present.
-                sciChart.Annotations.RemoveAt(annotation.IndexOf("VerticalMarker2"));
+                // Each marker is removed from sciChart.Annotations by instance, and its name from
+                // the name list.
+                sciChart.Annotations.Remove(VerticalMarker2);
                 annotation.Remove("VerticalMarker2");
-                sciChart.Annotations.RemoveAt(annotation.IndexOf("VerticalMarker1"));
+                sciChart.Annotations.Remove(VerticalMarker1);
                 annotation.Remove("VerticalMarker1");
-                sciChart.Annotations.RemoveAt(annotation.IndexOf("HorizontalMarker2"));
+                sciChart.Annotations.Remove(HorizontalMarker2);
                 annotation.Remove("HorizontalMarker2");
-                sciChart.Annotations.RemoveAt(annotation.IndexOf("HorizontalMarker1"));
+                sciChart.Annotations.Remove(HorizontalMarker1);
                 annotation.Remove("HorizontalMarker1");
             }
         }
