@@ -504,8 +504,8 @@ namespace BriroZo
                     // A desired aspect ratio is set.
                     if (!double.IsNaN(desiredAspectRatio))
                     {
-                        yMin = InitialY.Min();
-                        yMax = InitialY.Max();
+                        yMin = isLog ? Math.Log10(InitialY.Min()) : InitialY.Min();
+                        yMax = isLog ? Math.Log10(InitialY.Max()) : InitialY.Max();
                         double xTemp = 0, yTemp = 0;
                         //Get the x and y graph value shift
                         GetGraphShift(desiredAspectRatio, ref xTemp, ref yTemp);
@@ -863,7 +863,7 @@ namespace BriroZo
         {
             try
             {
-                (sciChart.RenderableSeries[CurveIndex].DataSeries as SciChart.Charting.Model.DataSeries.XyDataSeries<double>).Append(x, y);
+                (sciChart.RenderableSeries[CurveIndex].DataSeries as SciChart.Charting.Model.DataSeries.XyDataSeries<double, double>).Append(x, y);
             }
             catch (ArgumentOutOfRangeException) { }
         }
