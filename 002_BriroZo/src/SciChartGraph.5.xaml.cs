@@ -53,7 +53,6 @@ namespace BriroZo
                     // removed.
                     if (dataxy.YValues.Count >= y.Length)
                         dataxy.RemoveRange(0, y.Length);
-                    dataxy.Append(x, y);
 
                     if (PointData == null)
                         dataxy.Append(x, y);
