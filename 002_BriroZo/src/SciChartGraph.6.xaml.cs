@@ -261,9 +261,10 @@ namespace BriroZo
                     i_Y_max += delta_Y * 0.05;
                 }
 
-                // Infinity means no point qualified (Log10 of MaxValue stays finite only for
+                // Infinity or NaN means no point qualified (Log10 of MaxValue stays finite only for
                 // linear sums) or the span overflowed; the axis keeps its range.
-                if (Double.IsInfinity(i_Y_min) || Double.IsInfinity(i_Y_max))
+                if (Double.IsInfinity(i_Y_min) || Double.IsInfinity(i_Y_max) ||
+                    Double.IsNaN(i_Y_min) || Double.IsNaN(i_Y_max))
                     return;
 
                 // A flat curve would give a zero-height range, so it is widened by one unit each
