@@ -235,10 +235,14 @@ namespace BriroZo
             InitialX = x.ToList();
             InitialY = y.ToList();
 
+            sciChart.PreviewMouseDown -= SciChartUC_PreviewMouseDown;
             sciChart.PreviewMouseDown += SciChartUC_PreviewMouseDown;
+            sciChart.MouseMove -= SciChartUC_MouseMove;
             sciChart.MouseMove += SciChartUC_MouseMove;
+            sciChart.PreviewMouseWheel -= OnStopAutoScalingRequestedByGraph;
             sciChart.PreviewMouseWheel += OnStopAutoScalingRequestedByGraph;
 
+            sciChart.XAxes[0].VisibleRangeChanged -= VisibleRangeChanged;
             sciChart.XAxes[0].VisibleRangeChanged += VisibleRangeChanged;
             // Clearing firstRun lets Refresh and RefreshDynamically rescale again after Clear has
             // set it.
