@@ -359,8 +359,10 @@ namespace BriroZo
                     if (sciChart.RenderableSeries[0].GetType() != typeof(FastMountainRenderableSeries))
                     {
                         sciChart.RenderableSeries.RemoveAt(0);
-                        sciChart.RenderableSeries.Add(new FastMountainRenderableSeries());
+                        sciChart.RenderableSeries.Insert(0, new FastMountainRenderableSeries());
                     }
+                    // A histogram skips the block below, so its data is set here on every draw.
+                    sciChart.RenderableSeries[0].DataSeries = series;
                     break;
                 case InitialGraphType.ScatterSeries:
                     if (sciChart.RenderableSeries[0].GetType() != typeof(XyScatterRenderableSeries))
@@ -368,7 +370,7 @@ namespace BriroZo
                         sciChart.RenderableSeries.RemoveAt(0);
                         XyScatterRenderableSeries scatterSeries = new XyScatterRenderableSeries();
                         scatterSeries.PointMarker = new EllipsePointMarker() { Width = 2, Height = 2, Visibility = Visibility.Visible };
-                        sciChart.RenderableSeries.Add(scatterSeries);
+                        sciChart.RenderableSeries.Insert(0, scatterSeries);
                     }
                     break;
                 case InitialGraphType.LineSeries:
@@ -376,7 +378,7 @@ namespace BriroZo
                     {
                         sciChart.RenderableSeries.RemoveAt(0);
                         FastLineRenderableSeries lineSeries = new FastLineRenderableSeries();
-                        sciChart.RenderableSeries.Add(lineSeries);
+                        sciChart.RenderableSeries.Insert(0, lineSeries);
                     }
                     break;
                 case InitialGraphType.SmoothedColorDensitySeries:
@@ -462,16 +464,15 @@ namespace BriroZo
             // In periodic mode the period is the span of the sample x values. Otherwise 1.0 is
             // used only so that the multiplications below stay defined.
             double horizontalPeriod = isPeriodic ? InitialX.Max() - InitialX.Min() : 1.0;
-            // The tiny epsilon keeps a zero-width range from dividing by zero. It also keeps the
-            // top sample just below index V_PARTITIONS or H_PARTITIONS.
+            // The tiny epsilon keeps a zero-width range from dividing by zero.
             double horizontalRange = maxX - minX + 0.0000000001;
             double verticalRange = maxY - minY + 0.0000000001;
 
-            // Rounds the visible range outward to whole periods, so the binning loop can place one
-            // copy of every sample in each period the view touches. Example: period 10, view
-            // 12..37 gives 10..40 and three copies.
-            double xPositive = isPeriodic ? Math.Floor(minX / horizontalPeriod) * horizontalPeriod : 0.0;
-            double xNegative = isPeriodic ? Math.Ceiling(maxX / horizontalPeriod) * horizontalPeriod : 0.0;
+            // Rounds the visible range, taken relative to the smallest sample x, outward to whole
+            // periods, so the binning loop can place one copy of every sample in each period the
+            // view touches. Example: period 10, data from 0, view 12..37 gives 10..40 and three copies.
+            double xPositive = isPeriodic ? Math.Floor((minX - InitialX.Min()) / horizontalPeriod) * horizontalPeriod : 0.0;
+            double xNegative = isPeriodic ? Math.Ceiling((maxX - InitialX.Min()) / horizontalPeriod) * horizontalPeriod : 0.0;
 
             // Number of period copies to draw. It is always 1 when the data is not periodic,
             // because both bounds are 0 and no replication is wanted.
@@ -556,10 +557,10 @@ namespace BriroZo
                 for (int i = 0; i < InitialX.Count; i++)
                 {
                     // Samples outside the vertical window are dropped. A sample exactly at maxY
-                    // still gives index V_PARTITIONS-1 because of the epsilon.
+                    // still gives index V_PARTITIONS-1.
                     if (InitialY[i] <= maxY && InitialY[i] >= minY)
                     {
-                        int y = (int)((InitialY[i] - minY) * V_PARTITIONS / verticalRange);
+                        int y = Math.Min((int)((InitialY[i] - minY) * V_PARTITIONS / verticalRange), V_PARTITIONS - 1);
                         for (int k = 0; k < ySteps; k++)
                         {
                             double xNow = xPositive + horizontalPeriod * k + InitialX[i];
