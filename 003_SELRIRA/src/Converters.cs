@@ -38,8 +38,8 @@ namespace SELRIRA
             }
             catch
             {
-                // Any parse failure yields 1, and no error reaches the binding.
-                return (UInt64)1;
+                // Any parse failure yields no value, so the binding reports a conversion error.
+                return DependencyProperty.UnsetValue;
             }
         }
     }
