@@ -169,12 +169,12 @@ namespace SELRIRA.CyreRen
 
                 UserDefinedPatterns.Pattern1.Repetition = predefinedPatternDouble_.Pattern1.Repetition;
                 UserDefinedPatterns.Pattern1.BitsSequenceDouble = predefinedPatternDouble_.Pattern1.Pattern;
-                // The two words of each pattern are joined as unpadded hex, so each Pattern array
-                // needs at least two elements. For example, {0x12, 0x3} is shown as "123".
-                UserDefinedPatterns.Pattern1.BitsSequenceText = predefinedPatternDouble_.Pattern1.Pattern[0].ToString("X")+ predefinedPatternDouble_.Pattern1.Pattern[1].ToString("X");
+                // The two words of each pattern are joined as hex, the second padded to 16 digits,
+                // so each Pattern array needs at least two elements.
+                UserDefinedPatterns.Pattern1.BitsSequenceText = predefinedPatternDouble_.Pattern1.Pattern[0].ToString("X")+ predefinedPatternDouble_.Pattern1.Pattern[1].ToString("X16");
                 UserDefinedPatterns.Pattern2.Repetition = predefinedPatternDouble_.Pattern2.Repetition;
                 UserDefinedPatterns.Pattern2.BitsSequenceDouble = predefinedPatternDouble_.Pattern2.Pattern;
-                UserDefinedPatterns.Pattern2.BitsSequenceText = predefinedPatternDouble_.Pattern2.Pattern[0].ToString("X") + predefinedPatternDouble_.Pattern2.Pattern[1].ToString("X");
+                UserDefinedPatterns.Pattern2.BitsSequenceText = predefinedPatternDouble_.Pattern2.Pattern[0].ToString("X") + predefinedPatternDouble_.Pattern2.Pattern[1].ToString("X16");
 
                 OnPropertyChanged("PredefinedPatternDouble");
             }
