@@ -324,8 +324,8 @@ namespace SELRIRA.CyreRen.ALTEVIK
 
         /// <summary>
         /// An empty string or a value over the limit throws OverflowException, the same type
-        /// Convert.ToByte throws above 255. Callers then need only one catch. Non-digit text raises
-        /// FormatException, which those catches don't handle.
+        /// Convert.ToByte throws above 255. Callers then need only one catch. Non-digit text is
+        /// reported as OverflowException as well.
         /// </summary>
         private byte ParseByte(String value, byte limit = 255)
         {
@@ -333,7 +333,15 @@ namespace SELRIRA.CyreRen.ALTEVIK
             if (value.Equals(String.Empty))
                 throw new OverflowException();
 
-            byte parsed = Convert.ToByte(value);
+            byte parsed;
+            try
+            {
+                parsed = Convert.ToByte(value);
+            }
+            catch (FormatException)
+            {
+                throw new OverflowException();
+            }
 
             // If out of range throw exception
             if (parsed > limit)
