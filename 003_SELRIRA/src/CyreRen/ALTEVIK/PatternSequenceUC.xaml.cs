@@ -479,9 +479,10 @@ namespace SELRIRA.CyreRen.ALTEVIK
                 }
 
                 int rep = 0;
-                if (IsByteEntry(newText))
+                ulong pattern = 0;
+                if (IsByteEntry(newText) && UInt64.TryParse(System.Text.RegularExpressions.Regex.Replace(txtPattern.Text.Trim(), @"\r\n?|\n", ""), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out pattern))
                 {
-                    OnDisplayBitsRepresentation?.Invoke(UInt64.Parse(System.Text.RegularExpressions.Regex.Replace(txtPattern.Text.Trim(), @"\r\n?|\n", ""), System.Globalization.NumberStyles.HexNumber), int.TryParse(newText, out rep) ? rep : 0);
+                    OnDisplayBitsRepresentation?.Invoke(pattern, int.TryParse(newText, out rep) ? rep : 0);
                 }
             }
         }
