@@ -502,6 +502,7 @@ namespace SELRIRA.CyreRen.ALTEVIK
             "Rate Divider / 16",
             "Rate Divider / 32",
             "Rate Divider / 64",
+            "Rate Divider / 128",
             "Rate Divider / 256",
             "Rate Divider / 512"
         };
@@ -514,6 +515,7 @@ namespace SELRIRA.CyreRen.ALTEVIK
             "Rate Divider / 8",
             "Rate Divider / 16",
             "Rate Divider / 32",
+            "Rate Divider / 64",
             "Rate Divider / 128",
             "Rate Divider / 256",
             "Rate Divider / 512"
@@ -832,7 +834,7 @@ namespace SELRIRA.CyreRen.ALTEVIK
             {
                 if ((myPattern & two_bit_mask) == swap_redirection)
                 {
-                    myPattern = grayCoding ? (myPattern & symbol_2) : (myPattern | two_bit_mask);
+                    myPattern = grayCoding ? ((myPattern & ~two_bit_mask) | symbol_2) : (myPattern | two_bit_mask);
                 }
                 two_bit_mask <<= 2;
                 symbol_2 <<= 2;
