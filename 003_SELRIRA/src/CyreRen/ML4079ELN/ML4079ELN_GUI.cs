@@ -150,7 +150,7 @@ namespace SELRIRA.CyreRen.ML4079ELN
                     {
                         return (linerate/66d)*1000*parentClkCtrl.OutputClockDivider;
                     }
-                    else if (linerate >= 12 && linerate < 31)
+                    else if (linerate >= 12 && linerate < 22)
                     {
                         if (configUser.ChMode.Equals(SIGMODULATION.NRZ))
                             return (linerate/136d)*1000*parentClkCtrl.OutputClockDivider;
