@@ -91,7 +91,9 @@ namespace SELRIRA.CyreRen.ML4079EN
             ComboBox checkBox = (sender as ComboBox);
             // FMShifter changes only when the drop-down closes or Enter is pressed, not on each
             // keystroke.
-            FMShifter = Convert.ToInt32(checkBox.Text);
+            int shift;
+            if (int.TryParse(checkBox.Text, out shift))
+                FMShifter = shift;
         }
 
         private void FrequencyModRJEnable_Click(object sender, RoutedEventArgs e)
@@ -143,7 +145,9 @@ namespace SELRIRA.CyreRen.ML4079EN
             ComboBox checkBox = (sender as ComboBox);
             if (e.Key == Key.Enter)
             {
-                FMShifter = Convert.ToInt32(checkBox.Text);
+                int shift;
+                if (int.TryParse(checkBox.Text, out shift))
+                    FMShifter = shift;
             }
         }
 
@@ -568,6 +572,7 @@ namespace SELRIRA.CyreRen.ML4079EN
                 {
                     fmamplitudeSlider_name.Minimum = 0;
                     fmamplitudeSlider_name.Maximum = 4095;
+                    fmAmplitude_ = (ushort)fmamplitudeSlider_name.Value;
                     fmamplitudeLabel_unit.Content = "Steps";
                 }
             }
@@ -653,6 +658,7 @@ namespace SELRIRA.CyreRen.ML4079EN
                 {
                     fmamplitudeSlider_name.Minimum = 0;
                     fmamplitudeSlider_name.Maximum = 4095;
+                    fmAmplitude_ = (ushort)fmamplitudeSlider_name.Value;
                     fmamplitudeLabel_unit.Content = "Steps";
                 }
             }
