@@ -104,6 +104,8 @@ namespace SELRIRA.CyreRen.ML4079EN {
                         return linerate * 1000 / 170 * parentClkCtrl.OutputClockDivider;
                     else if (36 < linerate && linerate <= 46)
                         return linerate * 1000 / 264 * parentClkCtrl.OutputClockDivider;
+                    else if (linerate == 56) // under test
+                        return linerate * 1000 / 360 * parentClkCtrl.OutputClockDivider;
                     else if (43 <= linerate && linerate <= 58) // under test
                         return linerate * 1000 / 330 * parentClkCtrl.OutputClockDivider;
                     else if (43 <= linerate && linerate < 61) // under test
