@@ -771,10 +771,9 @@ namespace SELRIRA.CyreRen {
                 chk_DFE.IsChecked = Convert.ToBoolean((dspModeValueIntType < 12 && dspModeValueIntType != 4 && dspModeValueIntType != 7) || dspModeValueIntType == 16 || dspModeValueIntType == 17 || dspModeValueIntType == 19 || dspModeValueIntType == 20 ? 0 : 1); ;
                 chk_LDEQ.IsChecked = chk_DFE.IsChecked == false && (dspModeValueIntType == 1 || dspModeValueIntType == 3 || dspModeValueIntType == 9 || dspModeValueIntType == 11);
                 chk_RC.IsChecked = (dspModeValueIntType == 2 || dspModeValueIntType == 3 || dspModeValueIntType == 6 || dspModeValueIntType == 7 || dspModeValueIntType == 10 || dspModeValueIntType == 11 || dspModeValueIntType == 14 || dspModeValueIntType == 15 || dspModeValueIntType == 17 || dspModeValueIntType == 20 || dspModeValueIntType == 21 || dspModeValueIntType == 23);
-                // MPICAN reads as set for any value of 8 or more, including the MLSE values 16 to
-                // 23. That holds only while SupportsMPI is true, and the DFE handlers may have
-                // just changed it.
-                chk_MPICAN.IsChecked = this.SupportsMPI && dspModeValueIntType >= 8;
+                // MPICAN reads as set for the values 8 to 11, 13 and 15. That holds only while
+                // SupportsMPI is true, and the DFE handlers may have just changed it.
+                chk_MPICAN.IsChecked = this.SupportsMPI && ((dspModeValueIntType >= 8 && dspModeValueIntType <= 11) || dspModeValueIntType == 13 || dspModeValueIntType == 15);
                 chk_BWE.IsChecked = (dspModeValueIntType == 5 || dspModeValueIntType == 6 || dspModeValueIntType == 12 || dspModeValueIntType == 14 || dspModeValueIntType == 19 || dspModeValueIntType == 20 || dspModeValueIntType == 22 || dspModeValueIntType == 23);
                 chk_MLSE.IsChecked = (dspModeValueIntType == 16 || dspModeValueIntType == 17 || dspModeValueIntType == 18 || dspModeValueIntType == 19 || dspModeValueIntType == 20 || dspModeValueIntType == 21 || dspModeValueIntType == 22 || dspModeValueIntType == 23);
             }
