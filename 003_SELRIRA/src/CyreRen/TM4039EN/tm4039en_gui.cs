@@ -126,43 +126,43 @@ namespace SELRIRA.CyreRen.TM4039EN
 						(linerate == 21.5625) ||
 						(linerate == 21.65625)) // 156.25M
 					{
-						return (156.25) * parentClkCtrl.OutputClockDivider;
+						return (156.25) / parentClkCtrl.OutputClockDivider;
 					}
 					else if ((18.5 <= linerate) && (linerate < 21))
 					{
-						return (linerate * 1000 / 132) * parentClkCtrl.OutputClockDivider;
+						return (linerate * 1000 / 132) / parentClkCtrl.OutputClockDivider;
 					}
 					else if ((21 <= linerate) && (linerate < 22))
 					{
-						return (linerate * 1000 / 138) * parentClkCtrl.OutputClockDivider;
+						return (linerate * 1000 / 138) / parentClkCtrl.OutputClockDivider;
 					}
 					else if ((22 <= linerate) && (linerate <= 29))
 					{
-						return (linerate * 1000 / 165) * parentClkCtrl.OutputClockDivider;
+						return (linerate * 1000 / 165) / parentClkCtrl.OutputClockDivider;
 					}
 					else if ((21 <= linerate) && (linerate <= 30))
 					{
-						return (linerate * 1000 / 170) * parentClkCtrl.OutputClockDivider;
+						return (linerate * 1000 / 170) / parentClkCtrl.OutputClockDivider;
 					}
 					else if ((36 < linerate) && (linerate <= 46))
 					{
-						return (linerate * 1000 / 264) * parentClkCtrl.OutputClockDivider;
+						return (linerate * 1000 / 264) / parentClkCtrl.OutputClockDivider;
 					}
 					else if ((43 <= linerate) && (linerate <= 58))
 					{
-						return (linerate * 1000 / 330) * parentClkCtrl.OutputClockDivider;
+						return (linerate * 1000 / 330) / parentClkCtrl.OutputClockDivider;
 					}
 					else if ((43 <= linerate) && (linerate < 61))
 					{
-						return (linerate * 1000 / 340) * parentClkCtrl.OutputClockDivider;
+						return (linerate * 1000 / 340) / parentClkCtrl.OutputClockDivider;
 					}
 					else if ((47 <= linerate) && (linerate <= 61))
 					{
-						return (linerate * 1000 / 360) * parentClkCtrl.OutputClockDivider;
+						return (linerate * 1000 / 360) / parentClkCtrl.OutputClockDivider;
 					}
 					else
 					{
-						return ((linerate * 1000) / ((linerate >= rateThreshold) ? 340 : 170)) * parentClkCtrl.OutputClockDivider;
+						return ((linerate * 1000) / ((linerate >= rateThreshold) ? 340 : 170)) / parentClkCtrl.OutputClockDivider;
 					}
 				}
 				else
