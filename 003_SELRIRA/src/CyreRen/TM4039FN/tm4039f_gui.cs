@@ -78,8 +78,8 @@ namespace SELRIRA.CyreRen.TM4039FN
 					}
 					else
 					{
-						// A rate outside every band gets ten times the threshold-based fraction.
-						return ((linerate * 1000) / ((linerate >= rateThreshold) ? 340 : 170)) * 10;
+						// A rate outside every band gets the threshold-based fraction.
+						return (linerate * 1000) / ((linerate >= rateThreshold) ? 340 : 170);
 					}
 				}
 				else
