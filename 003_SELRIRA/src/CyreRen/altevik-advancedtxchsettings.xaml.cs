@@ -1006,9 +1006,9 @@ namespace SELRIRA.CyreRen
 
         private bool ValidateAllSliders()
         {
-            // Returns true when at least one of the six values is invalid.
-            bool invalidValues = ValidState.Any(el => !el);
-            OnInvalidInput?.Invoke(ValidState.Any(el => !el));
+            // Returns true when at least one of the six values or any tap value is invalid.
+            bool invalidValues = ValidState.Any(el => !el) || TapsValidState.Any(el => !el);
+            OnInvalidInput?.Invoke(invalidValues);
             return invalidValues;
         }
 
@@ -1762,9 +1762,9 @@ namespace SELRIRA.CyreRen
                 // post -300 sum to 1000 and become 600, 100 and 300.
                 double totalSum = Math.Abs(AdvMainTap) + Math.Abs(AdvPostEmphasis) + Math.Abs(AdvPreEmphasis);
                 var normalized_ML4039_3Taps = new double[3];
-                normalized_ML4039_3Taps[0] = Math.Abs(AdvMainTap) / totalSum;
-                normalized_ML4039_3Taps[1] = Math.Abs(AdvPreEmphasis) / totalSum;
-                normalized_ML4039_3Taps[2] = Math.Abs(AdvPostEmphasis) / totalSum;
+                normalized_ML4039_3Taps[0] = Double.IsNaN(Math.Abs(AdvMainTap) / totalSum) ? 0 : Math.Abs(AdvMainTap) / totalSum;
+                normalized_ML4039_3Taps[1] = Double.IsNaN(Math.Abs(AdvPreEmphasis) / totalSum) ? 0 : Math.Abs(AdvPreEmphasis) / totalSum;
+                normalized_ML4039_3Taps[2] = Double.IsNaN(Math.Abs(AdvPostEmphasis) / totalSum) ? 0 : Math.Abs(AdvPostEmphasis) / totalSum;
 
                 vs_MainTap.NormalizedValue = Math.Round(normalized_ML4039_3Taps[0] * 100, 2);
                 vs_PreEmph.NormalizedValue = Math.Round(normalized_ML4039_3Taps[1] * 100, 2);
