@@ -113,7 +113,7 @@ namespace SELRIRA.CyreRen
             // Note, AdvancedTXChSettings.advancedErrorInsertion.IsNRZ is suppossed to set 
             // IsNRZ properties in ArdvancedErrorInsertion control. GUI shouldn't go this low
             // but it is necessary to save time for now. 
-            this.AdvancedTXChSettings.advancedErrorInsertion.IsNRZ = (channel.ChannelMode == IXROREL.BERT2.SIGMODULATION.PAM4);
+            this.AdvancedTXChSettings.advancedErrorInsertion.IsNRZ = (channel.ChannelMode != IXROREL.BERT2.SIGMODULATION.PAM4);
 
             // Toggle visuals update only for IsChannelEnabled changes made after this
             // subscription.
