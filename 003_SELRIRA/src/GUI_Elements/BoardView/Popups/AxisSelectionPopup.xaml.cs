@@ -37,7 +37,7 @@ namespace SELRIRA.GUI_Elements.BoardView.Popups
             {
                 measurement_ = value;
                 // Assigning a new measurement does not re-apply IsXAxis; its AxisType changes only
-                // on the next IsXAxis set.
+                // on the next IsXAxis set or button click.
                 OnPropertyChanged("Message");
             }
         }
@@ -94,6 +94,8 @@ namespace SELRIRA.GUI_Elements.BoardView.Popups
             // Handling the release keeps the button's own toggle from turning it back off, so a
             // second click cannot uncheck it.
             e.Handled = true;
+            // Only the X button is bound to IsXAxis, so the clicked button decides the axis here.
+            measurement_.AxisType = sender == xAxis ? AXISTYPE.XAXIS : AXISTYPE.YAXIS;
             // Subscribers receive the same measurement_ instance that the popup keeps editing.
             if (OnAxisSelection != null) OnAxisSelection(measurement_);
         }
