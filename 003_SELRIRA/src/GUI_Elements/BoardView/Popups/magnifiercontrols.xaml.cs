@@ -151,7 +151,7 @@ namespace SELRIRA.GUI_Elements.BoardView.Popups
         {
             double value;
             // Each typed chunk is tested on its own with double.TryParse.
-            e.Handled = !double.TryParse(e.Text, out value);
+            e.Handled = !double.TryParse(e.Text, out value) && e.Text != System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
         }
 
         private void txt_factor_KeyUp(object sender, KeyEventArgs e)
