@@ -34,10 +34,12 @@ namespace SELRIRA.GUI_Elements.MeasurementController
                 // Without Append, timing starts from 0. The first interval then closes at the
                 // first frame whose timestamp is at least interval_.
                 double prevIntervalTime = (Append && lastFrameIndx >= 0) ? (double)frames[lastFrameIndx][channel][MEASUREMENTSCONTROL.TIMESTAMP] : 0;
-                // The baseline counters come from the first frame scanned. If no frame is new,
-                // this index is out of range, and the catch below returns an empty dictionary.
-                double prevNumerator = (double)frames[startingPointIndx][channel][Numerator];
-                double prevDenominator = (double)frames[startingPointIndx][channel][Denominator];
+                // The baseline counters come from the frame that closed the last interval, or else
+                // from the first frame scanned. If no frame is new, the first index to scan is out
+                // of range, and the catch below returns an empty dictionary.
+                int baselineIndx = (Append && lastFrameIndx >= 0) ? lastFrameIndx : startingPointIndx;
+                double prevNumerator = (double)frames[baselineIndx][channel][Numerator];
+                double prevDenominator = (double)frames[baselineIndx][channel][Denominator];
                 bool cumulateAvailabilityCheck = frames[startingPointIndx][channel].IsLocked;
 
                 for (int frIdx = startingPointIndx; frIdx < frames.Count; frIdx++)
