@@ -937,15 +937,14 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                                 if (measurementsView_.measurement == MEASUREMENTSVIEW.FEC && AMControl.TitleLabel.Equals("Post FEC BER"))
                                 {
                                     // Pass requires the raw value to be exactly 1 and the lock
-                                    // flag to be set. Here the flag is taken by position j in
-                                    // EnabledChannels.
-                                    v = temp_[EnabledChannels[j]][AvailableMeasurements[(int)AMControl.Tag]] == 1 && isChannelLocked[j] ? "Pass" : "Fail";
+                                    // flag to be set. Here the flag is taken by channel number.
+                                    v = temp_[EnabledChannels[j]][AvailableMeasurements[(int)AMControl.Tag]] == 1 && isChannelLocked[EnabledChannels[j]] ? "Pass" : "Fail";
                                 }
                                 else if (measurementsView_.measurement == MEASUREMENTSVIEW.FEC && AMControl.TitleLabel.Equals("Margin"))
                                 {
                                     // An unlocked channel shows "0%" whatever the raw margin is.
                                     // The raw value is still logged below.
-                                    if (isChannelLocked[j])
+                                    if (isChannelLocked[EnabledChannels[j]])
                                         v = temp_[EnabledChannels[j]][AvailableMeasurements[(int)AMControl.Tag]].ToString() + '%';
                                     else v = "0" + '%';
                                 }
