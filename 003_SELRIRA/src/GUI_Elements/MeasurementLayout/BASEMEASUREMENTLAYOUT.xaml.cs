@@ -806,6 +806,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                itol.OnModeChanged += OnModeChanged;
                itol.onAutomatic_xlaui4_rd_caui4Changed += On_MeasurementView_onAutomatic_xlaui4_rd_caui4Changed;
                itol.OnTargetBERChanged += OnTargetBERChanged;
+               itol.OnValueChanged += ValueChanged;
 
             }
         }
@@ -950,7 +951,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
         {
             if (val.tb_target.Text != "")
             { 
-                targetBerJtol = Convert.ToDouble(val.tb_target.Text);
+                targetBerItol = Convert.ToDouble(val.tb_target.Text);
             }
             UC_ItolCon = val;
             BaseMeasurementLayout_OnItolValueChnaged?.Invoke(val);
