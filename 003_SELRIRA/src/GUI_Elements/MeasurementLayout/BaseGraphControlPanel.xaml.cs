@@ -301,7 +301,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
             {
                 for (int i = 0; i < Controls.Count; i++)
                 {
-                    if (MeasurementDetails.MeasurementsControlMapping[AvailableMeasurements[i]].IsMeasurementVisible == true)
+                    if (MeasurementDetails.MeasurementsControlMapping[Controls[i].MeasurementEnum].IsMeasurementVisible == true)
                     {
                         graphBtnControl.RowDefinitions.Insert(i, new RowDefinition { Height = GridLength.Auto });
                         Grid.SetRow(Controls[i], i);
@@ -772,6 +772,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                 if (LoadedCount < 1)
                 {
                     this.EnabledChannels.Clear();
+                    UpdateEnabledChannels(EnabledChannels.ToList());
                     OnChannelSelection?.Invoke(combineChannels, EnabledChannels.ToList());
                 }
                 else
