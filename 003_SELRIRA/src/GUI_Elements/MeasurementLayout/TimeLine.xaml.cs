@@ -484,8 +484,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
                             else
                             {
                                 // if the number of points cannot fit on maximum time line width, fit the maximum width to the right
-                                _startPoint = _totalPoints - _visiblePoints;
                                 _visiblePoints = _maxWindowWidth;
+                                _startPoint = _totalPoints - _visiblePoints;
 
                                 // flag for new time scale
                                 c.Maximizing = false;
@@ -513,6 +513,8 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
 
                             // see comment above ^
                             if (!FirstTimeMaximized) {
+                                c.WindowStart = _startPoint;
+                                c.WindowWidth = _visiblePoints;
                                 SliderChanged?.Invoke(this, c);
                                 FirstTimeMaximized = true;
                             }
@@ -546,7 +548,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
             {
                 if (value > _totalPoints)
                 {
-                    _startPoint = _totalPoints - value;
+                    _startPoint = _totalPoints - _visiblePoints;
                     _isAnchored = true;
                 }
                 else
