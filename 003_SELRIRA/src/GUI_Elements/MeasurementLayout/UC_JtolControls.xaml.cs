@@ -290,7 +290,7 @@ namespace SELRIRA.GUI_Elements.MeasurementLayout
             }
             else
             {
-                CurrentLineRate = 25.78125;
+                CurrentLineRate = rd_800GAUI8.IsChecked.Value ? 53.125 : 25.78125;
                 ChangesVisibility(CurrentLineRate);
 
                 Jittertolerance_AutomaticFMFrequency = new double[10];
