@@ -116,7 +116,7 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
             {
                 PagesValue = ParseByte(txt_page.Text, (byte)limit);
             }
-            catch (OverflowException ex)
+            catch (Exception ex) when (ex is OverflowException || ex is FormatException)
             {
                 // do nothing
             }
