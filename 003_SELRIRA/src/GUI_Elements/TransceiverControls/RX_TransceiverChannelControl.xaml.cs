@@ -728,6 +728,8 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
         {
             // Stays 0 for notch 0 and for any Pre, range or channel outside the tables.
             int preCursor = 0;
+            try
+            {
             // Line rates below 30 select the first table set, and 30 and above the second.
             if (MainElements.GetInstance().BaseBoard.configUser.LineRate < 30)
             {
@@ -3295,10 +3297,13 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
                         }
                     }
                 }
+            }
+            }
+            finally
+            {
                 // Passed on exactly as looked up. The table already holds the two's complement
                 // form, so no sign conversion happens here.
                 MainElements.GetInstance().BaseBoard.setPreEmphasis(channel, preCursor, false);
-                MainElements.GetInstance().BaseBoard.setMainTap(channel, range, false);
             }
         }
         /// <summary>
@@ -3309,6 +3314,8 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
         {
             // Stays 0 for notch 0 and for any index outside the tables.
             int postCuror = 0;
+            try
+            {
             if (MainElements.GetInstance().BaseBoard.configUser.LineRate < 30)
             {
                 if (channel == 0)
@@ -5868,10 +5875,13 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
                         }
                     }
                 }
+            }
+            }
+            finally
+            {
                 // Passed on exactly as looked up. The table already holds the two's complement
                 // form.
                 MainElements.GetInstance().BaseBoard.setPostEmphasis(channel, postCuror, false);
-                MainElements.GetInstance().BaseBoard.setMainTap(channel, range, false);
             }
         }
 
@@ -7199,7 +7209,6 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
             // Reached on every path, so an unmatched notch, range or channel writes 0 as the
             // pre-emphasis.
             MainElements.GetInstance().BaseBoard.setPreEmphasis(channel, preCursor, false);
-            MainElements.GetInstance().BaseBoard.setMainTap(channel, range, false);
         }
         /// <summary>
         /// Post-cursor table for the boards that do not use the ALB1 tables, one table for all line
@@ -8359,7 +8368,6 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
             // Reached on every path, so an unmatched notch, range or channel writes 0 as the
             // post-emphasis.
             MainElements.GetInstance().BaseBoard.setPostEmphasis(channel, postCuror, false);
-            MainElements.GetInstance().BaseBoard.setMainTap(channel, range, false);
         }
         /// <summary>
         /// The combobox index is the notch and the amplitude combobox index is the range. ALBtype 1
