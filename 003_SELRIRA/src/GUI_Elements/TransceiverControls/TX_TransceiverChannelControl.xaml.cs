@@ -3973,7 +3973,7 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
                     else if (Post == 1) post |= 65505;
                     else if (Post == 2) post |= 65468;
                     else if (Post == 3) post |= 65436;
-                    else if (Post == 4) post |= 65515;
+                    else if (Post == 4) post |= 65405;
                     else if (Post == 5) post |= 65374;
                     else if (Post == 6) post |= 65343;
                     else if (Post == 7) post |= 65311;
