@@ -518,7 +518,7 @@ namespace SELRIRA
 
         private void Header_OnTabItemClosed(BERT_TabItem header)
         {
-            // Only the first remaining header is moved to column 0 and selected.
+            // The remaining headers move left to fill the freed column, and the first one is selected.
             this.nTabs_--;
             this.infoMap.Remove(header.TabItemKey);
             this.infoMapAdapt.Remove(header.TabItemKey);
@@ -527,11 +527,15 @@ namespace SELRIRA
 
             try
             {
-                BERT_TabItem nextTab = this.HeaderGrid.Children[0] as BERT_TabItem;
-                if ((int)nextTab.GetValue(Grid.ColumnProperty) != 0)
+                int column = 0;
+                foreach (UIElement child in this.HeaderGrid.Children)
                 {
-                    nextTab.SetValue(Grid.ColumnProperty, 0);
+                    if (child is BERT_TabItem tabItem)
+                    {
+                        tabItem.SetValue(Grid.ColumnProperty, column++);
+                    }
                 }
+                BERT_TabItem nextTab = this.HeaderGrid.Children[0] as BERT_TabItem;
                 this.switchTabItem(nextTab);
             }
             catch (ArgumentOutOfRangeException)  // No more tabs - Close Window
