@@ -360,6 +360,7 @@ namespace SELRIRA
 				catch (ManagementException ex)
 				{
 					Logger.Exception(ex, m_params.IP);
+					MessageBoxUserControl.Show("Could not check your system for blocker products (antivirus or firewall). Please make sure they are disabled and try again.", "ThunderBERT", MessageBoxUserControl.MESSAGEBUTTONS.ONE);
 					return;
 				}
 			}
