@@ -168,6 +168,17 @@ namespace Tests
         }
 
         [Fact]
+        public void Job36_EppsWithOnlyTheControlTabOn_WorkerStillReportsActivity()
+        {
+            var mgr = ConnectedWithModule();
+            mgr.EnableEPPSMonitor(1, true);
+            // The control tab's group also asks for EPPS activity, so its flag is read as well.
+            FirstReport(mgr, bw => bw.EnableTransceiverControl(), out MonitorBackgroundWorker monitorBW);
+
+            Assert.True(monitorBW.EppsActivityBool);
+        }
+
+        [Fact]
         public void Job37_LaneSettings_ReadBackInTheTransceiverConfiguration()
         {
             var mgr = ConnectedWithModule();

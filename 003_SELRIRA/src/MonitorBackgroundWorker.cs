@@ -94,10 +94,12 @@ namespace SELRIRA
             get
             {
                 // Basic monitors are always included. Each other group is appended only while its
-                // enabled flag is set, in the order diagnostics, adapter, transceiver.
+                // enabled flag is set, in the order diagnostics, adapter, transceiver monitor,
+                // transceiver control.
                 MONITORFLAGS[] flags = DiagnosticsEnabled ? basicMonitors.Concat(diagMonitors).ToArray() : basicMonitors;
                 flags = AdapterMonitorEnabled ? flags.Concat(adapterMonitors).ToArray() : flags;
                 flags = TransceiverMonitorEnabled ? flags.Concat(transceiverMonitors).ToArray() : flags;
+                flags = TransceiverControlEnabled ? flags.Concat(transceiverControls).ToArray() : flags;
                 return flags;
             }
         }
@@ -200,6 +202,7 @@ namespace SELRIRA
             diagMonitors = new MONITORFLAGS[] { };
             adapterMonitors = new MONITORFLAGS[] { };
             transceiverMonitors = new MONITORFLAGS[] { };
+            transceiverControls = new MONITORFLAGS[] { };
             monitor_.EnableMonitor(new MONITORFLAGS[] { });
         }
 
