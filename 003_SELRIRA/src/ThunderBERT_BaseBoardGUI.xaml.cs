@@ -300,7 +300,7 @@ namespace SELRIRA
 					minDist = dist;
 				}
 			}
-			increments = optimalLength;
+			increments = optimalLength > 0 ? optimalLength : 64 * 256;
 
 			UserDefinedPatternDefinition myUDP = new UserDefinedPatternDefinition();
 			myUDP.Pattern1.Repetition = 1;
