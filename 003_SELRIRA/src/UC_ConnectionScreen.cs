@@ -132,6 +132,9 @@ namespace SELRIRA
             }
             catch (Exception)
             {
+                waitMessage.Visibility = Visibility.Hidden;
+                currState = GUISTATE.FAILED;
+                OnFailureEvent?.Invoke();
             }           
         }
         /// <summary>
