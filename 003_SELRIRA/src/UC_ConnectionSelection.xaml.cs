@@ -148,7 +148,7 @@ namespace SELRIRA
             // sends no report.
             if (cb_uc_usbInstance.Items.Count != 0)
             {
-                InstanceNumber = Convert.ToInt16(cb_uc_usbInstance.Items.CurrentItem);
+                InstanceNumber = Convert.ToInt16(cb_uc_usbInstance.SelectedItem);
                 ReportConType?.Invoke(IsEthernet, InstanceNumber);
             }
             else {
