@@ -179,6 +179,10 @@ namespace SELRIRA
             {
                 OnUpdateSuccess?.Invoke(PINGRESULT.ERRPKT);
             }
+            catch (Exception e)
+            {
+                OnUpdateFailure?.Invoke("An unexpected error occured during the update process: " + e.Message);
+            }
         }
 
         /// <summary>
