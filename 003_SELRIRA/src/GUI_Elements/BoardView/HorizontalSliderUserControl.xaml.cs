@@ -117,7 +117,7 @@ namespace SELRIRA.GUI_Elements.BoardView
             get { return step_; }
             set 
             {
-                if ((step_ == 0) || (step_ > maxVal_ - minVal_))
+                if ((value == 0) || (value > maxVal_ - minVal_))
                 {
                     throw new InvalidRangeException();
                 }
