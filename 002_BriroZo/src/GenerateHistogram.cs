@@ -67,8 +67,8 @@ namespace BriroZo
 
         /// <summary>
         /// Replaces grid with a V_PARTITIONS by H_PARTITIONS grid of sample counts over the extent of
-        /// the samples (x[i], y[i]). The same small epsilon as the density drawing keeps the largest
-        /// sample inside the last row and column. No samples give a grid of zeros.
+        /// the samples (x[i], y[i]). The largest sample is kept inside the last row and column, as in
+        /// the density drawing. No samples give a grid of zeros.
         /// </summary>
         public static void getHistogramGrid(ref double[,] grid, List<double> x, List<double> y)
         {
@@ -83,8 +83,8 @@ namespace BriroZo
             double verticalRange = y.Take(count).Max() - minY + 0.0000000001;
             for (int i = 0; i < count; i++)
             {
-                int col = (int)((x[i] - minX) * SciChartGraph.H_PARTITIONS / horizontalRange);
-                int row = (int)((y[i] - minY) * SciChartGraph.V_PARTITIONS / verticalRange);
+                int col = Math.Min((int)((x[i] - minX) * SciChartGraph.H_PARTITIONS / horizontalRange), SciChartGraph.H_PARTITIONS - 1);
+                int row = Math.Min((int)((y[i] - minY) * SciChartGraph.V_PARTITIONS / verticalRange), SciChartGraph.V_PARTITIONS - 1);
                 grid[row, col] += 1;
             }
         }
