@@ -536,7 +536,7 @@ namespace BriroZo
 
                     // When every Y value is equal, the 5% padding adds nothing, so the range is
                     // widened by ±1 here (±1 decade on a log axis) to keep it non-empty.
-                    if (!Double.IsInfinity(yMin) && !Double.IsInfinity(yMax))
+                    if (!Double.IsInfinity(yMin) && !Double.IsInfinity(yMax) && !Double.IsNaN(yMin) && !Double.IsNaN(yMax))
                     {
                         if (yMin == yMax)
                         {
