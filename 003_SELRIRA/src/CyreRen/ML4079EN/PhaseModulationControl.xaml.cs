@@ -156,8 +156,10 @@ namespace SELRIRA.CyreRen.ML4079EN
         private void swingCombobox_DropDownClosed(object sender, EventArgs e)
         {
             ComboBox tempSender = sender as ComboBox;
-            // The combobox text must hold an integer for Convert.ToInt32.
-            PmSwing = Convert.ToInt32(tempSender.Text);
+            // Text that is not an integer leaves PmSwing unchanged.
+            int swing;
+            if (int.TryParse(tempSender.Text, out swing))
+                PmSwing = swing;
         }
 
         private void patternCombobox_DropDownClosed(object sender, EventArgs e)
@@ -222,7 +224,11 @@ namespace SELRIRA.CyreRen.ML4079EN
 
             // Only Enter commits a typed swing; other keys leave PmSwing unchanged.
             if(e.Key == Key.Enter)
-                this.PmSwing = Convert.ToInt32(senderComboBox.Text);
+            {
+                int swing;
+                if (int.TryParse(senderComboBox.Text, out swing))
+                    this.PmSwing = swing;
+            }
         }
 
         /// <summary>
@@ -956,6 +962,7 @@ namespace SELRIRA.CyreRen.ML4079EN
                     //if no match found
                     pmamplitudeSlider_name.Minimum = 0;
                     pmamplitudeSlider_name.Maximum = 4095;
+                    pmAmplitude_ = (ushort)pmamplitudeSlider_name.Value;
                     pmamplitudeLabel_unit.Content = "Steps";
                 }
             }
@@ -1042,6 +1049,7 @@ namespace SELRIRA.CyreRen.ML4079EN
                     //if no match found
                     pmamplitudeSlider_name.Minimum = 0;
                     pmamplitudeSlider_name.Maximum = 4095;
+                    pmAmplitude_ = (ushort)pmamplitudeSlider_name.Value;
                     pmamplitudeLabel_unit.Content = "Steps";
                 }
             }
