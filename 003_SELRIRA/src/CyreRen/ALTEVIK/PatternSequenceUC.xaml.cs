@@ -148,9 +148,9 @@ namespace SELRIRA.CyreRen.ALTEVIK
             {
                 bitsSequenceDouble_ = value;
                 OnPropertyChanged(BITSSEQUENCE);
-                // The two words are joined without padding, so {0x1, 0xAB} shows as "1AB". The
-                // array needs at least two elements.
-                this.txtPattern.Text = IsLoaded ? BitsSequenceText : bitsSequenceDouble_[0].ToString("X") + bitsSequenceDouble_[1].ToString("X");
+                // The second word is padded to 16 digits, so {0x1, 0xAB} shows as "1" followed by
+                // "00000000000000AB". The array needs at least two elements.
+                this.txtPattern.Text = IsLoaded ? BitsSequenceText : bitsSequenceDouble_[0].ToString("X") + bitsSequenceDouble_[1].ToString("X16");
                 OnDisplayBitsRepresentation?.Invoke(bitsSequence_, this.Repetition);
             }
         }

@@ -948,7 +948,7 @@ namespace SELRIRA.CyreRen.ALTEVIK
 
                     UserDefinedPatternDouble = val;
                     Pattern1.Repetition = UserDefinedPatternDouble.Pattern1.Repetition;
-                    Pattern1.BitsSequenceText = UserDefinedPatternDouble.Pattern1.Pattern[0].ToString("X") + UserDefinedPatternDouble.Pattern1.Pattern[1].ToString("X");
+                    Pattern1.BitsSequenceText = UserDefinedPatternDouble.Pattern1.Pattern[0].ToString("X") + UserDefinedPatternDouble.Pattern1.Pattern[1].ToString("X16");
                     Pattern1.BitsSequenceDouble = UserDefinedPatternDouble.Pattern1.Pattern;
                     Pattern2.Repetition = UserDefinedPatternDouble.Pattern2.Repetition;
                     // X16 pads each word to 16 digits, so the two words join at a fixed boundary.
