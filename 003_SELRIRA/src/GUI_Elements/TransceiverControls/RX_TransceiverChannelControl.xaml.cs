@@ -8206,7 +8206,7 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
                     }
                     else if (Post == 4)
                     {
-                        postCuror = 65515;
+                        postCuror = 65405;
                     }
                     else if (Post == 5)
                     {
