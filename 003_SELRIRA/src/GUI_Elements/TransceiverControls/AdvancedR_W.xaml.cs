@@ -134,7 +134,7 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
             {
                 AddressValue = ParseByte(txt_address.Text, (byte)limit);
             }
-            catch (OverflowException ex)
+            catch (Exception ex) when (ex is OverflowException || ex is FormatException)
             {
                 // do nothing
             }
@@ -160,7 +160,7 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
                 String temp = int.Parse((txt_data.Text == "") ? "0" : txt_data.Text, System.Globalization.NumberStyles.HexNumber).ToString();
                 ParseByte(temp, (byte)limit);
             }
-            catch (OverflowException ex)
+            catch (Exception ex) when (ex is OverflowException || ex is FormatException)
             {
                 // do nothing
             }
@@ -188,7 +188,7 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
                 ParseByte(temp, (byte)limit);
                 BankValue = Convert.ToUInt16(temp);
             }
-            catch (OverflowException ex)
+            catch (Exception ex) when (ex is OverflowException || ex is FormatException)
             {
                 // do nothing
             }
@@ -281,7 +281,7 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
                 {
                     StartAddressValue = ParseByte(txt_startAddress.Text, (byte)limit);
                 }
-                catch (OverflowException ex)
+                catch (Exception ex) when (ex is OverflowException || ex is FormatException)
                 {
                     // do nothing
                 }
@@ -399,7 +399,7 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
                 {
                     EndAddressValue = ParseByte(txt_endAddress.Text, (byte)limit);
                 }
-                catch (OverflowException ex)
+                catch (Exception ex) when (ex is OverflowException || ex is FormatException)
                 {
                     // do nothing
                 }
@@ -408,9 +408,10 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
 
         #region Utils
             /// <summary>
-            /// Empty text throws OverflowException so the KeyUp handlers, which catch only that
-            /// type, keep the previous value. Convert.ToByte also throws OverflowException above
-            /// 255, so "300" leaves the property unchanged.
+            /// Empty text throws OverflowException so the KeyUp handlers keep the previous value.
+            /// Convert.ToByte also throws OverflowException above 255, so "300" leaves the property
+            /// unchanged. Pasted text that is not a number throws FormatException, which the
+            /// handlers also catch.
             /// </summary>
             private byte ParseByte(string value, byte limit = 0xff)
             {

@@ -1073,7 +1073,7 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
             // AddressValue keeps its previous value. Typing 3, 0, 0 sets it to 3, then 30, and
             // leaves it at 30.
             try { AddressValue = ParseByte(txt_address.Text, (byte)limit); }
-            catch (OverflowException) { return; }
+            catch (Exception ex) when (ex is OverflowException || ex is FormatException) { return; }
         }
 
         /// <summary>
@@ -1090,7 +1090,7 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
                 string val = Int32.Parse(txt_data.Text == "" ? "0" : txt_data.Text, System.Globalization.NumberStyles.HexNumber).ToString();
                 byte b = ParseByte(val, (byte)limit);
             }
-            catch (OverflowException) { return; }
+            catch (Exception ex) when (ex is OverflowException || ex is FormatException) { return; }
         }
 
         private void txt_address_PreviewTextInput(object sender, TextCompositionEventArgs e)
@@ -1184,7 +1184,7 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
         /// Parses decimal text into a byte no greater than limit. Empty text raises
         /// OverflowException, the same exception Convert.ToByte raises above 255, so one catch in
         /// the KeyUp handlers covers both cases. Text that is not a number raises FormatException,
-        /// which those handlers do not catch.
+        /// which those handlers also catch.
         /// </summary>
         private byte ParseByte(string value, byte limit = 255)
         {
