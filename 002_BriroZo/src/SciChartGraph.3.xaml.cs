@@ -504,8 +504,8 @@ namespace BriroZo
                     // A desired aspect ratio is set.
                     if (!double.IsNaN(desiredAspectRatio))
                     {
-                        yMin = InitialY.Min();
-                        yMax = InitialY.Max();
+                        yMin = isLog ? Math.Log10(InitialY.Min()) : InitialY.Min();
+                        yMax = isLog ? Math.Log10(InitialY.Max()) : InitialY.Max();
                         double xTemp = 0, yTemp = 0;
                         //Get the x and y graph value shift
                         GetGraphShift(desiredAspectRatio, ref xTemp, ref yTemp);
@@ -536,7 +536,7 @@ namespace BriroZo
 
                     // When every Y value is equal, the 5% padding adds nothing, so the range is
                     // widened by ±1 here (±1 decade on a log axis) to keep it non-empty.
-                    if (!Double.IsInfinity(yMin) && !Double.IsInfinity(yMax))
+                    if (!Double.IsInfinity(yMin) && !Double.IsInfinity(yMax) && !Double.IsNaN(yMin) && !Double.IsNaN(yMax))
                     {
                         if (yMin == yMax)
                         {
@@ -863,7 +863,7 @@ namespace BriroZo
         {
             try
             {
-                (sciChart.RenderableSeries[CurveIndex].DataSeries as SciChart.Charting.Model.DataSeries.XyDataSeries<double>).Append(x, y);
+                (sciChart.RenderableSeries[CurveIndex].DataSeries as SciChart.Charting.Model.DataSeries.XyDataSeries<double, double>).Append(x, y);
             }
             catch (ArgumentOutOfRangeException) { }
         }

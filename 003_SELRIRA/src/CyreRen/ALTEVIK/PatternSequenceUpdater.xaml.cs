@@ -502,6 +502,7 @@ namespace SELRIRA.CyreRen.ALTEVIK
             "Rate Divider / 16",
             "Rate Divider / 32",
             "Rate Divider / 64",
+            "Rate Divider / 128",
             "Rate Divider / 256",
             "Rate Divider / 512"
         };
@@ -514,6 +515,7 @@ namespace SELRIRA.CyreRen.ALTEVIK
             "Rate Divider / 8",
             "Rate Divider / 16",
             "Rate Divider / 32",
+            "Rate Divider / 64",
             "Rate Divider / 128",
             "Rate Divider / 256",
             "Rate Divider / 512"
@@ -832,7 +834,7 @@ namespace SELRIRA.CyreRen.ALTEVIK
             {
                 if ((myPattern & two_bit_mask) == swap_redirection)
                 {
-                    myPattern = grayCoding ? (myPattern & symbol_2) : (myPattern | two_bit_mask);
+                    myPattern = grayCoding ? ((myPattern & ~two_bit_mask) | symbol_2) : (myPattern | two_bit_mask);
                 }
                 two_bit_mask <<= 2;
                 symbol_2 <<= 2;
@@ -946,7 +948,7 @@ namespace SELRIRA.CyreRen.ALTEVIK
 
                     UserDefinedPatternDouble = val;
                     Pattern1.Repetition = UserDefinedPatternDouble.Pattern1.Repetition;
-                    Pattern1.BitsSequenceText = UserDefinedPatternDouble.Pattern1.Pattern[0].ToString("X") + UserDefinedPatternDouble.Pattern1.Pattern[1].ToString("X");
+                    Pattern1.BitsSequenceText = UserDefinedPatternDouble.Pattern1.Pattern[0].ToString("X") + UserDefinedPatternDouble.Pattern1.Pattern[1].ToString("X16");
                     Pattern1.BitsSequenceDouble = UserDefinedPatternDouble.Pattern1.Pattern;
                     Pattern2.Repetition = UserDefinedPatternDouble.Pattern2.Repetition;
                     // X16 pads each word to 16 digits, so the two words join at a fixed boundary.
