@@ -1,6 +1,6 @@
 /*
  * Stand-in for the board's native library BertAcquisitionManagerLib.dll, which cannot be had here.
- * Written from the callers (the DllImports of 001_IXRORELBERT2) only.
+ * Written from the callers (the DllImports of IXROREL.BERT2) only.
  *
  * This file: instances, the connection, board identity and information, firmware options and the
  * licence entry points (which always refuse).

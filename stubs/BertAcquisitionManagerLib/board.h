@@ -1,6 +1,6 @@
 /*
  * Stand-in for the board's native library BertAcquisitionManagerLib.dll, which cannot be had here.
- * Written from the callers (the DllImports of 001_IXRORELBERT2) only: it keeps the state of one
+ * Written from the callers (the DllImports of IXROREL.BERT2) only: it keeps the state of one
  * simulated board per instance and answers every entry point from that state and its input.
  *
  * This header holds the instance state shared by the source files of the stand-in.

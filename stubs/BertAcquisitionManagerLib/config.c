@@ -1,6 +1,6 @@
 /*
  * Stand-in for the board's native library BertAcquisitionManagerLib.dll, which cannot be had here.
- * Written from the callers (the DllImports of 001_IXRORELBERT2) only.
+ * Written from the callers (the DllImports of IXROREL.BERT2) only.
  *
  * This file: the configuration setters and getters. Every value set is kept in the instance and is
  * what the matching getter and mlbertmgr_GetActiveConfig report. Setters fail without a

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the board's native library BertAcquisitionManagerLib.dll, which cannot be had here.
  *
- * Numeric values of the enums of 001_IXRORELBERT2/src/Enums.cs that the stand-in has to know.
+ * Numeric values of the enums of IXROREL.BERT2/src/Enums.cs that the stand-in has to know.
  * Enums the managed side declares without members (AFETRIM_OPT, RX_AMPLITUDE, DAUGHTERCARD) carry
  * the index of a selector item; the ranges below are the items the board offers.
  */

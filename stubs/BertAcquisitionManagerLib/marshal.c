@@ -1,6 +1,6 @@
 /*
  * Stand-in for the board's native library BertAcquisitionManagerLib.dll, which cannot be had here.
- * Written from the callers (the DllImports of 001_IXRORELBERT2) only.
+ * Written from the callers (the DllImports of IXROREL.BERT2) only.
  *
  * This file: the entry points that pass whole structs (the active configuration, the module lane
  * settings, the apply-to-all calls) and the filling of a MeasurementsData record.

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the board's native library BertAcquisitionManagerLib.dll, which cannot be had here.
  *
- * This header mirrors, field for field, the structs 001_IXRORELBERT2 passes across its DllImports
+ * This header mirrors, field for field, the structs IXROREL.BERT2 passes across its DllImports
  * (src/Structs.cs and src/BoardInfo.cs; LayoutKind.Sequential, natural alignment; a bool field is
  * one byte, a bool array element four), and the enum
  * values the stand-in has to know by number (src/Enums.cs). Keep both sides in step.

@@ -1,6 +1,6 @@
 /*
  * Stand-in for the board's native library BertAcquisitionManagerLib.dll, which cannot be had here.
- * Written from the callers (the DllImports of 001_IXRORELBERT2) only.
+ * Written from the callers (the DllImports of IXROREL.BERT2) only.
  *
  * This file: BER capture, monitors and histograms. The stand-in loops every lane back to itself:
  * a receiver locks when it is on and expects what its transmitter sends, and the errors it counts

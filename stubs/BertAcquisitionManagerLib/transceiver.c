@@ -1,6 +1,6 @@
 /*
  * Stand-in for the board's native library BertAcquisitionManagerLib.dll, which cannot be had here.
- * Written from the callers (the DllImports of 001_IXRORELBERT2) only.
+ * Written from the callers (the DllImports of IXROREL.BERT2) only.
  *
  * This file: the pluggable module (transceiver) behind the board's adapter. Its memory follows the
  * usual module map: addresses 0..127 are the lower memory, 128..255 the upper page chosen by page

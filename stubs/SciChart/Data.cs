@@ -1,5 +1,5 @@
 // Stand-in for the commercial chart library (namespace SciChart.Data.Model): numeric ranges.
-// Written from the calls made by 002_BriroZo; it holds the values it is given.
+// Written from the calls made by BriroZo; it holds the values it is given.
 using System;
 
 namespace SciChart.Data.Model
