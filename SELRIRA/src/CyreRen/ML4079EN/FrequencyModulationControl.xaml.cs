@@ -88,11 +88,11 @@ namespace SELRIRA.CyreRen.ML4079EN
 
         private void shiftCombobox_DropDownClosed(object sender, EventArgs e)
         {
-            ComboBox checkBox = (sender as ComboBox);
+            ComboBox comboBox = (sender as ComboBox);
             // FMShifter changes only when the drop-down closes or Enter is pressed, not on each
             // keystroke.
             int shift;
-            if (int.TryParse(checkBox.Text, out shift))
+            if (int.TryParse(comboBox.Text, out shift))
                 FMShifter = shift;
         }
 
@@ -142,11 +142,11 @@ namespace SELRIRA.CyreRen.ML4079EN
 
         private void shiftCombobox_KeyUp(object sender, KeyEventArgs e)
         {
-            ComboBox checkBox = (sender as ComboBox);
+            ComboBox comboBox = (sender as ComboBox);
             if (e.Key == Key.Enter)
             {
                 int shift;
-                if (int.TryParse(checkBox.Text, out shift))
+                if (int.TryParse(comboBox.Text, out shift))
                     FMShifter = shift;
             }
         }
