@@ -430,6 +430,8 @@ namespace Tests
             Assert.Equal(new ushort[] { 1, 1, 1, 0, 0, 1, 1, 1 }, values[MONITORFLAGS.PRBSLOCK]);
             Assert.Equal(new ushort[] { 0, 0, 0, 1, 0, 0, 0, 0 }, values[MONITORFLAGS.LOS]);
             Assert.Equal(values[MONITORFLAGS.PRBSLOCK], single);
+            // A single read of the FFE taps is laid out as the multi read's block.
+            Assert.Equal(mgr.MultiRead(8, MONITORFLAGS.MONITOR_FFETAPS)[MONITORFLAGS.MONITOR_FFETAPS], mgr.SingleRead(8, MONITORFLAGS.MONITOR_FFETAPS));
             ushort[] adapter = values[MONITORFLAGS.MONITOR_ADAPTER];
             Assert.Equal(26, adapter.Length);
             Assert.InRange(adapter[0], 3000, 3300);          // VCC, mV

@@ -1216,10 +1216,11 @@ namespace IXROREL.BERT2
         /// <returns></returns>
         public ushort[] SingleRead(int nChannels, MONITORFLAGS monitor)
         {
-            // MONITOR_FFETAPS gets 15 words per channel and every other monitor gets one per
-            // channel. For example, 8 channels give 120 words for FFE taps and 8 for anything
-            // else.
-            var monitorVal = new ushort[monitor.Equals(MONITORFLAGS.MONITOR_FFETAPS) ? 15 * nChannels : nChannels];
+            // MONITOR_FFETAPS gets the words per channel that MultiRead gives it (MAXCHANNELS, or
+            // 27 on the four listed board IDs) and every other monitor gets one per channel. For
+            // example, 8 channels give 128 words for FFE taps and 8 for anything else.
+            var ffeWords = (bid != 4749 && bid != 5749 && bid != 1749 && bid != 6749) ? MAXCHANNELS : 27;
+            var monitorVal = new ushort[monitor.Equals(MONITORFLAGS.MONITOR_FFETAPS) ? ffeWords * nChannels : nChannels];
             var retVal = false;
             lock (syncLock)
             {

@@ -154,12 +154,10 @@ static uint16_t ddm_flags(double v, const limits_t *t)
     return (uint16_t)((v > t->ha) | (v < t->la) << 1 | (v > t->hw) << 2 | (v < t->lw) << 3);
 }
 
-/* Words per channel of the FFE taps block: 15 in a single read; in a multi read MAXCHANNELS, or
- * 27 on the four boards with the long equalizer. */
-static int ffe_words(const board_t *b, int multi)
+/* Words per channel of the FFE taps block, in a single or a multi read: MAXCHANNELS, or 27 on
+ * the four boards with the long equalizer. */
+static int ffe_words(const board_t *b)
 {
-    if (!multi)
-        return 15;
     switch (b->board_id) {
     case 4749: case 5749: case 1749: case 6749:
         return 27;
@@ -175,7 +173,7 @@ static int block_words(const board_t *b, int flag, int multi)
     if (multi && flag == MONITOR_TRANSCEIVER)
         return 80;
     if (flag == MONITOR_FFETAPS)
-        return ffe_words(b, multi) * b->nch;
+        return ffe_words(b) * b->nch;
     return b->nch;
 }
 
@@ -206,7 +204,7 @@ static int monitor_block(const board_t *b, int flag, int multi, uint16_t *out)
     case MONITOR_FFETAPS: {
         /* The receiver's equalizer undoes the transmitter's emphasis: taps are the transmit taps
          * mirrored around the main cursor (word 1), signed, in 1/256. */
-        int k = ffe_words(b, multi);
+        int k = ffe_words(b);
         for (ch = 0; ch < b->nch; ch++) {
             const adv_amp_t *a = &b->cfg.adv[ch];
             for (i = 0; i < k; i++) {
