@@ -267,9 +267,9 @@ namespace BriroZo
             if (!AutoscaleRunning && !firstRun)
                 OnStopAutoScalingRequestedByGraph(sender, e);
 
-            // Periodic charts rebuild their density grid on every range change, so the pattern
-            // appears to repeat as the view pans.
-            if (!firstRun && IsPeriodic)
+            // Periodic colour-graded charts rebuild their density grid on every range change, so
+            // the pattern appears to repeat as the view pans. Other charts have no such grid.
+            if (!firstRun && IsPeriodic && isColorGraded)
             {
                 double minX = (double)sciChart.XAxes[0].VisibleRange.Min;
                 double maxX = (double)sciChart.XAxes[0].VisibleRange.Max;
@@ -574,10 +574,11 @@ namespace BriroZo
                     }
                 }
                 InitialGrid = grid;
+                InitialHistogramGrid = (double[,])grid.Clone();
 
                 // Finds the largest count across both grids, so both are scaled by the same
-                // factor. This reads InitialHistogramGrid, so that grid must already exist before
-                // this branch runs.
+                // factor. InitialHistogramGrid holds the same counts as InitialGrid, in its own
+                // array.
                 for (int r = 0; r < V_PARTITIONS; r++)
                 {
                     for (int c = 0; c < H_PARTITIONS; c++)
@@ -600,6 +601,8 @@ namespace BriroZo
                     {
                         InitialGrid[r, c] = InitialGrid[r, c] / max;
                         InitialHistogramGrid[r, c] = InitialHistogramGrid[r, c] / max;
+                        // This pass covers the samples' full extent, so its view is that grid.
+                        CurrentHistogramGrid[r, c] = InitialHistogramGrid[r, c];
                         grid[r, c] = InitialGrid[r, c];
                     }
                 }
@@ -625,9 +628,8 @@ namespace BriroZo
                 {               
                     if(InitialHistogramGrid == null)
                     {
-                        // Building the full-extent grid here also normalises InitialHistogramGrid,
-                        // which must therefore be non-null. The null test above only lets this run
-                        // when it is null, so this path needs that grid to exist first.
+                        // Building the full-extent grid here also builds InitialHistogramGrid and
+                        // the CurrentHistogramGrid returned below.
                         IsFirstDrawFinished = false;
                         string curveName = sciChart.RenderableSeries[0].DataSeries.SeriesName;
                         AdjustPointsInDrawing(curveName, InitialX, InitialY, InitialX.Min(), InitialX.Max(), InitialY.Min(), InitialY.Max());                        
