@@ -97,7 +97,7 @@ namespace SELRIRA
                             if (!IsCancelled)
                             {
                                 allJTOLTable.UIFrequency = UIInPS[JitterTolerance_AutomaticStep, j];
-                                bertAcqMgr.SetPMAmplitudeUI((ushort)Channels[i], FMFrequency[JitterTolerance_AutomaticStep], 4095 * (j / 4), true);
+                                bertAcqMgr.SetPMAmplitudeUI((ushort)Channels[i], FMFrequency[JitterTolerance_AutomaticStep], UIInPS[JitterTolerance_AutomaticStep, j], true);
                                 // Invoke is synchronous, so the closure reads the current j and
                                 // JitterTolerance_AutomaticStep while the lock is still held.
                                 Dispatcher.Invoke(new Action(() =>
