@@ -133,11 +133,12 @@ namespace SELRIRA.CyreRen.ML4070EL
 			{
 				20.625, 21.5625, 21.65625, 25.78125, 26.5625, 41.25, 51.5625, 53.125, 56.25
 			};
-			configUser.rate_popup.Message = "Supported values:\n[22.4..30] and [51.5..60]\n\n";
-			// Accepts 22.4 to 30 or 51.5 to 60 inclusive.
+			configUser.rate_popup.Message = "Supported values:\n20.625, 21.5625, 21.65625, 41.25,\n[22.4..30] and [51.5..60]\n";
+			// Accepts the listed rates, and 22.4 to 30 or 51.5 to 60 inclusive.
 			configUser.rate_popup.setRateValidator((rate) =>
 			{
-				return ((rate >= 22.4 && rate <= 30) ||
+				return (Array.IndexOf(configUser.rate_popup.AvailableRates, rate) >= 0 ||
+						(rate >= 22.4 && rate <= 30) ||
 						(rate >= 51.5 && rate <= 60));
 			});
 			configUser.NoiseConfig_popup.Message = "Supported values:\n[9-14.2] and [22-29.6]";
