@@ -165,10 +165,10 @@ namespace SELRIRA.CyreRen.ML4079EN
         private void patternCombobox_DropDownClosed(object sender, EventArgs e)
         {
             // SelectedIndex is -1 when the drop-down closes without a pick, and then the previous
-            // pattern is kept.
-            PmPattern = patternCombobox.SelectedIndex == -1 ? PmPattern : (ushort)patternCombobox.SelectedIndex;
+            // pattern is kept. Otherwise it is the picked pattern's position in SupportedPMPatterns.
+            PmPattern = patternCombobox.SelectedIndex == -1 ? PmPattern : (ushort)SupportedPMPatterns[patternCombobox.SelectedIndex];
 
-            patternCombobox.SelectedIndex = PmPattern;
+            patternCombobox.SelectedIndex = SupportedPMPatterns.IndexOf((PATTERN)PmPattern);
         }
         
         private void phaseModRJEnable_Click(object sender, RoutedEventArgs e)
@@ -301,12 +301,13 @@ namespace SELRIRA.CyreRen.ML4079EN
 
         private void pmamplitudeSlider_value_KeyDown(object sender, KeyEventArgs e)
         {
-            // Commits only text that passed the last TextChanged check.
+            // Commits only text that passed the last TextChanged check, then calibrates it as
+            // TextChanged does.
             if (isAmplitudeValid_)
             {
                 this.PMAmplitudeDisplay = pmamplitudeSlider_value.Text;
             }
-           
+            GetCalibratedValues();
 
         }
 
