@@ -149,16 +149,13 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
         }
 
         /// <summary>
-        /// The setter stores the slider position as given, with no halving, so setter and getter do
-        /// not round-trip.
+        /// The setter stores the slider position as given, and the getter reads it back.
         /// </summary>
         public int PreCursor
         {
             get
             {
-                // Reading returns twice the slider position, while the setter below stores its
-                // value unchanged. Setting PreCursor to 3 therefore reads back as 6.
-                return PreCursor_slider.Value*2;
+                return PreCursor_slider.Value;
             }
             set
             {
@@ -171,8 +168,7 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
         {
             get
             {
-                // Reads and writes the slider position one to one, unlike PreCursor, which doubles
-                // on read.
+                // Reads and writes the slider position one to one, as PreCursor does.
                 return PostCursor_slider.Value;
             }
             set
@@ -274,8 +270,7 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
         }
 
         /// <summary>
-        /// Passes the raw slider position to the tables and the event, not the doubled PreCursor
-        /// property.
+        /// Passes the raw slider position to the tables and the event.
         /// </summary>
         private void PreCursor_slider_OnSliderPreviewMouseUp(object sender, MouseButtonEventArgs e, int Value)
         {
@@ -300,8 +295,8 @@ namespace SELRIRA.GUI_Elements.TransceiverControls
 
 
         /// <summary>
-        /// Same path as the pre-cursor mouse-up handler, for the text box. It also passes the raw,
-        /// undoubled position.
+        /// Same path as the pre-cursor mouse-up handler, for the text box. It also passes the raw
+        /// position.
         /// </summary>
         private void PreCursor_slider_OnTextKeyDownEvent(object sender, KeyEventArgs e, int Value)
         {
