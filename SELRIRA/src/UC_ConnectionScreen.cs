@@ -24,11 +24,11 @@ namespace SELRIRA
             InitializeComponent();
 
             bertAcqMgr = new BertAcquisitionManager();
-            // Only the first screen builds the shared static AcquisitionManager and connects it.
-            // It reads the box text here, before the saved default address is selected below.
+            // Only the first screen builds the shared static AcquisitionManager and connects it,
+            // with the saved default address that is selected in the box below.
             if (BaseBoardGUI._acquisitionManager == null) // singleton constructor- is needed for one instance only for the whole app. To avoid it, refer UI screens to one static instance after creation
             {
-                BaseBoardGUI._acquisitionManager = new AcquisitionManager(bertAcqMgr.mlbertmgr, comboboxUserControl_IP.EditableTextBoxContent);
+                BaseBoardGUI._acquisitionManager = new AcquisitionManager(bertAcqMgr.mlbertmgr, Properties.Settings.Default.IPHISTORYDEFAULT);
                 BaseBoardGUI._acquisitionManager.Connect();
             }
             OnGuiStateChange += UC_ConnectionScreen_OnGuiStateChange;
